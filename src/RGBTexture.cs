@@ -1,0 +1,117 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Per-beam colour is held in a texture one pixel per beam, so each beam can take its own red,
+/// green and blue.
+/// </summary>
+public class RGBTexture : Effets {
+    public Texture2D texture;
+    public int nbFaisceaux;
+    public Color RGB;
+
+    private PresetData mPreset;
+    public int valeurCourante ;
+
+    public Texture2D texColor;
+
+
+    // Use this for initialization
+    public override void Awake () {
+        base.Awake();
+        nameEffets = "RGBTexture";
+    }
+    void Start () {
+        // Six beams are always allocated, so beam indices must stay within 0..5.
+        init(6);
+    }
+	
+    public void init(int nbFaisc) 
+    {
+        Material tmpMat = new Material(projecteur.shaderImpact);
+        
+        tmpMat.SetTexture("_ShadowTex",texture);
+        tmpMat.SetTexture("_FalloffTex",TextureManager.fogTex);
+        // Replaces the first projector's material with a fresh one each time init runs.
+        projecteur.ListeProj[0].material = tmpMat;  
+
+        Material mat = new Material(projecteur.shaderForVolumetric);
+        mat.name = "volumetricMatTmp";
+        projecteur.listeMatVolumetric.Add(mat);
+
+        this.nbFaisceaux =  nbFaisc;
+        
+        texColor = new Texture2D(nbFaisc,1,TextureFormat.ARGB32,false,false);
+        // Point filtering keeps neighbouring beam colours from blending across pixels.
+        texColor.filterMode = FilterMode.Point;
+        texColor.name="dynamique";
+        
+    }
+
+
+    public override void Modifier(PresetData preset,int adresse)
+    {
+        mPreset = preset;
+        valeurCourante = adresse;
+
+        // The starting colour is read from the first projector material, but only texColor is
+        // written, so each call resets the other two channels to that material's colour.
+        RGB =   projecteur.ListeProj[0].material.GetColor("_Color");
+
+        if(mPreset.type == lpPresetType.LP_PR_RED)
+        {
+           RGB.r = (float) valeurCourante / 255f;
+           for(int i=0;i<nbFaisceaux;i++)
+           {
+                texColor.SetPixel(i,0,RGB);
+           }
+        }
+        if(mPreset.type == lpPresetType.LP_PR_GREEN)
+        {
+           RGB.g = (float) valeurCourante / 255f;
+           for(int i=0;i<nbFaisceaux;i++)
+           {
+                texColor.SetPixel(i,0,RGB);
+           }
+        }
+        if(mPreset.type == lpPresetType.LP_PR_BLUE)
+        {
+           RGB.b = (float) valeurCourante / 255f;
+           for(int i=0;i<nbFaisceaux;i++)
+           {
+                texColor.SetPixel(i,0,RGB);
+           }
+        }
+        // SetPixel changes only take effect on the texture after Apply.
+        texColor.Apply();
+    }
+    public override void Modifier(PresetData preset,int adresse,List<int> listeBeam)
+    {
+        mPreset = preset;
+        valeurCourante = adresse;
+
+        // RGB keeps its value between calls, so a channel set on one beam carries over to the next
+        // beam changed. An index outside the texture width is not written.
+        foreach(int ind in listeBeam)
+        {        
+            if(mPreset.type == lpPresetType.LP_PR_RED)
+            {
+               RGB.r = (float) valeurCourante / 255f;
+               texColor.SetPixel(ind,0,RGB);
+            }
+            if(mPreset.type == lpPresetType.LP_PR_GREEN)
+            {
+               RGB.g = (float) valeurCourante / 255f;
+               texColor.SetPixel(ind,0,RGB);
+            }
+            if(mPreset.type == lpPresetType.LP_PR_BLUE)
+            {
+               RGB.b = (float) valeurCourante / 255f;
+               texColor.SetPixel(ind,0,RGB);
+            }
+        }
+        texColor.Apply();
+    }
+
+    
+}

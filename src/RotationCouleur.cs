@@ -1,0 +1,381 @@
+using UnityEngine;
+
+/// <summary>
+/// Scrolls a colour wheel forward, backward or back and forth by moving a 0..1 blend between two
+/// wheel colours and stepping the index at each end.
+/// </summary>
+public class RotationCouleur : Effets {
+    private PresetData mPreset;
+    private int valeurDmx;
+
+
+    public RoueCouleur roueColor;
+    public bool ModeDefilement;
+    public float sens = 1;
+
+    public override void Awake()
+    {
+        nameEffets = "RotationCouleur";
+        base.Awake();
+    }
+
+ 
+
+    private void ModifierTarget()
+    {
+        // A valid Target takes the wheel from that channel; otherwise it is searched on this
+        // effect's own channel.
+        if(mPreset.Target != -1 && mPreset.Target < projecteur.listeChannel.Count)
+        {
+            ChannelData tmpcd = projecteur.listeChannel[mPreset.Target];
+            foreach(PresetData pd in tmpcd.listePreset)
+            {
+                if(pd.type == lpPresetType.LP_PR_COLOR)
+                {
+                    roueColor = pd.effets as RoueCouleur;
+                    // LastTarget is set only when a wheel is found, so a failed lookup is retried
+                    // on the next Modifier call.
+                    LastTarget = mPreset.Target;
+                    return;
+                }
+            }
+        }
+        else
+        {
+            foreach(PresetData pd in projecteur.listeChannel[indexChannel].listePreset)
+            {
+                if(pd.type == lpPresetType.LP_PR_COLOR)
+                {
+                    roueColor = pd.effets as RoueCouleur;
+                    return;
+                }
+            }
+        }
+    }
+
+
+
+    public override void Modifier(PresetData preset,int adresse)
+    {
+        mPreset = preset;
+        valeurDmx = adresse;
+        // mPreset is already replaced before this check, so a later Update sees the new preset
+        // even when scrolling stops.
+        if(adresse==-1)
+        {
+            LastTarget = -1;
+            ModeDefilement = false;
+            return;
+        }
+
+        if(mPreset != null)
+        {
+            if(mPreset.type == lpPresetType.LP_PR_COLOR_ROT )
+            {
+                // The wheel is looked up again only when the target changes.
+                if(LastTarget != mPreset.Target)
+                {
+                    ModifierTarget();
+                }
+                ModeDefilement = true;
+               
+            }
+            
+        }
+        else
+        {
+             ModeDefilement = false;
+        }
+        
+    }
+    public void Update()
+    {
+        if(ModeDefilement)
+            Defilement();
+    }
+
+    public void Defilement()
+    {
+        if(mPreset!=null)
+        {
+            if(mPreset.nType==0) 
+                DefilementPositif();
+            if(mPreset.nType==1) 
+                DefilementNegatif();
+            if(mPreset.nType==2) 
+                DefilementAllerRetour();
+        }
+    }
+
+    private void DefilementPositif()
+    {
+        float val1 = mPreset.ParamMin * 0.1f;
+        float val2 = mPreset.ParamMax * 0.1f;
+        float val3 = 0.0f;
+        if (vitesseEffets >= 0.0f /* vitesse constante*/)
+        {
+            val3 = vitesseEffets / 10000.0f;
+        }
+        else
+        {
+            val3 = ((float)valeurDmx - (float)mPreset.valeurMin) / ((float)mPreset.valeurMax - (float)mPreset.valeurMin)
+                 * (val2 - val1) + val1;
+        }
+
+
+
+        if(roueColor)
+        {
+            // Multiplying by the colour count makes val3 a full-turn rate, e.g. 0.5 with 8 colours
+            // gives 4 colour steps per second.
+            roueColor.progression += Time.deltaTime * val3 * roueColor.listeCouleur.Count ;
+             if(roueColor.progression>=1)
+             {
+                // The blend snaps to 0 rather than carrying the overshoot, so each step starts
+                // exactly on a colour.
+                roueColor.progression = 0;
+                roueColor.index = (roueColor.index+1)%roueColor.listeCouleur.Count;
+              
+             }
+             // Colours are written only on the frame the blend restarts, giving the current colour
+             // and the next one with wrap-around.
+             if(roueColor.progression == 0 )
+             {
+
+                if(projecteur.listeMatVolumetric.Count>0)
+                {
+                    foreach(Material tmp in projecteur.listeMatVolumetric)
+                    {
+                        tmp.SetColor("_Color",roueColor.listeCouleur[roueColor.index]);
+                        tmp.SetColor("_Color2",roueColor.listeCouleur[(roueColor.index+1)%roueColor.listeCouleur.Count]);
+                    }
+                }
+                if(projecteur.ListeProj.Count>0)
+                {
+                    projecteur.ListeProj[0].material.SetColor("_Color",roueColor.listeCouleur[roueColor.index]);
+                    projecteur.ListeProj[0].material.SetColor("_Color2",roueColor.listeCouleur[(roueColor.index+1)%roueColor.listeCouleur.Count]); 
+                }
+                
+             }
+
+             // The shaders blend _Color into _Color2 by this 0..1 value.
+             roueColor.ColorSpeed = roueColor.progression;
+             if(projecteur.listeMatVolumetric.Count>0)
+             {
+                    foreach(Material tmp in projecteur.listeMatVolumetric)
+                    {
+                        tmp.SetFloat("_ColorSpeed", roueColor.ColorSpeed);
+                    }
+             }
+             if(projecteur.ListeProj.Count>0)
+             {
+                    projecteur.ListeProj[0].material.SetFloat("_ColorSpeed", roueColor.ColorSpeed);
+             }
+
+        }
+        
+    }
+
+    private void DefilementNegatif()
+        {
+              float val1 = mPreset.ParamMin * 0.1f;
+            float val2 = mPreset.ParamMax * 0.1f;
+            float val3 = 0.0f;
+            if (vitesseEffets >= 0.0f /* vitesse constante*/)
+            {
+                val3 = vitesseEffets / 10000.0f;
+            }
+            else
+            {
+                val3 = ((float)valeurDmx - (float)mPreset.valeurMin) / ((float)mPreset.valeurMax - (float)mPreset.valeurMin)
+                     * (val2 - val1) + val1;
+            }
+
+
+
+
+            if(roueColor)
+            {
+                // Going backward, the blend runs from 1 down to 0, so at 0 the old colour becomes
+                // _Color2 and the index steps back.
+                roueColor.progression -= Time.deltaTime * val3 * roueColor.listeCouleur.Count;
+                 if(roueColor.progression<=0)
+                 {
+                    roueColor.progression = 1;
+                    
+                    if(projecteur.ListeProj.Count>0)
+                    projecteur.ListeProj[0].material.SetColor("_Color2",roueColor.listeCouleur[roueColor.index]);
+
+                    if(projecteur.listeMatVolumetric.Count>0)
+                    {
+                        foreach(Material tmp in projecteur.listeMatVolumetric)
+                        {
+                            tmp.SetColor("_Color2",roueColor.listeCouleur[roueColor.index]);
+                        }
+                    }
+                    --roueColor.index;
+                    if(roueColor.index<0)
+                    {
+                        // Wraps from the first colour to the last so the wheel keeps turning.
+                        roueColor.index = roueColor.listeCouleur.Count -1;
+                        
+                    }
+                    if(projecteur.ListeProj.Count>0)
+                        projecteur.ListeProj[0].material.SetColor("_Color",roueColor.listeCouleur[roueColor.index]);
+                    if(projecteur.listeMatVolumetric.Count>0)
+                    {
+                        foreach(Material tmp in projecteur.listeMatVolumetric)
+                        {
+                            tmp.SetColor("_Color",roueColor.listeCouleur[roueColor.index]);
+                        }
+                    }
+
+                }
+
+                 roueColor.ColorSpeed = roueColor.progression;
+
+                 if(projecteur.ListeProj.Count>0)
+                     projecteur.ListeProj[0].material.SetFloat("_ColorSpeed", roueColor.ColorSpeed);
+                 if(projecteur.listeMatVolumetric.Count>0)
+                 {
+                        foreach(Material tmp in projecteur.listeMatVolumetric)
+                        {
+                           tmp.SetFloat("_ColorSpeed", roueColor.ColorSpeed);
+                        }
+                 }
+            }
+        
+        
+  
+        
+    }
+
+    private void DefilementAllerRetour()
+    {
+          float val1 = mPreset.ParamMin * 0.1f;
+            float val2 = mPreset.ParamMax * 0.1f;
+            float val3 = 0.0f;
+            if (vitesseEffets >= 0.0f /* vitesse constante*/)
+            {
+                val3 = vitesseEffets / 10000.0f;
+            }
+            else
+            {
+                
+                val3 = ((float)valeurDmx - (float)mPreset.valeurMin) / ((float)mPreset.valeurMax - (float)mPreset.valeurMin)
+                     * (val2 - val1) + val1;
+            }
+
+
+
+
+            if(roueColor)
+            {
+                // sens is +1 going forward and -1 coming back, so one formula covers both
+                // directions.
+                roueColor.progression += Time.deltaTime * val3 * roueColor.listeCouleur.Count * sens ;
+                 
+                if(sens>0)
+                {
+                    if(roueColor.progression>=1)
+                     {
+                        roueColor.progression = 0;
+                        roueColor.index = roueColor.index+1;
+                         // Turns around on reaching the last colour, so the index never wraps in
+                         // this mode.
+                         if(roueColor.index == (roueColor.listeCouleur.Count-1))
+                        {
+                                sens = -1;
+                        }
+                     }
+                    if(roueColor.progression == 0 )
+                     {
+
+                        if(projecteur.listeMatVolumetric.Count>0)
+                        {
+                            foreach(Material tmp in projecteur.listeMatVolumetric)
+                            {
+                                tmp.SetColor("_Color",roueColor.listeCouleur[roueColor.index]);
+                                tmp.SetColor("_Color2",roueColor.listeCouleur[(roueColor.index+1)%roueColor.listeCouleur.Count]);
+                            }
+                        }
+                        if(projecteur.ListeProj.Count>0)
+                        {
+                            projecteur.ListeProj[0].material.SetColor("_Color",roueColor.listeCouleur[roueColor.index]);
+                            projecteur.ListeProj[0].material.SetColor("_Color2",roueColor.listeCouleur[(roueColor.index+1)%roueColor.listeCouleur.Count]); 
+                        }
+                        
+                     }
+                    roueColor.ColorSpeed = roueColor.progression;
+                if(projecteur.listeMatVolumetric.Count>0)
+                     {
+                            foreach(Material tmp in projecteur.listeMatVolumetric)
+                            {
+                                tmp.SetFloat("_ColorSpeed", roueColor.ColorSpeed);
+                            }
+                     }
+                     if(projecteur.ListeProj.Count>0)
+                     {
+                            projecteur.ListeProj[0].material.SetFloat("_ColorSpeed", roueColor.ColorSpeed);
+                     }
+                }
+                
+                if(sens<0)
+                {
+                    if(roueColor.progression<=0)
+                     {
+                        roueColor.progression = 1;
+                        
+                        if(projecteur.ListeProj.Count>0)
+                        projecteur.ListeProj[0].material.SetColor("_Color2",roueColor.listeCouleur[roueColor.index]);
+
+                        if(projecteur.listeMatVolumetric.Count>0)
+                        {
+                            foreach(Material tmp in projecteur.listeMatVolumetric)
+                            {
+                                tmp.SetColor("_Color2",roueColor.listeCouleur[roueColor.index]);
+                            }
+                        }
+                        roueColor.index = roueColor.index -1;
+                        if(roueColor.index<0)
+                        {
+                            sens = 1;
+                            roueColor.index = 0;
+                            // Turning around at the first colour restarts forward with colours 0
+                            // and 1, so this mode needs at least two colours.
+                            roueColor.progression = 0;
+                            if(projecteur.ListeProj.Count>0)
+                               projecteur.ListeProj[0].material.SetColor("_Color2",roueColor.listeCouleur[1]);
+                            if(projecteur.listeMatVolumetric.Count>0)
+                            {
+                                 // Only the first volumetric material is updated on the way back,
+                                 // unlike the forward branch.
+                                 projecteur.listeMatVolumetric[0].SetColor("_Color2",roueColor.listeCouleur[1]);
+                            }
+                            
+                        }
+                        if(projecteur.ListeProj.Count>0)
+                            projecteur.ListeProj[0].material.SetColor("_Color",roueColor.listeCouleur[roueColor.index]);
+
+                        if(projecteur.listeMatVolumetric.Count>0)
+                        {
+                            projecteur.listeMatVolumetric[0].SetColor("_Color",roueColor.listeCouleur[roueColor.index]);
+                            
+                        }
+                    }
+                     roueColor.ColorSpeed = roueColor.progression;
+                    if(projecteur.ListeProj.Count>0)
+                            projecteur.ListeProj[0].material.SetFloat("_ColorSpeed", roueColor.ColorSpeed);
+                    if(projecteur.listeMatVolumetric.Count>0)
+                     {
+                            foreach(Material tmp in projecteur.listeMatVolumetric)
+                            {
+                                tmp.SetFloat("_ColorSpeed", roueColor.ColorSpeed);
+                            }
+                     }
+                }
+                
+
+            }
+    }
+}

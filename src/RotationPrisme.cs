@@ -1,0 +1,143 @@
+using UnityEngine;
+
+/// <summary>
+/// Spins or indexes the prism parent, but continuous spin runs only while the Prisme effect on the
+/// same object is active.
+/// </summary>
+public class RotationPrisme : Effets {
+    public float valeurDmx;
+    public GameObject gaoPrisme;
+    public bool actif;
+
+    private Prisme effetPrisme;
+
+    private PresetData mPreset;
+    private float alpha;
+
+    private float alphaT;
+    private float sens = 1;
+
+
+    public override void Awake()
+    {
+        base.Awake();
+        nameEffets = "RotationPrisme";
+    }
+
+    // Use this for initialization
+    void Start () {
+        if(projecteur.ListeProj.Count>0)
+        {
+            gaoPrisme = projecteur.ListeProj[0].gameObject.transform.parent.gameObject;
+        }
+
+        // Found in Start so a missing Prisme just stops spinning rather than failing every frame.
+        effetPrisme = GetComponent<Prisme>();
+        if(effetPrisme == null)
+        {
+            Debug.Log(" effet prisme est null");
+        }
+    }
+
+    public override void Modifier(PresetData preset, int adresse)
+    {
+
+        if(adresse == -1)
+        {
+            actif = false;
+            return;
+        } 
+        mPreset = preset;    
+        if(mPreset.type==lpPresetType.LP_PR_PRISM_ROT)
+        {
+                        
+            valeurDmx = adresse;
+            actif = true;
+        }
+        if(mPreset.type==lpPresetType.LP_PR_PRISM_INDEX)
+        {
+            actif = false;
+            valeurDmx = adresse;
+            indexation();
+        }
+    }
+
+
+    public void Update()
+    {
+        if(ModeManager.mode == ModeManager.TypeMode._SIMULATOR )
+        {
+            if(actif && effetPrisme && effetPrisme.PrismeActif)
+                tourner();
+        }
+    }
+
+    public void tourner()
+    {
+         float val1 = mPreset.ParamMin * 0.1f;
+            float val2 = mPreset.ParamMax * 0.1f;
+            float val3 = 0.0f;
+            if (vitesseEffets >= 0.0f /* vitesse constante*/)
+            {
+                val3 = vitesseEffets / 10000.0f;
+            }
+            else
+            {
+                // valeurDmx is a float here, so the fraction is not cut to a whole number.
+                val3 =(valeurDmx - mPreset.valeurMin) / (mPreset.valeurMax - mPreset.valeurMin)
+                     * (val2 - val1) + val1;
+            }
+            if(val3<0.001f)
+            {
+                actif = false;
+            }
+            // Uses last frame's direction; sens is updated just below.
+            alpha = 1000 * val3 * Time.deltaTime * sens ;
+
+
+            if(mPreset.nType == 0)
+            {
+                sens = 1;
+            }
+            else if(mPreset.nType == 1)
+            {
+                sens = -1;
+            }
+            else if(mPreset.nType == 2)
+            {
+                // Back-and-forth mode tracks total turn in alphaT and reverses at 0 and 360
+                // degrees.
+                alphaT += alpha;
+                if(alphaT <= 0)
+                {
+                    sens = 1;
+                }
+                if(alphaT >= 360)
+                {
+                    sens = -1;
+                }
+            }
+
+            if(gaoPrisme)
+            {
+                gaoPrisme.transform.Rotate(0,0,alpha,Space.Self);    
+            }
+
+
+    }
+
+    public void indexation()
+    {
+        // Not offset by valeurMin, so the angle reaches 360 only when valeurDmx equals valeurMax -
+        // valeurMin.
+        float angle = 360f / (mPreset.valeurMax - mPreset.valeurMin) * valeurDmx;  
+        
+        if(gaoPrisme)
+        {
+            Quaternion quat = gaoPrisme.transform.localRotation;
+            // Only the Z angle is replaced so tilts set by the prism layout stay.
+            gaoPrisme.transform.localRotation = Quaternion.Euler(quat.eulerAngles.x,quat.eulerAngles.y,angle);
+        }
+
+    }
+}

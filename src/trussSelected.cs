@@ -1,0 +1,76 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// A candidate attachment point shown on a truss; hovering previews a truss there, clicking
+/// confirms it.
+/// </summary>
+public class trussSelected : MonoBehaviour
+{
+    public string path = "";
+    public Vector3 decalage;
+    public Transform parent;
+    public List<Quaternion> listePivot;
+    public int indice;
+    public TrussManager trussManager;
+    public GameObject attacher;
+
+
+
+    void Awake()
+    {
+        if (trussManager == null)
+            trussManager = GameObject.Find("Managers").GetComponent<TrussManager>();
+    }
+    // Use this for initialization
+    void Start()
+    {
+    }
+
+    public Vector3 getEulerAngle()
+    {
+        // An index outside listePivot yields zero rather than throwing.
+        if (indice >= 0 && indice < listePivot.Count)
+            return new Vector3(listePivot[indice].x, listePivot[indice].y, listePivot[indice].z);
+        return Vector3.zero;
+    }
+
+    public void OnMouseEnter()
+    {
+        Vector3 posA =  parent.transform.position;
+        Quaternion rotA =  transform.parent.rotation;
+        trussManager.placerTruss(posA, rotA, decalage, transform.position, this.gameObject);
+    }
+
+    public void OnMouseExit()
+    {
+        trussManager.DetruireTruss();
+    }
+    public void OnMouseDown()
+    {
+        // The marker is hidden whether or not the truss is validated, so it can only be used once.
+        if (trussManager.ValiderTruss(this.gameObject))
+            this.gameObject.SetActive(false);
+        else
+            this.gameObject.SetActive(false);
+
+
+        //on desactive toutes les fleches orthogonal pour réduire les calcul par la suite.
+        TrussAuto sauto = parent.gameObject.GetComponent<TrussAuto>();
+        if (sauto != null)
+        {
+            foreach (TrussAttach tat in sauto.ListeAttach)
+            {
+                foreach (trussSelected trusO in tat.ListeOrientation)
+                {
+                    //si c'est une truss orthogonal alors on sprime !!!
+                    if(Vector3.Distance(trusO.transform.position,this.gameObject.transform.position) < 0.01f){
+                        trusO.gameObject.SetActive(false);
+                    }
+                    
+                }
+
+            }
+        }
+    }
+}
