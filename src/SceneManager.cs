@@ -784,6 +784,14 @@ public class SceneManager : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// Queues the action to run after saving, given directly (used by the quit path).
+	/// </summary>
+	public void initActionSuivante(ActionSuivante action)
+	{
+		actionNext = action;
+	}
+
+	/// <summary>
 	/// Maps a UI index to the action to run after saving: 0 None, 1 Nouveau, 2 Ouvrir, 3 Quitter, 4
 	/// NouveauPatch, 5 OuvrirPatch. Other values leave the action unchanged.
 	/// </summary>
@@ -1040,12 +1048,12 @@ public class SceneManager : MonoBehaviour {
 				writer.WriteAttributeString ("type", Camera.main.orthographic.ToString ());
 
 				Vector3 v = Camera.main.gameObject.transform.position;
-				string camPos = v.x + "|" + v.y + "|" + v.z;
+				string camPosCam = v.x + "|" + v.y + "|" + v.z;
 				Quaternion q = Camera.main.gameObject.transform.rotation;
 
-				string camRot = q.x + "|" + q.y + "|" + q.z+ "|" + q.w;
-			writer.WriteAttributeString ("position", camPos);
-			writer.WriteAttributeString ("rotation", camRot);
+				string camRotCam = q.x + "|" + q.y + "|" + q.z+ "|" + q.w;
+			writer.WriteAttributeString ("position", camPosCam);
+			writer.WriteAttributeString ("rotation", camRotCam);
 			writer.WriteAttributeString("size",Camera.main.orthographicSize.ToString());
 
 			writer.WriteEndElement();
@@ -2764,8 +2772,8 @@ public class SceneManager : MonoBehaviour {
 			
 			string[] x2 = node.InnerText.Split ('|');
 			Vector3 p2 = new Vector3 (float.Parse (x2 [0]), float.Parse (x2 [1]), float.Parse (x2 [2]));
-			Quaternion q = Quaternion.Euler (p2);
-			GaoForCharger.transform.rotation = q;
+			Quaternion q2 = Quaternion.Euler (p2);
+			GaoForCharger.transform.rotation = q2;
 			break;
 		case "affecterParLight":
 			bool b=false;

@@ -172,7 +172,7 @@ public class WindowScene : MonoBehaviour
         GroupeManager grp = g.GetComponent<GroupeManager>();
         if (grp != null)
         {
-            if (grp.type == GroupeManager.TypeContenu._NONE)
+            if (grp.type == GroupeManager.TypeContenu._Undef)
             {
                 grp.setType();
             }

@@ -1,0 +1,46 @@
+/// <summary>
+/// Kind of a fixture channel, read from LPChannelType in the patch XML.
+/// </summary>
+// The numbers are the controller's LPChannelType codes (this order, from 0); the sample patches and the controller stand-in use the same.
+public enum lpChannelType
+{
+    LP_CH_NONE,
+    LP_CH_PAN,
+    LP_CH_TILT,
+    LP_CH_DIMMER,
+    LP_CH_COLOR_DIMMER,
+    LP_CH_SPEED,
+    LP_CH_FOCUS,
+    LP_CH_FROST,
+    LP_CH_RED,
+    LP_CH_GREEN,
+    LP_CH_BLUE,
+    LP_CH_CYAN,
+    LP_CH_MAGENTA,
+    LP_CH_YELLOW,
+    LP_CH_WHITE,
+    LP_CH_AMBER,
+    LP_CH_HUE,
+    LP_CH_SATURATION,
+    LP_CH_VALUE,
+    LP_CH_ZOOM,
+    LP_CH_IRIS,
+    LP_CH_SHUTTER,
+    LP_CH_PRISM,
+    LP_CH_PRISM_ROT,
+    LP_CH_PRISM_INDEX,
+    LP_CH_GOBO_WHEEL,
+    LP_CH_GOBO_ROT,
+    LP_CH_GOBO_INDEX,
+    LP_CH_GOBO_SHAKE,
+    LP_CH_GOBO_WHEEL_ROT,
+    LP_CH_COLOR_WHEEL,
+    LP_CH_COLOR_WHEEL_ROT,
+    LP_CH_LAMP,
+    LP_CH_FILTER,
+    LP_CH_SMOKE,
+    LP_CH_MACRO,
+    LP_CH_CONTROL,
+    LP_CH_ROLLER_X,
+    LP_CH_ROLLER_Y
+}
