@@ -78,9 +78,8 @@ public class TrussManager : MonoBehaviour
     /// </summary>
     void resoudre()
     {
-        foreach (GameObject g in Structure)
+        foreach (TrussAuto t in managerObjet.racineObjets.GetComponentsInChildren<TrussAuto>())
         {
-            TrussAuto t = g.GetComponent<TrussAuto>();
             if (t.path != string.Empty)
             {
                 t.target = trouver(t.path);

@@ -52,7 +52,7 @@ namespace UnityEngine
             time += frameTime;
             Input.BeginFrame();
             foreach (var c in LiveComponents())
-                if (c.enabledState && !c.started && !c.destroyed) { c.started = true; Call(c, "Start"); }
+                if (c.enabledState && !c.started && !c.destroyed && !pendingDestroy.Contains(c) && !pendingDestroy.Contains(c.gameObject)) { c.started = true; Call(c, "Start"); }
             Phase("FixedUpdate");
             Phase("Update");
             RunCoroutines(false);
