@@ -177,6 +177,24 @@ namespace UnityEngine
 
         public static void RegisterResource(string path, Object asset) { resources[path] = asset; }
 
+        /// <summary>Scene objects, inactive ones included (templates excluded): those named so, or at the path
+        /// "A/B/C" (A any object, then children by name); null or "" gives the roots. GameObject.Find sees active objects only.</summary>
+        public static List<GameObject> FindAll(string nameOrPath)
+        {
+            var found = new List<GameObject>();
+            var parts = string.IsNullOrEmpty(nameOrPath) ? new string[0] : nameOrPath.Split('/');
+            foreach (var g in objects)
+                if (parts.Length == 0 ? g.transform.parentT == null : g.objName == parts[0]) found.Add(g);
+            for (int i = 1; i < parts.Length; i++)
+            {
+                var next = new List<GameObject>();
+                foreach (var g in found)
+                    foreach (var c in g.transform.children) if (c.go.objName == parts[i]) next.Add(c.go);
+                found = next;
+            }
+            return found;
+        }
+
         // ---- input ---------------------------------------------------------------------------
 
         public static void SetScreen(int width, int height) { screenWidth = width; screenHeight = height; }
