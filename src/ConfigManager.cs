@@ -389,7 +389,9 @@ public class ConfigManager : MonoBehaviour {
 	{
 		qualite = int.Parse(infoGlobal["qualite"]);
 		ModifierQualite();
-		langManager.ChangeLangue(langManager.getType(int.Parse(infoGlobal["langue"])));
+		// SauverINI writes the enum value (1-7); other values are read as controller codes.
+		int langue = int.Parse(infoGlobal["langue"]);
+		langManager.ChangeLangue(langue >= 1 && langue <= 7 ? (LangueManager.TypeLangue)langue : langManager.getType(langue));
 		withCurrent = int.Parse(infoGlobal["resolutionX"]);
 		heightCurrent = int.Parse(infoGlobal["resolutionY"]);
 		

@@ -7,7 +7,7 @@ public class LangueManager : MonoBehaviour {
 	/// Column index in each CSV line equals the enum value, so column 0 is the key and 1 is French.
 	/// </summary>
 	static Dictionary<string,int> cq;
-	public static int current;
+	public static int current = (int)TypeLangue._Francais;
 
 	public enum TypeLangue
 	{
@@ -73,8 +73,7 @@ public class LangueManager : MonoBehaviour {
 
 	}
 	/// <summary>
-	/// Only switches the menu bar; the dictionary reloads through ChangeCurrentLangue. Spanish has
-	/// no case and falls to English.
+	/// Only switches the menu bar; the dictionary reloads through ChangeCurrentLangue.
 	/// </summary>
 	public void ChangeLangue(TypeLangue type)
 	{
@@ -93,6 +92,9 @@ public class LangueManager : MonoBehaviour {
 		break;
 		case TypeLangue._Japonais:
 			menuBar.ChangerLangueJaponais ();
+		break;
+		case TypeLangue._Espagnol:
+			menuBar.ChangerLangueEspagnol ();
 		break;
 		case TypeLangue._Russe:
 			menuBar.ChangerLangueRusse ();

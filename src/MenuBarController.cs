@@ -511,7 +511,7 @@ public class MenuBarController : MonoBehaviour {
 		switch (indice) {
 		case 0:
 			if (managerOEM.idOem == IdOEM.OEM_PELBETEC_LIGHTING) {
-				chemin = Application.dataPath + "/../../Manuals/How to create a stage.pdf";
+				chemin = Application.dataPath + add + "/../Manuals/How to create a stage.pdf";
 			} else {
 				// For example, on Windows without that OEM, index 0 gives dataPath +
 				// "/../Manuals/studio/en/How to create a stage.pdf".

@@ -71,6 +71,7 @@ public class Scene
         EngineLoop.dataPath = Path.Combine(s.root, "Visualiseur3D_Data");
         foreach (var d in new[] { "Visualiseur3D_Data", "Media/Screenshots3D", "Media/Videos" })
             Directory.CreateDirectory(Path.Combine(s.root, d));
+        CameraStart.LinkFfmpeg(s.root);
         s.Construct();
         return s;
     }
@@ -349,7 +350,7 @@ public class Scene
         om.sceneManager = sm; om.managerTruss = truss; om.managerOem = oem; om.camMouseOrbit = orbit;
         om.myVert = new Color(0, 0.6f, 0, 1);
         pm.objManager = om; pm.client = socketClient; pm.managerProfile = profiles; pm.modeManager = mode;
-        pm.tabPrefab = new GameObject[31];
+        pm.tabPrefab = Fixtures.Build();
         mode.sceneManager = sm; mode.managerObjet = om; mode.patchManager = pm; mode.camManager = camManager; mode.client = socketClient;
         oem.sceneManager = sm; oem.config = cfg; oem.langManager = langueManager; oem.win = onTop; oem.managerSkin = skins;
         var csv = new TextAsset(File.ReadAllText(Path.Combine(root, "Localisation.csv"))) { name = "Localisation" };
@@ -361,6 +362,7 @@ public class Scene
 
         BuildUi();
         BuildPrefabs();
+        Editing.Wire(this);
         FillPlaceholders();
 
         // Activation (ENGINE.md B2, WIRING.md §4): found-by-name objects and cameras, managers, UI, then ConfigManager and SocketClient.
@@ -492,7 +494,8 @@ public class Scene
 
         var w = cfg.windowConfirmation = Window("FenetreConfirmation", "quitter_question");
         Btn(w, "OK", cfg.confirmationQuitterOK, "bouton_ok");
-        Btn(w, "Annuler", cfg.confirmationCancel, "bouton_annuler");
+        var confirmation = w;   // no code hides it: its Cancel button does (ConfigManager.confirmationCancel)
+        Btn(w, "Annuler", () => { cfg.confirmationCancel(); confirmation.SetActive(false); }, "bouton_annuler");
         w = sm.panelChoixSave = pm.panelChoixSave = Window("PanelChoixSave", "sauver_question");
         var conf = w.AddComponent<TypeConfirmation>();
         conf.sceneManager = sm;
@@ -876,6 +879,7 @@ public class Scene
             pyramide,
             Shape(Template("Plane_Double", false), DoublePlane("Plane_Double")) });
         ig.listeObjetInterne.AddRange(ig.listePrefab);
+        Editing.ShapeSizes(ig.listePrefab);
 
         // A 1 m truss along x; at each end an attach point (hidden until the truss panel opens)
         // holding three markers: straight on, up, sideways.
