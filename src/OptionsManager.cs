@@ -34,8 +34,15 @@ public class OptionsManager : MonoBehaviour {
 
     public void testerConnexion()
     {
-        // Only starts the search; the label stays as it is until Refresh is called again.
-        client.broadcast();
+        // Only starts the search; the label stays as it is until Refresh is called again. The
+        // sockets of the previous search still hold port 8022: they are closed first, without
+        // sending CLOSE to the controller, then the handshake of the protocol in use runs again.
+        bool send = client.sendClosed;
+        client.sendClosed = false;
+        client.fermerClient();
+        client.sendClosed = send;
+        client.IPLogiciel = false;
+        if (client.VersionCom == 1) client.broadcastV2(); else client.broadcast();
     }
 
     public void AfficherAdresseIpDisponible()

@@ -395,13 +395,16 @@ public class PatchManager : MonoBehaviour {
 					nameProfile = listeFixture [i].name.Substring (0, listeFixture [i].name.IndexOf ("."));
 					quater = Quaternion.identity;
 					dimens = new Vector3 (-1, -1, -1);
+					// A new fixture takes its settings from its profile, not from the fixture
+					// restored before it.
+					p = null;
 					listeSousObj.Clear ();
 					listeCol.Clear ();
 
 					// A new profile starts a new row 0.8 higher in y, back at the original x and
-					// z. id 0 is excluded, so the first fixture does not lift the first row. For
-					// example, three profile types placed in turn sit at y = 0.8, 1.6 and 2.4.
-					if ((id > 0) && (nameProfile != nameFixt)) {
+					// z. The first fixture (i 0) does not lift the first row. For example, three
+					// profile types placed in turn sit at y = 0.8, 1.6 and 2.4.
+					if ((i > 0) && (nameProfile != nameFixt)) {
 						position.x = posOrigine.x;
 						position.y += 0.8f;
 						position.z = posOrigine.z;
@@ -418,10 +421,10 @@ public class PatchManager : MonoBehaviour {
 
 					compteurX++;
 				}
-				// AjouterProjecteur appends to listeProjecteur only on success. The
-				// listeProjecteur[i] accesses below therefore assume that every earlier fixture
-				// was created and that kept clones sit after the new ones.
+				// AjouterProjecteur appends to listeProjecteur only on success, after the clones
+				// kept by DetruireAllProjecteur: the fixture just added is the last one.
 				AjouterProjecteur (listeFixture [i], position, quater, listeSousObj, tabParam, listeCol, dimens, p);
+				Projecteur ajoute = listeProjecteur [listeProjecteur.Count - 1];
 
 				// A negative index means the fixture is not part of any matrix read from the XML.
 				int indiceMatInfo = objManager.getMatrixInfoIndex (listeFixture [i].idMatrice);
@@ -435,10 +438,10 @@ public class PatchManager : MonoBehaviour {
 					}
 					// The matrix grid keeps a reference to the fixture at its X/Y cell, and the
 					// fixture keeps its cell. Both directions are needed for later repositioning.
-					objManager.MatriceManager[indiceMatInfo].positionProj[listeFixture[i].indiceXmat,listeFixture[i].indiceYmat] = listeProjecteur[i];
-					listeProjecteur[i].idMatrix = listeFixture[i].idMatrice;
-					listeProjecteur[i].matricePosX = listeFixture[i].indiceXmat;
-					listeProjecteur[i].matricePosY = listeFixture[i].indiceYmat;
+					objManager.MatriceManager[indiceMatInfo].positionProj[listeFixture[i].indiceXmat,listeFixture[i].indiceYmat] = ajoute;
+					ajoute.idMatrix = listeFixture[i].idMatrice;
+					ajoute.matricePosX = listeFixture[i].indiceXmat;
+					ajoute.matricePosY = listeFixture[i].indiceYmat;
 					objManager.MatriceManager[indiceMatInfo].id = listeFixture[i].idMatrice;
 					objManager.MatriceManager[indiceMatInfo].nouveau = newMat;
 				}
@@ -446,13 +449,13 @@ public class PatchManager : MonoBehaviour {
 				// Group membership is applied once per fixture and then reset. This keeps the
 				// group from leaking onto the next fixture, which may have no saved transform.
 				if (indiceGrp != -1) {
-					objManager.MettreDansGroupe (nomGrp, listeProjecteur [i].gameObject, indiceGrp,posGrp);
+					objManager.MettreDansGroupe (nomGrp, ajoute.gameObject, indiceGrp,posGrp);
 					indiceGrp = -1;
 				}
 
 				// The next fixture is placed one scaled collider width plus 20% further along x.
 				// For example, a 0.5 wide collider at scale 1 advances x by 0.6.
-				position.x += listeProjecteur [i].GetComponent<BoxCollider> (). size.x * 1.2f*listeProjecteur [i].transform.localScale.x;
+				position.x += ajoute.GetComponent<BoxCollider> (). size.x * 1.2f*ajoute.transform.localScale.x;
 				// This is remembered so that the next iteration can detect a change of profile.
 				nameFixt = nameProfile;
             } else if(SocketClient.limited <= 0){
@@ -491,11 +494,12 @@ public class PatchManager : MonoBehaviour {
 			windowScene.updateListe ();
 		}
 
-		// Each clone is rebuilt from the non-clone at the same start address, so that it picks up
-		// that fixture's new profile and channels.
+		// Each clone not built yet (read from a scene file: no channels) is built from the non-clone
+		// at the same start address, with that fixture's profile and channels. Built clones are
+		// kept as they are: building again would add a second set of beams, materials and channels.
 		foreach (Projecteur p2 in listeProjecteur) {
-			if(p2.isClone){
-				Projecteur projModelInitial = getProjecteur(p2.adresseDmxDepart);
+			if(p2.isClone && p2.listeChannel.Count == 0){
+				Projecteur projModelInitial = getProjecteur(p2.adresseDmxDepart,p2.univers);
 				if(projModelInitial != null){
 					p2.profile = projModelInitial.profile;
 					if (p2.prof3D == null) {
@@ -744,8 +748,8 @@ public class PatchManager : MonoBehaviour {
 				endFrost = 65535;
 			}
 			if(canal.bMSB || (!canal.bLSB && !canal.bMSB)){
-				// Frost channels get a preset of type LP_PR_FOCUS, so they drive the Focus effect.
-				preset = new Preset (0, endFrost, lpPresetType.LP_PR_FOCUS, 0, 1);
+				// A frost level in percent, as the Frost effect reads it (0 to 100 widens the beam up to 2x).
+				preset = new Preset (0, endFrost, lpPresetType.LP_PR_FROST, 0, 100);
 				canal.AjouterPreset (preset);
 			}
 			break;
@@ -823,10 +827,8 @@ public class PatchManager : MonoBehaviour {
 			canal.AjouterPreset (preset);
 			break;
 		case lpChannelType.LP_CH_PRISM:
-			// The prism default is 0 to 10 with no prism (open type), then 11 to 255 with prism
-			// type 2.
-			preset = new Preset (0, 10, lpPresetType.LP_PR_SHUTTER_OPEN);
-			canal.AjouterPreset (preset);
+			// The prism default is 0 to 10 with no prism (no preset: the prism is switched off),
+			// then 11 to 255 with prism type 2.
 			preset = new Preset (11, 255, lpPresetType.LP_PR_PRISM, 0,100,0);
 			preset.nFunction = 0;
 			preset.nTypePrisme = 2;
@@ -1254,7 +1256,7 @@ public class PatchManager : MonoBehaviour {
 							preset = new Preset (min, max, lpPresetType.LP_PR_SHUTTER_OPEN);
 							canal.AjouterPreset (preset);
 						} else {
-							preset = new Preset (min, max, lpPresetType.LP_PR_GOBO, "System/Gobos/open.png");
+							preset = new Preset (min, max, lpPresetType.LP_PR_GOBO, "System/Gobos/Open.png");
 							canal.AjouterPreset (preset);
 						}
 						break;
@@ -1487,8 +1489,9 @@ public class PatchManager : MonoBehaviour {
                             {
 								// Each library starts with no matrix, so a fixture only joins a
 								// matrix declared by its own library.
-								LPMatrixId = -1;
-								GetParam("LPMatrixId", out LPMatrixId);
+								if (!GetParam("LPMatrixId", out LPMatrixId)) {
+									LPMatrixId = -1;
+								}
 
 								string nameP;
 								GetParam("LPName", out nameP);
@@ -1719,10 +1722,9 @@ public class PatchManager : MonoBehaviour {
 
                                 fixture.nomProfile = profile.nomProfile;
 
-								// Fixtures inherit the matrix of the library they are declared in.
-								if(LPMatrixId != -1){
-									fixture.idMatrice = LPMatrixId;
-								}
+								// Fixtures inherit the matrix of the library they are declared in (-1:
+								// none, also for a matrix with id 0 elsewhere in the patch).
+								fixture.idMatrice = LPMatrixId;
                                 listeFixture.Add(fixture);
 
                                 break;
@@ -1836,7 +1838,7 @@ public class PatchManager : MonoBehaviour {
 				int adr = listeProjecteur[i].adresseDmxDepart;
 				// A clone with address 0 is always kept.
 				if(adr >0){
-				Projecteur projPatched = getProjecteur(adr);
+				Projecteur projPatched = getProjecteur(adr,listeProjecteur[i].univers);
 					if(projPatched !=null){
 						string nameRef = projPatched.nomProj;
 						// Names are compared up to the first dot, so a clone survives only while
@@ -1868,12 +1870,12 @@ public class PatchManager : MonoBehaviour {
 		foreach (GameObject gao in objManager.listeObjets) {
 			if (gao.tag == "GROUPE") {
 				GroupeManager gm = gao.GetComponent<GroupeManager> ();
-				Identifiant.supprimerIdentifiant(gm.id);
 				if (gm != null) {
 					// Destroyed children compare equal to null, and a group left empty is
-					// destroyed.
+					// destroyed and frees its id; kept groups keep theirs.
 					gm.listeFils.RemoveAll (g => g == null);
 					if (gm.listeFils.Count == 0) {
+						Identifiant.supprimerIdentifiant(gm.id);
 						DestroyImmediate (gao);
 					}
 				}
@@ -2086,6 +2088,9 @@ public class PatchManager : MonoBehaviour {
 
 	public void AjouterProjecteur(Profile p,Vector3 pos,Quaternion q,List<Vector3> liste,int[] tabParam,List<Color> listeCol,int adresse,int id,int univers,string nom,bool iPan,bool iTilt,
 	                                 Profile3D p3d=null){
+		// Gobo wheel numbering restarts for every fixture, as in AjouterProjecteur(Fixture...).
+		lastIndexChannel = -1;
+		numRoue = 0;
 		if (p != null) {
 			GameObject prefab = getPrefabViaPatch(p);
 			
@@ -2307,11 +2312,11 @@ public class PatchManager : MonoBehaviour {
 		p.isClone = true;
 	}
 
-	Projecteur getProjecteur(int adresse){
+	Projecteur getProjecteur(int adresse,int univers){
 		foreach (Projecteur p in listeProjecteur) {
 			// Clones are excluded, so a clone is only ever resolved to the patched fixture at that
-			// address.
-			if(p.adresseDmxDepart == adresse && !p.isClone){
+			// address in its universe.
+			if(p.adresseDmxDepart == adresse && p.univers == univers && !p.isClone){
 				return p;
 			}
 		}
@@ -2319,6 +2324,9 @@ public class PatchManager : MonoBehaviour {
 	}
 
 	public void InitProjecteur(Projecteur proj,Profile3D p3d){
+		// Gobo wheel numbering restarts for every fixture, as in AjouterProjecteur(Fixture...).
+		lastIndexChannel = -1;
+		numRoue = 0;
 
 		proj.init(p3d);
 		if(proj.typeproj == Projecteur.TypeProjecteur._Glow){

@@ -181,7 +181,7 @@ public class SocketClient : MonoBehaviour
 
     void Update()
     {
-        if (verifLimited > 1)
+        if (verifLimited > 0)
         {
             if (verifLimited == 1)
             {
@@ -549,7 +549,8 @@ public class SocketClient : MonoBehaviour
                         bufferTotal = new byte[tailleBuUfferT];
                         if (verifierAdresseIp())
                         {
-
+                            // Connected: the options window shows the link On (OptionsManager.Refresh).
+                            IPLogiciel = true;
                             IPEndPoint ep = new IPEndPoint(IPAddress.Parse(AdresseIPLogiciel), 8021);
                             byte[] mess1 = new byte[1];
                             mess1[0] = MSG_TYPE_DMX_OFF;
