@@ -166,6 +166,8 @@ public class ModeManager : MonoBehaviour {
 
 	public void AfficherCacherAdresseDmx()
 	{
+		// Fixtures built later (PatchManager.AjouterProjecteur) read the choice from here.
+		ConfigManager.showAdresse = ShowAdresseDmx.isOn;
 		patchManager.ChangerAdresseDMX (ShowAdresseDmx.isOn);
 
 	}

@@ -333,6 +333,7 @@ public class Scene
         var bg = Add<BoxCollider>(background);
         bg.size = new Vector3(1000, 0.1f, 1000);
         movePos.cam = mainCamera; movePos.gizmos = axes;
+        CameraStart.BuildViewGizmo(axes, mainCamera);
 
         // ---- cameras ----
         camManager.cam = cam; camManager.cam2 = cam2; camManager.moveCam = movePos;
@@ -730,6 +731,7 @@ public class Scene
         ig.dimX = Field(w, "DimX", "1", v => ig.modifierSizeX());
         ig.dimY = Field(w, "DimY", "1", v => ig.modifierSizeY());
         ig.dimZ = Field(w, "DimZ", "1", v => ig.modifierSizeZ());
+        foreach (var f in new[] { ig.dimX, ig.dimY, ig.dimZ }) f.gameObject.AddComponent<InputFieldEvent>();   // read by modifierSizeX/Y/Z
         ig.isEmitter = Tog(w, "Emetteur", false);
         var apercu = Child(w, "Apercu");
         apercu.AddComponent<RawImage>();
