@@ -153,6 +153,7 @@ public class CameraAnimator : MonoBehaviour
 			if(enregistrement)
 			{
 				movie.activer(false);
+				panelCamera.GetComponent<RectTransform>().anchoredPosition=new Vector2(0,95);
 			}
 		}
 	}
@@ -211,7 +212,9 @@ public class CameraAnimator : MonoBehaviour
 		gg.GetComponent<InfosCamera>().tr = tr;
 		listeUIkey.Add(gg);
 		parentForInfos.GetComponent<RectTransform>().sizeDelta = new Vector2 (decalx,140);
-		RawImage im2 = gg.GetComponentInChildren<RawImage> ();
+		// Read through InfosCamera: a key loaded with the camera panel closed sits in an inactive
+		// hierarchy, where GetComponentInChildren finds nothing.
+		RawImage im2 = gg.GetComponent<InfosCamera>().image;
 		if(im2 != null)
 		{
 			im2.texture = texDefault;
@@ -303,8 +306,7 @@ public class CameraAnimator : MonoBehaviour
 	}
 	/// <summary>
 	/// Converts an x position inside the strip to a slot index, 105 units per slot; for example x =
-	/// 320 gives slot 3. The result is clamped to 0..Count, and Count itself is one past the last
-	/// key.
+	/// 320 gives slot 3. The result is clamped to 0..Count-1, the slot of the last key.
 	/// </summary>
 	int GetIndexImage(Vector2 pos)
 	{
@@ -312,8 +314,8 @@ public class CameraAnimator : MonoBehaviour
 		
 		if (indice < 0)
 						indice = 0;
-		if (indice > listeKey.Count)
-						indice = listeKey.Count;
+		if (indice > listeKey.Count-1)
+						indice = listeKey.Count-1;
 
 		return indice;
 	}

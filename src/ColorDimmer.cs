@@ -165,10 +165,10 @@ public class ColorDimmer : Effets
         if (mPreset != null)
         {
             // Maps the raw value linearly from [valeurMin, valeurMax] to [ParamMin, ParamMax];
-            // results above 1 are taken as percentages, e.g. 128 on 0..255 to 0..100 gives 50.2,
+            // a ParamMax above 1 is a percent range, e.g. 128 on 0..255 to 0..100 gives 50.2,
             // returned as 0.502. valeurMin equal to valeurMax divides by zero.
             float val = ((float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (mPreset.ParamMax - mPreset.ParamMin) + mPreset.ParamMin;
-            if (val <= 1)
+            if (mPreset.ParamMax <= 1)
                 return val;
             else
                 return (val / 100.0f);
@@ -199,14 +199,16 @@ public class ColorDimmer : Effets
         if (projecteur.matForGlow != null)
         {
             // surfaceled is read before the null test below, so a missing SurfaceLed throws here.
+            // LED cell indexCurrent is pixel (i % nbX, nbY-1-i/nbX), as in Trichromie.
             Texture2D tex = surfaceled.texDyn;
-            Color currCol = tex.GetPixel(0, 0);
+            int x = indexCurrent % surfaceled.nbX;
+            int y = (surfaceled.nbY - 1) - indexCurrent / surfaceled.nbX;
             coul = getColor();
             melangeur.melangerAll();
             Color coulTemp = melangeur.colorRes;
             if (surfaceled != null)
             {
-                tex.SetPixel(0, 0, coulTemp);
+                tex.SetPixel(x, y, coulTemp);
             }
             tex.Apply();
         }

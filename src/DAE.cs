@@ -20,7 +20,9 @@ public class DAE : MonoBehaviour {
 	public bool MakeCollider;
 	public bool SaveToProject;
 	public Vector3 size, center;
-	public string[] strTextures = new string[0];
+	// Null until the file is loaded (ImportGeneric.initTexture tests it): not a serialized field.
+	[NonSerialized]
+	public string[] strTextures;
 
 	private Dictionary<string, XmlElement> ids = new Dictionary<string, XmlElement>();
 	private Dictionary<string, Texture2D> textures = new Dictionary<string, Texture2D>();

@@ -166,7 +166,7 @@ public class Dimmer : Effets
             if (mPreset.type == lpPresetType.LP_PR_DIMMER)
             {
                 // Same mapping as getValeur in ColorDimmer: linear to [ParamMin, ParamMax],
-                // divided by 100 when above 1.
+                // divided by 100 when ParamMax is above 1 (a percent range).
                 dimmer = getValeur(valeurCourante);
                 if (projecteur.listeMatVolumetric.Count > indexCurrent)
                 {
@@ -193,10 +193,10 @@ public class Dimmer : Effets
         if (mPreset != null)
         {
             float val =  ((float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (mPreset.ParamMax - mPreset.ParamMin) + mPreset.ParamMin;
-            if (val <= 1)
+            if (mPreset.ParamMax <= 1)
                 return val;
             else
-                return (val /100.0f);
+                return (val / 100.0f);
         }
         else
             return ((float)valeurDmx / limiteMax);

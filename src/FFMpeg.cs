@@ -18,7 +18,7 @@ public class FFMpeg : MonoBehaviour
 
     /// <summary>
     /// TempPath and VideoPath hold folder names set beforehand and are turned into full paths once
-    /// here. The video's timestamp is fixed at this point.
+    /// here. Each video is named when it is encoded.
     /// </summary>
     void Start()
     {
@@ -29,7 +29,7 @@ public class FFMpeg : MonoBehaviour
             ajoutChemin = "/../";
         }
         TempPath = Application.dataPath + ajoutChemin + "../" + TempPath + "/img_";
-        VideoPath = Application.dataPath + ajoutChemin + VideoPath + "/Movie_" + System.DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss") + ".avi";        
+        VideoPath = Application.dataPath + ajoutChemin + VideoPath;
     }
 
     public void Encode()
@@ -45,7 +45,7 @@ public class FFMpeg : MonoBehaviour
         // size, at 1500 kbit/s.
         Process encode = Shell(
             Path.Combine(Application.dataPath + ajoutChemin+ "../", "ffmpeg"+addMac), string.Format
-          ("-r {0} -i \"{1}%04d.png\" -filter:v \"scale=" + ResolX.ToString() + ":" + ResolY.ToString() + "\" -b {2}k \"{3}\"", 25 /*fps framerate*/, TempPath, 1500 /* bitrate */, VideoPath)
+          ("-r {0} -i \"{1}%04d.png\" -filter:v \"scale=" + ResolX.ToString() + ":" + ResolY.ToString() + "\" -b {2}k \"{3}\"", 25 /*fps framerate*/, TempPath, 1500 /* bitrate */, VideoPath + "/Movie_" + System.DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss") + ".avi")
         );
 
         encode.Exited += new System.EventHandler(OnFfmpegExited);

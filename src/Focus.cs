@@ -18,15 +18,17 @@ public class Focus : Effets
 	public override void Modifier(PresetData preset, int adresse)
     {
 
-        // The raw value is used with no preset mapping, always divided by 255, so a 16-bit value
-        // gives a level far above 1.
+        // The value is mapped linearly from the preset's range onto ParamMin..ParamMax (0..1 for
+        // the default preset, 8 or 16 bits); leaving the preset (-1) gives 0.
         valeurDmx = adresse;
+        float focus = 0;
+        if (adresse != -1)
+            focus = ((float)(valeurDmx - preset.valeurMin) / (float)(preset.valeurMax - preset.valeurMin)) * (preset.ParamMax - preset.ParamMin) + preset.ParamMin;
 
-        
-        // Only the first beam and volumetric material get focus.
-        if (projecteur.listeMatVolumetric.Count > 0)
-            projecteur.listeMatVolumetric[0].SetFloat("_Focus", (float)valeurDmx / 255.0f);
-        if (projecteur.ListeProj.Count > 0)
-            projecteur.ListeProj[0].material.SetFloat("_Focus", (float)valeurDmx / 255.0f);
+        // Every beam and volumetric material gets focus.
+        foreach (Material m in projecteur.listeMatVolumetric)
+            m.SetFloat("_Focus", focus);
+        foreach (Projector p in projecteur.ListeProj)
+            p.material.SetFloat("_Focus", focus);
     }
 }

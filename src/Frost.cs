@@ -62,9 +62,9 @@ public class Frost : Effets
     }
     void Pulse()
     {
-        // With the overrides above the period runs from 1 at valeurMin to 0 at valeurMax, where c
-        // divides by zero.
-        float duree = (((float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (mPreset.ParamMax - mPreset.ParamMin) + mPreset.ParamMin);
+        // With the overrides above the period runs from 1 s at valeurMin down to 0 at valeurMax;
+        // it is kept at 0.05 s or more so c stays a number.
+        float duree = Mathf.Max(0.05f, (((float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (mPreset.ParamMax - mPreset.ParamMin) + mPreset.ParamMin));
         float amplitude = mPreset.LevelMax - mPreset.LevelMin;
 		// c is taken before temps moves, so it lags one frame.
 		float c = temps/duree * amplitude + mPreset.LevelMin;

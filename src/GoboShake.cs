@@ -51,15 +51,17 @@ public class GoboShake : Effets
     }
 
     /// <summary>
-    /// When the preset targets another channel, uses the shake property name of that channel's
-    /// first gobo-shake preset; the cast assumes that preset's effect is a RoueGobos.
+    /// When the preset targets another channel, uses the shake property name of the wheel of that
+    /// channel's first gobo preset (its effect is a RoueGobos).
     /// </summary>
     void ModifierTarget()
     {
+        if (mPreset.Target < 0 || mPreset.Target >= projecteur.listeChannel.Count)
+            return;
         ChannelData channel = projecteur.listeChannel[mPreset.Target];
         foreach (PresetData preset in channel.listePreset)
         {
-            if (preset.type == lpPresetType.LP_PR_GOBO_SHAKE)
+            if (preset.type == lpPresetType.LP_PR_GOBO)
             {
                 nomParam = (preset.effets as RoueGobos).nomParamShake;
                 break;

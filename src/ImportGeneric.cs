@@ -713,8 +713,8 @@ public class ImportGeneric : MonoBehaviour {
 					// theGameObject.
 					detruire();
 					// Copies are laid out side by side along X, spaced by the box width times
-					// dim.x; with a width of 2 and dim.x of 1.5, each step is 3.
-					offsetBbox.x+=dimBox.x*dim.x;
+					// the scale; with a width of 2 and a scale of 1.5, each step is 3.
+					offsetBbox.x+=dimBox.x*g.transform.localScale.x;
 				}
 			} else {
 				Debug.Log("==> limited nbobjet ");
@@ -734,17 +734,20 @@ public class ImportGeneric : MonoBehaviour {
 			if (ObjScript.strTextures != null) {
 				gs.nametexture= new string[ObjScript.strTextures.Length];
 				for (int i=0; i<ObjScript.strTextures.Length; i++) {
-					string noFile=ObjScript.strTextures[i].Replace("file:///",string.Empty);
+					string noFile=ObjScript.strTextures[i].Replace("file://",string.Empty);
 					string nameTex=Path.GetFullPath(noFile);
 					gs.nametexture[i]=nameTex;
 				}
 			}
 		}
 		if (gg.name.Contains(".dae")|| gg.name.Contains(".DAE") ) {
-			for (int i=0;i<DaeScript.strTextures.Length;i++) {
-					string s=Path.GetFullPath(DaeScript.strTextures[i]);
-				Debug.Log(" texture name : " + s);
-                    gs.nametexture [i] =s;
+			if (DaeScript != null && DaeScript.strTextures != null) {
+				gs.nametexture = new string[DaeScript.strTextures.Length];
+				for (int i=0;i<DaeScript.strTextures.Length;i++) {
+						string s=Path.GetFullPath(DaeScript.strTextures[i]);
+					Debug.Log(" texture name : " + s);
+	                    gs.nametexture [i] =s;
+				}
 			}
 		} 
 	}
@@ -1039,6 +1042,7 @@ public class ImportGeneric : MonoBehaviour {
 			float nb = 0;
 			bool res = float.TryParse(dimX.text, out nb);
 			if (res) {
+				nb = ConvertisseurManager.Convert(nb);
 				Vector3 depart = theGameObject.GetComponent<GizmoSelect>().dimDepart;
 				// Scale is the wanted size divided by the measured starting size: wanted 2 with a
 				// start of 0.5 gives a scale of 4.
@@ -1054,6 +1058,7 @@ public class ImportGeneric : MonoBehaviour {
 			float nb = 0;
 			bool res = float.TryParse(dimY.text, out nb);
 			if (res) {
+				nb = ConvertisseurManager.Convert(nb);
 				Vector3 depart = theGameObject.GetComponent<GizmoSelect>().dimDepart;
 				theGameObject.transform.localScale = new Vector3(theGameObject.transform.localScale.x, nb / depart.y, theGameObject.transform.localScale.z);
 				theGameObject.GetComponent<GizmoSelect>().dimActuel.y = nb;
@@ -1067,6 +1072,7 @@ public class ImportGeneric : MonoBehaviour {
 			float nb = 0;
 			bool res = float.TryParse(dimZ.text, out nb);
 			if (res) {
+				nb = ConvertisseurManager.Convert(nb);
 				Vector3 depart = theGameObject.GetComponent<GizmoSelect>().dimDepart;
 				theGameObject.transform.localScale = new Vector3(theGameObject.transform.localScale.x, theGameObject.transform.localScale.y, nb / depart.z);
 				theGameObject.GetComponent<GizmoSelect>().dimActuel.z = nb;
@@ -1077,6 +1083,7 @@ public class ImportGeneric : MonoBehaviour {
 	public void modifierSizeXmoins(){
 		float nb=0;
 		bool res=float.TryParse(dimX.text,out nb);
+		nb=ConvertisseurManager.Convert(nb);
 		// The minus buttons only act above 0.1, so the size stays positive.
 		if (res && nb>0.1f) {
 			nb-=0.1f;
@@ -1089,6 +1096,7 @@ public class ImportGeneric : MonoBehaviour {
 	public void modifierSizeXplus(){
 		float nb=0;
 		bool res=float.TryParse(dimX.text,out nb);
+		nb=ConvertisseurManager.Convert(nb);
 		if (res) {
 			nb+=0.1f;
 			dimX.text=ConvertisseurManager.Get(nb,2);
@@ -1100,6 +1108,7 @@ public class ImportGeneric : MonoBehaviour {
 	public void modifierSizeYmoins(){
 		float nb=0;
 		bool res=float.TryParse(dimY.text,out nb);
+		nb=ConvertisseurManager.Convert(nb);
 		if (res && nb>0.1f) {
 			nb-=0.1f;
 			dimY.text=ConvertisseurManager.Get(nb,2);
@@ -1111,6 +1120,7 @@ public class ImportGeneric : MonoBehaviour {
 	public void modifierSizeYplus(){
 		float nb=0;
 		bool res=float.TryParse(dimY.text,out nb);
+		nb=ConvertisseurManager.Convert(nb);
 		if (res) {
 			nb+=0.1f;
 			dimY.text=ConvertisseurManager.Get(nb,2);
@@ -1123,6 +1133,7 @@ public class ImportGeneric : MonoBehaviour {
 	public void modifierSizeZmoins(){
 		float nb=0;
 		bool res=float.TryParse(dimZ.text,out nb);
+		nb=ConvertisseurManager.Convert(nb);
 		if (res && nb>0.1f) {
 			nb-=0.1f;
 			dimZ.text=ConvertisseurManager.Get(nb,2);
@@ -1134,6 +1145,7 @@ public class ImportGeneric : MonoBehaviour {
 	public void modifierSizeZplus(){
 		float nb=0;
 		bool res=float.TryParse(dimZ.text,out nb);
+		nb=ConvertisseurManager.Convert(nb);
 		if (res) {
 			nb+=0.1f;
 			dimZ.text=ConvertisseurManager.Get(nb,2);

@@ -36,11 +36,12 @@ public class Iris : Effets
         mPreset = preset;
         valeurCourante = adresse;
 
-        // An address of -1 turns pulsing off and opens the projection fully, while the volumetric
-        // materials get the last stored iris value.
+        // An address of -1 turns pulsing off and opens the iris fully, on the projection and the
+        // volumetric materials alike.
         if (adresse == -1)
         {
             ModePulse = false;
+            iris = 1f;
             if (projecteur.listeMatVolumetric.Count > 0)
             {
                 foreach (Material m in projecteur.listeMatVolumetric)
@@ -50,7 +51,7 @@ public class Iris : Effets
             }
             if (projecteur.ListeProj.Count > 0)
             {
-                projecteur.ListeProj[0].material.SetFloat("_Iris", 1f);
+                projecteur.ListeProj[0].material.SetFloat("_Iris", iris);
             }
             return;
         }

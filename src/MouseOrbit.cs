@@ -35,13 +35,6 @@ public class MouseOrbit : MonoBehaviour {
 
     public SceneManager sceneManager;
 
-    void Start()
-    {
-        var angles = transform.eulerAngles;
-        x = angles.y;
-        y = angles.x;
-    }
-
     void Update()
     {
         
@@ -181,7 +174,7 @@ public class MouseOrbit : MonoBehaviour {
     {
         if (Camera.main.isOrthoGraphic)
         {
-            Camera.main.orthographicSize += val;
+            Camera.main.orthographicSize -= val;
         }
         else
         {

@@ -93,8 +93,9 @@ public class MouvementPan : Effets {
             float valeurMin = projecteur.listeChannel[indexChannel].getValeurMin(mPreset);
 
             // Maps the channel value onto ±AmpliPan/2 about the centre. For example, with AmpliPan
-            // 540 the angle runs from -270 to roughly +270.
-            angleAAtteindre = (((2f * ((valeurDmx - mPreset.valeurMin) / (valeurMax - valeurMin - 1f))) - 1f) * (projecteur.prof3D.AmpliPan * 0.5f));
+            // 540 the angle runs from -270 to roughly +270; an inverted pan (invPan -1) runs the
+            // other way.
+            angleAAtteindre = (((2f * ((valeurDmx - mPreset.valeurMin) / (valeurMax - valeurMin - 1f))) - 1f) * (projecteur.prof3D.AmpliPan * 0.5f)) * projecteur.invPan;
         }
 
         //prevoir la vitesse pan

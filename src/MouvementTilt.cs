@@ -10,7 +10,7 @@ public class MouvementTilt : Effets {
     public float angleAAtteindre = 0f;
     PresetData mPreset;
     int valeurDmx;
-    int lastValeurDmx;
+    int lastValeurDmx = -1;
     public float angleCourant;
     //detect mouvement
     public bool mouvPlus = false;
@@ -61,7 +61,7 @@ public class MouvementTilt : Effets {
         interpoler = false;
 
 #region mvt DMX -> deg
-        // lastValeurDmx starts at 0, so a first value of 0 does not trigger a move.
+        // lastValeurDmx starts at -1, so a first value of 0 moves the head too.
         if (lastValeurDmx > valeurDmx)
         {
             Mouvement2();
@@ -85,8 +85,8 @@ public class MouvementTilt : Effets {
             float valeurMin = projecteur.listeChannel[indexChannel].getValeurMin(mPreset);
 
             // Maps the channel value onto ±AmpliTilt/2. For example, with AmpliTilt 270 the range
-            // is -135 to about +135.
-            angleAAtteindre = (((2 * ((valeurDmx - mPreset.valeurMin) / (valeurMax - valeurMin - 1)))-1) * (projecteur.prof3D.AmpliTilt * 0.5f));
+            // is -135 to about +135; an inverted tilt (invTilt -1) runs the other way.
+            angleAAtteindre = (((2 * ((valeurDmx - mPreset.valeurMin) / (valeurMax - valeurMin - 1)))-1) * (projecteur.prof3D.AmpliTilt * 0.5f)) * projecteur.invTilt;
         }
 
         //prevoir la vitesse tilt

@@ -18,6 +18,8 @@ public class OBJ : MonoBehaviour {
 	public bool SaveToProject;
 	public GameObject importGeneric;
 	public Vector3 size;
+	// Null until the file is loaded (ImportGeneric.initTexture tests it): not a serialized field.
+	[NonSerialized]
 	public string[] strTextures;
 
 	void Start(){
@@ -56,8 +58,8 @@ public class OBJ : MonoBehaviour {
 			textures[p].name = Path.GetFileName(p);
 		}
 		List<string> liste = new List<string>(textures.Keys);
-		// The callers strip "file:///" to get the path back.
-		strTextures = liste.ConvertAll(p => "file:///" + p).ToArray();
+		// The callers strip "file://" to get the path back.
+		strTextures = liste.ConvertAll(p => "file://" + p).ToArray();
 		gaotmpT.GetComponent<TmpTexture>().texName = liste;
 
 		List<Vector3> v = new List<Vector3>(), vn = new List<Vector3>();

@@ -144,9 +144,9 @@ public class ObjectManager : MonoBehaviour
                 }
             }
         }
-        // Delete is ignored while MouseOrbit.lockWheel is set. Unlike the shortcuts, it does not
-        // look at clavierActif.
-        if (!MouseOrbit.lockWheel) { 
+        // Delete is ignored while MouseOrbit.lockWheel is set, and, like the shortcuts, while the
+        // scene has no keyboard focus.
+        if (!MouseOrbit.lockWheel && sceneManager.clavierActif) { 
         if (Input.GetKeyDown(KeyCode.Delete))
         {
             supprimer();
@@ -437,7 +437,7 @@ public class ObjectManager : MonoBehaviour
     /// <summary>
     /// Compares in GUI coordinates with y flipped, since WorldToScreenPoint has its origin at
     /// bottom-left. The bounds are strict, so points on the edge are outside. Objects behind the
-    /// camera can still project into the rect.
+    /// camera (z &lt;= 0) are outside.
     /// </summary>
     bool estDedans(GameObject g)
     {
@@ -445,7 +445,7 @@ public class ObjectManager : MonoBehaviour
         {
             Vector3 pos = Camera.main.WorldToScreenPoint(g.transform.position);
             pos.y = Screen.height - pos.y;
-            if (pos.x > selection.xMin && pos.x < selection.xMax && pos.y > selection.yMin && pos.y < selection.yMax)
+            if (pos.z > 0 && pos.x > selection.xMin && pos.x < selection.xMax && pos.y > selection.yMin && pos.y < selection.yMax)
             {
                 return true;
             }
@@ -1003,7 +1003,7 @@ public class ObjectManager : MonoBehaviour
             g2.parent = newGroup;
             listeObjets.Remove(gao);
             window.SupprimerElement(gao);
-            window.AjouterElement(Grp);
+            window.AjouterGroupe(Grp);
             listeObjets.Add(Grp);
         }
     }
@@ -1064,7 +1064,7 @@ public class ObjectManager : MonoBehaviour
                     window.SupprimerElement(g);
                 }
             }
-            window.AjouterElement(Grp);
+            window.AjouterGroupe(Grp);
             listeObjets.Add(Grp);
             // Gizmo state is cleared directly rather than through Vider, because the children have
             // already been unselected one by one.
@@ -1150,11 +1150,10 @@ public class ObjectManager : MonoBehaviour
                     }
                     listeObjets.Remove(gm.gameObject);
                     gm.gameObject.SetActive(false);
+                    // the action keeps its own copy of the members, so clearing the group leaves it intact
+                    AjouterAction(Actions.TypeAction._Degrouper, new List<GizmoSelect>(gm.listeFils));
                     gm.listeFils.Clear();
                 }
-                // listeFils was cleared just above, so this action is recorded with no objects.
-                // For a selected item that is not a group, gm is null and this line throws.
-                AjouterAction(Actions.TypeAction._Degrouper, gm.listeFils);
             }
             window.updateListe();
             
@@ -1275,10 +1274,11 @@ public class ObjectManager : MonoBehaviour
                     }
                     else
                     {
+                        // undo pairs the saved positions with the selected roots: one per group
+                        listeV3.Add(g.transform.position);
                         foreach (GizmoSelect gizm in gm.listeFils)
                         {
                             GameObject gao = gizm.gameObject;
-                            listeV3.Add(gao.transform.position);
                             Vector3 pos = centre;
                             pos.x = centre.x + moitieValMoins + (nb - moitier) * val;
                             gao.transform.position = pos;
@@ -1324,10 +1324,11 @@ public class ObjectManager : MonoBehaviour
                     }
                     else
                     {
+                        // undo pairs the saved positions with the selected roots: one per group
+                        listeV3.Add(g.transform.position);
                         foreach (GizmoSelect gizm in gm.listeFils)
                         {
                             GameObject gao = gizm.gameObject;
-                            listeV3.Add(gao.transform.position);
                             Vector3 pos = centre;
                             pos.y = centre.y + moitieValMoins + (nb - moitier) * val;
                             gao.transform.position = pos;
@@ -1374,10 +1375,11 @@ public class ObjectManager : MonoBehaviour
                     }
                     else
                     {
+                        // undo pairs the saved positions with the selected roots: one per group
+                        listeV3.Add(g.transform.position);
                         foreach (GizmoSelect gizm in gm.listeFils)
                         {
                             GameObject gao = gizm.gameObject;
-                            listeV3.Add(gao.transform.position);
                             Vector3 pos = centre;
                             pos.z = centre.z + moitieValMoins + (nb - moitier) * val;
                             gao.transform.position = pos;
@@ -1475,23 +1477,21 @@ public class ObjectManager : MonoBehaviour
                         Vector3 pos = CentrePlacement - new Vector3(-(val) * Mathf.Cos(angleAct * Mathf.PI / 180), 0, (val) * Mathf.Sin(angleAct * Mathf.PI / 180));
                         listeV3.Add(g.transform.position);
                         g.transform.position = pos;
-                        // Quaternion.x and Quaternion.z are quaternion components, not Euler
-                        // angles, so they are passed here as if they were degrees.
-                        g.transform.localRotation = Quaternion.Euler(g.transform.localRotation.x, angleAct, g.transform.localRotation.z);
+                        g.transform.localRotation = Quaternion.Euler(g.transform.localEulerAngles.x, angleAct, g.transform.localEulerAngles.z);
                         angleAct += pasang;
                     }
                     else
                     {
                         // The group root is moved to the centre first so that its pivot stays
-                        // within the ring its children form.
+                        // within the ring its children form; undo gets the root's old position.
+                        listeV3.Add(g.transform.position);
                         gm.gameObject.transform.position = CentrePlacement;
                         foreach (GizmoSelect gizm in gm.listeFils)
                         {
                             GameObject gao = gizm.gameObject;
                             Vector3 pos = CentrePlacement - new Vector3(-(val) * Mathf.Cos(angleAct * Mathf.PI / 180), 0, (val) * Mathf.Sin(angleAct * Mathf.PI / 180));
-                            listeV3.Add(gao.transform.position);
                             gao.transform.position = pos;
-                            gao.transform.localRotation = Quaternion.Euler(gao.transform.localRotation.x, angleAct, gao.transform.localRotation.z);
+                            gao.transform.localRotation = Quaternion.Euler(gao.transform.localEulerAngles.x, angleAct, gao.transform.localEulerAngles.z);
                             angleAct += pasang;
                         }
                     }
@@ -1694,6 +1694,8 @@ public class ObjectManager : MonoBehaviour
                 // items, so a group fills as many cells as it has children.
                 foreach (GameObject g in listeObjetSelected)
                 {
+                    // old position of each selected root, for undo
+                    listeV3.Add(g.transform.position);
                     GroupeManager gm = g.GetComponent<GroupeManager>();
                     if (gm == null)
                     {
@@ -1724,8 +1726,6 @@ public class ObjectManager : MonoBehaviour
                         }
                     }
                 }
-                // listeV3 is never filled in this method, so the recorded translation carries no
-                // old positions.
                 AjouterAction(Actions.TypeAction._Translation, listeV3);
             }
             updatePositionProj();
@@ -2060,14 +2060,11 @@ public class ObjectManager : MonoBehaviour
             }
             bool ok = false;
             int nb = 0;
+            res = ConvertisseurManager.Convert(res);
             foreach (GameObject g in listeObjetSelected)
             {
-                // The change check compares the raw typed value before it is converted. The action
-                // is recorded only when some item actually changes.
+                // The action is recorded only when some item actually changes.
                 if (res != oldPos[nb].x) ok = true;
-                // res is converted again on each pass of the loop, so with more than one item
-                // every later item gets a value converted several times over.
-                res = ConvertisseurManager.Convert(res);
                 Vector3 pos = new Vector3(res, g.transform.position.y, g.transform.position.z);
                 g.transform.position = pos;
                 nb++;
@@ -2107,10 +2104,10 @@ public class ObjectManager : MonoBehaviour
             }
             bool ok = false;
             int nb = 0;
+            res = ConvertisseurManager.Convert(res);
             foreach (GameObject g in listeObjetSelected)
             {
                 if (res != oldPos[nb].y) ok = true;
-                res = ConvertisseurManager.Convert(res);
                 Vector3 pos = new Vector3(g.transform.position.x, res, g.transform.position.z);
                 g.transform.position = pos;
                 nb++;
@@ -2150,10 +2147,10 @@ public class ObjectManager : MonoBehaviour
             }
             bool ok = false;
             int nb = 0;
+            res = ConvertisseurManager.Convert(res);
             foreach (GameObject g in listeObjetSelected)
             {
                 if (res != oldPos[nb].z) ok = true;
-                res = ConvertisseurManager.Convert(res);
                 Vector3 pos = new Vector3(g.transform.position.x, g.transform.position.y, res);
                 g.transform.position = pos;
                 nb++;
@@ -2415,9 +2412,7 @@ public class ObjectManager : MonoBehaviour
 
                     float val = g.transform.localScale.x * scal;
                     g.transform.localScale = new Vector3(val, g.transform.localScale.y, g.transform.localScale.z);
-                    // Unlike Y and Z, X is set to the typed value, so other selected items of a
-                    // different size get the first item's width.
-                    gize.dimActuel.x = res;
+                    gize.dimActuel.x = gize.dimDepart.x * val;
                     // The proportion flag is turned off and restored around the linked-axis edits.
                     // This keeps the field updates from cascading into another proportional
                     // rescale.
@@ -2780,8 +2775,7 @@ public class ObjectManager : MonoBehaviour
     }
 	/// <summary>
 	/// The same list is stored as both the positions and the rotations. Which one is used depends
-	/// on typ. Entries line up by index with the selected items, with group children laid out one
-	/// by one.
+	/// on typ. Entries line up by index with the selected items (one per group).
 	/// </summary>
 	public void AjouterAction(Actions.TypeAction typ, List<Vector3> liste)
 	{

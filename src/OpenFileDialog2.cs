@@ -98,7 +98,7 @@ public class OpenFileDialog2 : MonoBehaviour {
 			sceneManager.sauvegarder (chemin);
 			break;
 		case TypeDialog._Texture:
-			panelTexture.copierTexture (chemin, nomFichier);
+			panelTexture.copierTexture (chemin, Path.GetFileName (chemin));
 			break;
 		}
 	}

@@ -116,11 +116,12 @@ public class Prisme : Effets {
     {
 
         // The case number picks how many beams appear, whether they sit on a circle (true) or in a
-        // line (false), and whether an extra centre beam is added. Cases 0 and any unknown index
-        // only clear PrismeActif and leave the current beams showing.
+        // line (false), and whether an extra centre beam is added. Case 0 goes back to one beam;
+        // an unknown index leaves the current beams showing.
         switch(ind)
         {
             case 0 :
+                DesactiverPrisme();
                 PrismeActif = false;
                 break;
 
@@ -311,7 +312,7 @@ public class Prisme : Effets {
             // The model takes the next angle in the sequence, so it fills the last slot of the
             // circle or line.
             gaoModele.transform.Rotate(0,0,alphaCourant);
-            gaoModele.transform.Rotate(offsetZ,0,0);
+            gaoModele.transform.Rotate(cercle ? offsetZ : offsetCourant,0,0);
 
             // Kept so ShowPrisme can restore this pose without redoing the layout.
             LastRotation = gaoModele.transform.localRotation;

@@ -56,6 +56,9 @@ public class Projecteur : MonoBehaviour {
 	public float angle = -1;
 	public float scaleZoom = 1;
 	public float scaleFrost = 1;
+	/// <summary>Last range given to modifierAngle(min, max); -1 until a zoom or frost first changes the beam.</summary>
+	public float angleZoomMin = -1;
+	public float angleZoomMax = -1;
 	public enum TypeProjecteur
 	{
 		_Beam,
@@ -269,7 +272,15 @@ public class Projecteur : MonoBehaviour {
 		return true;
 	}
 
+	/// <summary>
+	/// Applies scaleZoom and scaleFrost again to the last zoom range (Frost changes scaleFrost);
+	/// before any zoom the range is the beam's field of view at the first call.
+	/// </summary>
 	public void modifierAngle(){
+		if (angleZoomMin < 0) {
+			angleZoomMin = angleZoomMax = ListeProj [0].fieldOfView;
+		}
+		modifierAngle (angleZoomMin, angleZoomMax);
 	}
 
 	/// <summary>
@@ -277,6 +288,8 @@ public class Projecteur : MonoBehaviour {
 	/// ListeProj must not be empty.
 	/// </summary>
 	public void modifierAngle(float angleMin, float angleMax){
+		angleZoomMin = angleMin;
+		angleZoomMax = angleMax;
 		float sc = scaleZoom * scaleFrost;
 		foreach (Projector p in ListeProj) {
 			p.fieldOfView = angleMin * sc;

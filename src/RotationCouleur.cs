@@ -348,9 +348,10 @@ public class RotationCouleur : Effets {
                                projecteur.ListeProj[0].material.SetColor("_Color2",roueColor.listeCouleur[1]);
                             if(projecteur.listeMatVolumetric.Count>0)
                             {
-                                 // Only the first volumetric material is updated on the way back,
-                                 // unlike the forward branch.
-                                 projecteur.listeMatVolumetric[0].SetColor("_Color2",roueColor.listeCouleur[1]);
+                                foreach(Material tmp in projecteur.listeMatVolumetric)
+                                {
+                                    tmp.SetColor("_Color2",roueColor.listeCouleur[1]);
+                                }
                             }
                             
                         }
@@ -359,8 +360,10 @@ public class RotationCouleur : Effets {
 
                         if(projecteur.listeMatVolumetric.Count>0)
                         {
-                            projecteur.listeMatVolumetric[0].SetColor("_Color",roueColor.listeCouleur[roueColor.index]);
-                            
+                            foreach(Material tmp in projecteur.listeMatVolumetric)
+                            {
+                                tmp.SetColor("_Color",roueColor.listeCouleur[roueColor.index]);
+                            }
                         }
                     }
                      roueColor.ColorSpeed = roueColor.progression;

@@ -165,9 +165,9 @@ public class RotationGobos : Effets {
     public void indexation ()
     {
 
-            // valeurDmx is not offset by valeurMin, so the angle is 0 only at a value of 0; e.g. a
-            // range 0..255 and a value of 128 gives about 180.7 degrees.
-            float angle = 360f / (mPreset.valeurMax - mPreset.valeurMin) * valeurDmx;  
+            // 0 at valeurMin to 360 at valeurMax; e.g. a range 0..255 and a value of 128 gives
+            // about 180.7 degrees.
+            float angle = 360f / (mPreset.valeurMax - mPreset.valeurMin) * (valeurDmx - mPreset.valeurMin);  
             RotationGobo1Speed = angle * Mathf.PI/180;
 
             if(projecteur.listeMatVolumetric.Count>0)

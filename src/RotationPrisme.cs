@@ -128,9 +128,8 @@ public class RotationPrisme : Effets {
 
     public void indexation()
     {
-        // Not offset by valeurMin, so the angle reaches 360 only when valeurDmx equals valeurMax -
-        // valeurMin.
-        float angle = 360f / (mPreset.valeurMax - mPreset.valeurMin) * valeurDmx;  
+        // 0 at valeurMin to 360 at valeurMax.
+        float angle = 360f / (mPreset.valeurMax - mPreset.valeurMin) * (valeurDmx - mPreset.valeurMin);  
         
         if(gaoPrisme)
         {

@@ -228,14 +228,14 @@ public class RotationRoueGobos : Effets
             {
                 roueGobo.tps = 0;
                 // The new position is stepped before the direction flips at the ends, so each end
-                // gobo is shown once per pass. Direction starts at 1, and the index is not clamped
-                // if it was already outside the range.
-                roueGobo.index = (int)(roueGobo.index + direction);
-                if (roueGobo.index == 0)
+                // gobo is shown once per pass. Direction starts at 1; an index past either end is
+                // brought back into the wheel.
+                roueGobo.index = Mathf.Clamp((int)(roueGobo.index + direction), 0, roueGobo.listeGobos.Count - 1);
+                if (roueGobo.index <= 0)
                 {
                     direction = 1;
                 }
-                if (roueGobo.index == roueGobo.listeGobos.Count - 1)
+                if (roueGobo.index >= roueGobo.listeGobos.Count - 1)
                 {
                     direction = -1;
                 }

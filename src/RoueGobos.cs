@@ -71,6 +71,13 @@ public class RoueGobos : Effets
     {
         mPreset = preset;
         valeurDmx = adresse;
+        // Leaving the slot for another preset type stops its spin or shake.
+        if (adresse == -1)
+        {
+            modeFunction = 0;
+            ReInitShake();
+            return;
+        }
         if (mPreset.type == lpPresetType.LP_PR_GOBO)
         {
             modeDefilement = false;
@@ -129,14 +136,14 @@ public class RoueGobos : Effets
         }
     }
     /// <summary>
-    /// Matches by texture name contained in the preset icon path. If nothing matches, it returns 0
-    /// and shows the first gobo without updating index.
+    /// Matches the texture name with the file name of the preset icon. If nothing matches, it
+    /// returns 0 and shows the first gobo without updating index.
     /// </summary>
     private int getIndex()
     {
         for (int i = 0; i < listeGobos.Count; i++)
         {
-            if (mPreset.icone.Contains(listeGobos[i].name))
+            if (System.IO.Path.GetFileNameWithoutExtension(mPreset.icone.Replace("\\", "/")) == listeGobos[i].name)
             {
                 index = i;
                 return i;

@@ -640,13 +640,14 @@ public class SceneManager : MonoBehaviour {
 		for (int i=0; i<listTmpMat.Count; i++) {
 			if (listTmpMat [i] != null) {
 				if (listTmpMat [i].parent) {
-					Renderer[] tabRend = listTmpMat [i].parent.GetComponentsInChildren<Renderer> ();
 					GizmoSelect giz = listTmpMat [i].parent.GetComponent<GizmoSelect> ();
 					// Default colours are captured on first use so the loaded colours can be
 					// written over them.
 					if (giz.couleurParDefaut.Count == 0) {
 						giz.initmaterial ();
 					}
+					// The saved target indexes the MeshRenderers of the GizmoSelect.
+					Renderer[] tabRend = giz.arrayRenderer;
 					int indMat=-1;
 					indMat=getRenderer(listTmpMat[i].target,giz.arrayRenderer);
 					if (indMat >= 0) {
@@ -679,8 +680,16 @@ public class SceneManager : MonoBehaviour {
 
 
 
-								if (listTmpMat[i].indiceMat < giz.couleurParDefaut.Count && i < listTmpMat.Count) {
-									giz.couleurParDefaut [listTmpMat[i].indiceMat] = listTmpMat [i].coul;
+								// couleurParDefaut runs over the materials of all the renderers
+								// (projector and glow ones left out, as in initmaterial).
+								int indCoul = listTmpMat [i].indiceMat;
+								for (int k = 0; k < indMat; k++) {
+									if (tabRend [k].gameObject.layer != LayerMask.NameToLayer ("projector") && tabRend [k].gameObject.layer != LayerMask.NameToLayer ("glow")) {
+										indCoul += tabRend [k].materials.Length;
+									}
+								}
+								if (indCoul < giz.couleurParDefaut.Count && i < listTmpMat.Count) {
+									giz.couleurParDefaut [indCoul] = listTmpMat [i].coul;
 								}
 								panelImporter.initTexture (giz.gameObject);
 							}
@@ -779,7 +788,10 @@ public class SceneManager : MonoBehaviour {
 			}
 		} else {
 			sauvegarderPatch ();
-			ExecuterAction ();
+			// Without a current patch file only the save dialog opened: nothing to run yet.
+			if (fichierCourantPatch.Length > 0) {
+				ExecuterAction ();
+			}
 		}
 	}
 
@@ -1043,7 +1055,7 @@ public class SceneManager : MonoBehaviour {
 				writer.WriteEndElement ();
 			//camera
 
-			writer.WriteStartElement("camera ");
+			writer.WriteStartElement("camera");
 
 				writer.WriteAttributeString ("type", Camera.main.orthographic.ToString ());
 
@@ -1068,7 +1080,7 @@ public class SceneManager : MonoBehaviour {
 					writer.WriteStartElement ("modele");
 						// This is the shared library folder for 3D models. Models already inside
 						// it, or built in from Resources, are not copied next to the scene.
-						string path = DossierCourant + ajoutChemin + "/../System/Objects3d/";
+						string path = DossierCourant + ajoutChemin + "/../System/Objects3D/";
 						path = Path.GetFullPath (path);
 
 
@@ -1090,7 +1102,7 @@ public class SceneManager : MonoBehaviour {
 							string chaine = string.Empty;
 							if(Gizselect.nametexture != null){
 							foreach (string s in Gizselect.nametexture) {
-								chaine = s.Replace ("file:///", string.Empty);
+								chaine = s.Replace ("file://", string.Empty);
 								chaine = Path.GetFullPath (chaine);
 								if (File.Exists (chaine)) {
 									copierMedia (chaine, Path.GetFileName(chaine));
@@ -1101,7 +1113,7 @@ public class SceneManager : MonoBehaviour {
 						string path3 = Path.GetFullPath (path2);
 
 						string toto = cheminSauvegarde.Replace (path3, "#PATH");
-						Gizselect.path = toto + "\\";
+						Gizselect.path = toto + "/";
 						}
 
 
@@ -1224,9 +1236,7 @@ public class SceneManager : MonoBehaviour {
 							if (Gizselect.gameObject.tag == "OBJET") {
 								writer.WriteStartElement ("objets");
 								writer.WriteStartElement ("modele");
-								// The truss component is read from the group object, not from the
-								// member.
-								TrussAuto t = g.GetComponent<TrussAuto> ();
+								TrussAuto t = Gizselect.GetComponent<TrussAuto> ();
 								if (t != null) {
 
 									string at = string.Empty;
@@ -1347,10 +1357,10 @@ public class SceneManager : MonoBehaviour {
 							string camRot = cam.rotation.x + "|" + cam.rotation.y + "|" + cam.rotation.z + "|" + cam.rotation.w;
 							writer.WriteValue(camRot);
 					writer.WriteEndElement ();
-					writer.WriteStartElement ("transition ");
+					writer.WriteStartElement ("transition");
 					writer.WriteValue(cam.TempsTransition);
 					writer.WriteEndElement ();
-					writer.WriteStartElement ("attente ");
+					writer.WriteStartElement ("attente");
 					writer.WriteValue(cam.TempsAttente);
 					writer.WriteEndElement ();
 				writer.WriteEndElement ();
@@ -1577,9 +1587,7 @@ public class SceneManager : MonoBehaviour {
 							writer.WriteValue (gizSel.BeamVisible);
 							writer.WriteEndElement ();
 							writer.WriteStartElement ("nom");
-							// A grouped fixture is saved under its model name, nomObjet, not its
-							// object name.
-							writer.WriteValue (gizSel.nomObjet );
+							writer.WriteValue (gizSel.gameObject.name);
 							writer.WriteEndElement ();
 							writer.WriteStartElement ("intensite");
 							writer.WriteValue (p.prof3D.puissanceLampe);
@@ -1672,7 +1680,7 @@ public class SceneManager : MonoBehaviour {
 								writer.WriteEndElement ();
 								SousObjindex++;
 							}
-							MultiBeam multiB = g.GetComponent<MultiBeam> ();
+							MultiBeam multiB = gizSel.GetComponent<MultiBeam> ();
 							if (multiB != null) {
 								writer.WriteStartElement ("nbBeam");
 								writer.WriteValue (multiB.NbBeam);
@@ -1917,7 +1925,7 @@ public class SceneManager : MonoBehaviour {
 								writer.WriteValue (gizSel.BeamVisible);
 								writer.WriteEndElement ();
 								writer.WriteStartElement ("nom");
-								writer.WriteValue (gizSel.nomObjet);
+								writer.WriteValue (gizSel.gameObject.name);
 								writer.WriteEndElement ();
 								writer.WriteStartElement ("intensite");
 								writer.WriteValue (p.prof3D.puissanceLampe);
@@ -2010,7 +2018,7 @@ public class SceneManager : MonoBehaviour {
 									writer.WriteEndElement ();
 									SousObjindex++;
 								}
-								MultiBeam multiB = g.GetComponent<MultiBeam> ();
+								MultiBeam multiB = gizSel.GetComponent<MultiBeam> ();
 								if (multiB != null) {
 									writer.WriteStartElement ("nbBeam");
 									writer.WriteValue (multiB.NbBeam);
@@ -2664,8 +2672,6 @@ public class SceneManager : MonoBehaviour {
 
 				break;
 
-		// The writer names this element "camera " with a trailing space. This case is matched
-		// against the element's LocalName.
 		case "camera":
 			string typeCam = node.Attributes ["type"].InnerText;
 			if (typeCam == "True") {
@@ -2884,9 +2890,7 @@ public class SceneManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Fills the most recently appended camera keyframe from a key element and its children. The
-	/// writer names transition and attente with a trailing space, and those cases are matched
-	/// against LocalName.
+	/// Fills the most recently appended camera keyframe from a key element and its children.
 	/// </summary>
 	public void chargemementCameraKey(XmlNode node)
 	{
@@ -3044,7 +3048,7 @@ public class SceneManager : MonoBehaviour {
 			Directory.CreateDirectory (cheminSauvegarde);
 		}
 
-		s=s.Replace ("file:///", string.Empty);
+		s=s.Replace ("file://", string.Empty);
 
 		if (!File.Exists (cheminSauvegarde + "/" + nom)) {
 			if (Path.GetExtension (s) == ".obj") {

@@ -69,8 +69,9 @@ public class Trichromie : Effets
         mPreset = preset;
         valeurCourante = adresse;
 
-        // This overload applies the value to every beam. CMY and amber are not stored in coulRGBW,
-        // so later RGB changes start again from the stored RGB.
+        // This overload applies the value to every beam. CMY is stored in coulRGBW as the RGB it
+        // leaves (cyan 255 is red 0); amber is not stored, so later changes start again from the
+        // stored RGB.
         if (projecteur.typeproj != Projecteur.TypeProjecteur._Glow)
         {
 			if( projecteur.ListeProj.Count > 0){ 
@@ -86,7 +87,7 @@ public class Trichromie : Effets
 				for ( int j = 0; j < nbMat; j++)
 				{
 					indexColor = j;
-					// Beams past the end of coulRGBW share entry 0's colour.
+					// Beams past the end of coulRGBW (prism copies) share entry 0's colour slot.
 					if (indexColor >= projecteur.coulRGBW.Count) {
 						indexColor = 0;
 					}
@@ -120,16 +121,19 @@ public class Trichromie : Effets
                         // 0 gives red 1.
                         coul.r = (limiteMax - valeurCourante) / limiteMax;
                         coul2.r = coul.r;
+                        projecteur.coulRGBW[indexColor] = new Vector4(coul.r, projecteur.coulRGBW[indexColor].y, projecteur.coulRGBW[indexColor].z, projecteur.coulRGBW[indexColor].w);
                     }
                     if (mPreset.type == lpPresetType.LP_PR_MAGENTA)
                     {
                         coul.g = (limiteMax - valeurCourante) / limiteMax;
                         coul2.g = coul.g;
+                        projecteur.coulRGBW[indexColor] = new Vector4(projecteur.coulRGBW[indexColor].x, coul.g, projecteur.coulRGBW[indexColor].z, projecteur.coulRGBW[indexColor].w);
                     }
                     if (mPreset.type == lpPresetType.LP_PR_YELLOW)
                     {
                         coul.b = (limiteMax - valeurCourante) / limiteMax;
                         coul2.b = coul.b;
+                        projecteur.coulRGBW[indexColor] = new Vector4(projecteur.coulRGBW[indexColor].x, projecteur.coulRGBW[indexColor].y, coul.b, projecteur.coulRGBW[indexColor].w);
                     }
                     // White blends each RGB component with w (0..255) as 0.75*(max + mean), then
                     // rescales so the largest component is at most 255. E.g. r=0, w=255:
@@ -164,6 +168,10 @@ public class Trichromie : Effets
                         // the blend further down relies on this.
                         projecteur.coulRGBW[indexColor] = new Vector4(projecteur.coulRGBW[indexColor].x, projecteur.coulRGBW[indexColor].y, projecteur.coulRGBW[indexColor].z, w);
                     }
+                    if (mPreset.type == lpPresetType.LP_PR_AMBER)
+                    {
+                        coul.r = valeurCourante / limiteMax;
+                    }
                     if (mPreset.type == lpPresetType.LP_PR_HUE)
                     {
                         // HSV channels keep hue in degrees (0..360) and saturation and value in
@@ -189,7 +197,8 @@ public class Trichromie : Effets
                     }
 
                     // Once white is non-zero, every later channel change re-applies the white
-                    // blend from stored RGB. It overrides the CMY and HSV result computed above.
+                    // blend from stored RGB (CMY included). It overrides the HSV and amber result
+                    // computed above.
                     if (projecteur.coulRGBW[indexColor].w > 0)
                     {
                         int r = (int)(projecteur.coulRGBW[indexColor].x * 255);
@@ -215,10 +224,10 @@ public class Trichromie : Effets
                     }
 					// Beam and volumetric materials use the same index, so listeMatVolumetric must
 					// have at least as many entries as ListeProj.
-					projecteur.ListeProj[indexColor].material.SetColor("_Color", coul);
-                    projecteur.ListeProj[indexColor].material.SetColor("_Color2", coul);
-                    projecteur.listeMatVolumetric[indexColor].SetColor("_Color", coul);
-                    projecteur.listeMatVolumetric[indexColor].SetColor("_Color2", coul);
+					projecteur.ListeProj[j].material.SetColor("_Color", coul);
+                    projecteur.ListeProj[j].material.SetColor("_Color2", coul);
+                    projecteur.listeMatVolumetric[j].SetColor("_Color", coul);
+                    projecteur.listeMatVolumetric[j].SetColor("_Color2", coul);
                 }
             }
 
@@ -302,16 +311,19 @@ public class Trichromie : Effets
                     {
                         coul.r = (limiteMax - valeurCourante) / limiteMax;
                         coul2.r = coul.r;
+                        projecteur.coulRGBW[i] = new Vector4(coul.r, projecteur.coulRGBW[i].y, projecteur.coulRGBW[i].z, projecteur.coulRGBW[i].w);
                     }
                     if (mPreset.type == lpPresetType.LP_PR_MAGENTA)
                     {
                         coul.g = (limiteMax - valeurCourante) / limiteMax;
                         coul2.g = coul.g;
+                        projecteur.coulRGBW[i] = new Vector4(projecteur.coulRGBW[i].x, coul.g, projecteur.coulRGBW[i].z, projecteur.coulRGBW[i].w);
                     }
                     if (mPreset.type == lpPresetType.LP_PR_YELLOW)
                     {
                         coul.b = (limiteMax - valeurCourante) / limiteMax;
                         coul2.b = coul.b;
+                        projecteur.coulRGBW[i] = new Vector4(projecteur.coulRGBW[i].x, projecteur.coulRGBW[i].y, coul.b, projecteur.coulRGBW[i].w);
                     }
                     if (mPreset.type == lpPresetType.LP_PR_WHITE)
                     {
@@ -367,7 +379,7 @@ public class Trichromie : Effets
                     //couleur avec le dimmer
                     if (dimmerColor != null)
                     {
-                        coul = melangeCouleur(projecteur.coulRGBW[i], dimmerColor.getColor());
+                        coul = melangeCouleur(coul, dimmerColor.getColor());
                     }
                     projecteur.ListeProj[i].material.SetColor("_Color", coul);
                     projecteur.ListeProj[i].material.SetColor("_Color2", coul);

@@ -498,9 +498,8 @@ public class WindowScene : MonoBehaviour
     {
         if (gao != null)
         {
-            // The target comes from the last row instantiated or assigned to gao, not necessarily
-            // from the row the user selected.
-            GameObject cible = gao.GetComponent<ItemListeScene>().cible;
+            // The target is the object of the row the user selected.
+            GameObject cible = selectedListe;
             BoxCollider[] col = cible.GetComponentsInChildren<BoxCollider>();
 
             // Switching collision types turns off the colliders of the previous type.
@@ -524,7 +523,7 @@ public class WindowScene : MonoBehaviour
     {
         if (gao != null)
         {
-            GameObject cible = gao.GetComponent<ItemListeScene>().cible;
+            GameObject cible = selectedListe;
             MeshCollider[] col = cible.GetComponentsInChildren<MeshCollider>();
             if (typeCollision == TypeCollision._Box)
             {
@@ -543,7 +542,7 @@ public class WindowScene : MonoBehaviour
     {
         if (gao != null)
         {
-            GameObject cible = gao.GetComponent<ItemListeScene>().cible;
+            GameObject cible = selectedListe;
             BoxCollider[] col = cible.GetComponentsInChildren<BoxCollider>();
             foreach (BoxCollider c in col)
             {
@@ -556,7 +555,7 @@ public class WindowScene : MonoBehaviour
     {
         if (gao != null)
         {
-            GameObject cible = gao.GetComponent<ItemListeScene>().cible;
+            GameObject cible = selectedListe;
             MeshCollider[] col = cible.GetComponentsInChildren<MeshCollider>();
             foreach (MeshCollider c in col)
             {
@@ -589,9 +588,9 @@ public class WindowScene : MonoBehaviour
 
     public void ModifierLayer()
     {
-        if (gao.GetComponent<ItemListeScene>().cible != null)
+        if (selectedListe != null)
         {
-            GameObject cible = gao.GetComponent<ItemListeScene>().cible;
+            GameObject cible = selectedListe;
             GizmoSelect[] listeCentre = cible.GetComponentsInChildren<GizmoSelect>();
             foreach (GizmoSelect truss in listeCentre)
             {
@@ -1012,13 +1011,13 @@ public class WindowScene : MonoBehaviour
             if (img && !multi)
             {
                 img.color = new Color(1, 1, 1, 0);
-                selections.Clear();
-                selectionsObjets.Clear();
             }
         }
 
         if (!multi)
         {
+            selections.Clear();
+            selectionsObjets.Clear();
             lastSelectedImage.Clear();
         }
 
