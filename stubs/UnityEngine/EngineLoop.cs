@@ -49,7 +49,7 @@ namespace UnityEngine
         public static void Frame()
         {
             frameCount++;
-            time += frameTime;
+            time += Time.deltaTime;
             Input.BeginFrame();
             foreach (var c in LiveComponents())
                 if (c.enabledState && !c.started && !c.destroyed && !pendingDestroy.Contains(c) && !pendingDestroy.Contains(c.gameObject)) { c.started = true; Call(c, "Start"); }

@@ -56,7 +56,8 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime { get { return EngineLoop.frameTime; } }
+        /// <summary>With a capture frame rate set, every frame advances game time by 1/rate, as the engine does.</summary>
+        public static float deltaTime { get { return captureFramerate > 0 ? 1f / captureFramerate : EngineLoop.frameTime; } }
         public static float time { get { return (float)EngineLoop.time; } }
         public static int captureFramerate { get; set; }
     }
