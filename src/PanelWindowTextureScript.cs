@@ -979,9 +979,9 @@ public class PlacementAuto : MonoBehaviour
         // valeur par défaut
         float sqrNbO = Mathf.Sqrt(nbO);
         // The defaults give a near square grid: for 10 objects this is 3 columns (the floor of
-        // √10) and 4 rows (its ceiling).
+        // √10) and the 4 rows that hold them all.
         int nbObjets = (int)Mathf.Sqrt(nbO);
-        int nbLignes = Mathf.CeilToInt(sqrNbO);
+        int nbLignes = Mathf.CeilToInt(nbO / (float)nbObjets);
         // si la selection est une matrice deja utilisée on reprend les mêmes dimmensions
         int objetMatrixLight = managerObjet.verifierMatrixLight();
         // A negative value means the selection is not a grid that was already built; otherwise its

@@ -323,6 +323,7 @@ public class Scene
         reg.murDroit = Mat("murDroit"); reg.fond = Mat("fond"); reg.face = Mat("face");
         Shape(room, Box("Salle")).GetComponent<MeshRenderer>().sharedMaterials = new[] { reg.sol, reg.plafond, reg.murGauche, reg.murDroit, reg.fond, reg.face };
         Shape(ground, DoublePlane("Plan")).GetComponent<MeshRenderer>().sharedMaterials = new[] { reg.sol };
+        ground.transform.localScale = new Vector3(20, 1, 200);   // the outdoor ground's size (NouvelleScene); scene files keep only the room's
         reg.cube = room; reg.plan = ground;
         var chiffres = Child(environement, "Chiffres", true, false);
         for (int i = 1; i <= 6; i++) reg.listeChiffre.Add(Shape(Child(chiffres, "Chiffre" + i, false, false), Box("Chiffre" + i)));

@@ -135,11 +135,12 @@ public class EffectTests
         using (var run = Fx.Patched("demo.xml"))
         {
             run.Do("call Managers ModeManager.Edition true");
+            // Strobe and a pan far away: in the editor the shutter and the head stay as they are.
             Fx.Set(run, 5, 255, 0, 255);
-            float aspect = Fx.P(run, 0).ListeProj[0].aspectRatio;
             var pan = Fx.P(run, 0).pivotPan.transform.localRotation;
-            run.Do("wait 1");
-            Assert.Equal(aspect, Fx.P(run, 0).ListeProj[0].aspectRatio);
+            var aspects = new System.Collections.Generic.HashSet<float>();
+            for (int i = 0; i < 25; i++) { run.Do("wait 0.02"); aspects.Add(Fx.P(run, 0).ListeProj[0].aspectRatio); }
+            Assert.Single(aspects);
             Assert.Equal(pan, Fx.P(run, 0).pivotPan.transform.localRotation);
             run.Do("call Managers ModeManager.Simulation", "wait 1");
             Assert.NotEqual(pan, Fx.P(run, 0).pivotPan.transform.localRotation);

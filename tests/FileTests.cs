@@ -280,26 +280,28 @@ public class FileTests : IDisposable
             sm = run.scene.sceneManager;
             Import(run, "Cube");
             run.Do("key Ctrl+N", "click Canvas/PanelChoixSave/Annuler");                         // cancel: nothing
-            Assert.False(run.scene.Find("PanelNouvelleScene").activeSelf, "F1");
+            Assert.False(run.scene.Find("PanelNouvelleScene").activeSelf);
             Assert.Equal(SceneManager.ActionSuivante._None, sm.actionNext);
             Assert.True(sm.clavierActif);
             run.Do("key Ctrl+O", "click Canvas/PanelChoixSave/Non");                             // no: open without saving
             Assert.True(run.scene.Find("DialogueOuvrir").activeSelf);
-            Assert.False(sm.clavierActif, "F2");
+            Assert.False(sm.clavierActif);
             run.Do("click Canvas/DialogueOuvrir/Annuler");
             Assert.True(sm.clavierActif);
             run.Do("key Ctrl+N", "click Canvas/PanelChoixSave/Oui");                             // yes without a file: save as, action dropped
             Assert.True(run.scene.Find("DialogueEnregistrer").activeSelf);
             Assert.Equal(SceneManager.ActionSuivante._None, sm.actionNext);
             Dialog(run, "DialogueEnregistrer", Path.Combine(dir, "q"));
-            Assert.False(run.scene.Find("PanelNouvelleScene").activeSelf, "F3");
+            Assert.False(run.scene.Find("PanelNouvelleScene").activeSelf);
             Import(run, "Sphere");
             run.Do("key Ctrl+N", "click Canvas/PanelChoixSave/Non");                             // no: new scene panel
             Assert.True(run.scene.Find("PanelNouvelleScene").activeSelf);
-            run.Do("click Canvas/PanelNouvelleScene/Annuler", "call Managers SceneManager.initActionSuivante 3", "click Canvas/PanelChoixSave/Oui", "wait 0.5");
+            run.Do("click Canvas/PanelNouvelleScene/Annuler");
+            sm.initActionSuivante(3);                                                            // UI index 3: quit
+            run.Do("click Canvas/PanelChoixSave/Oui", "wait 0.5");
             Assert.True(EngineLoop.running);                                                     // yes + quit: saved, quits 1 s later
             run.Do("wait 0.6");
-            Assert.False(EngineLoop.running, "F4");
+            Assert.False(EngineLoop.running);
         }
         var doc = new XmlDocument();
         doc.Load(Path.Combine(dir, "q.csd"));
