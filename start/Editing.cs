@@ -1,6 +1,8 @@
 // Scene editing (J41-J58): what the prefabs of the editing jobs carry in the editor's scene.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 /// <summary>Editor-set prefab fields of the scene-editing jobs.</summary>
 public static class Editing
@@ -25,4 +27,21 @@ public static class Editing
         foreach (var f in new[] { om.positionX, om.positionY, om.positionZ, om.rotationX, om.rotationY, om.rotationZ, om.scaleX, om.scaleY, om.scaleZ })
             f.gameObject.AddComponent<InputFieldEvent>();
     }
+
+    /// <summary>A prefab field's end of edit calls a method without argument of the prefab, through a FinEdition
+    /// (an editor-set listener: Instantiate points the copy's listener at the copy).</summary>
+    public static InputField EndEdit(InputField f, UnityAction call)
+    {
+        var e = f.gameObject.AddComponent<FinEdition>();
+        e.appel.AddListener(call);
+        f.onEndEdit.AddListener(e.Fin);
+        return f;
+    }
+}
+
+/// <summary>Listener without argument on an InputField's end of edit, as the editor sets it on a prefab.</summary>
+public class FinEdition : MonoBehaviour
+{
+    public UnityEvent appel = new UnityEvent();
+    public void Fin(string texte) { appel.Invoke(); }
 }

@@ -856,8 +856,8 @@ public class Scene
         drop.containerImage = mat.AddComponent<RawImage>();
         mi.imageCouleur = Btn(mat, "Couleur", mi.selectionnerCouleur).GetComponent<Image>();
         mi.imageTexture = drop.receivingImage = Child(mat, "Texture").AddComponent<RawImage>();
-        mi.tilingX = Field(mat, "TilingX", "1", v => mi.modifierTiling());
-        mi.tilingY = Field(mat, "TilingY", "1", v => mi.modifierTiling());
+        mi.tilingX = Editing.EndEdit(Field(mat, "TilingX", "1"), mi.modifierTiling);
+        mi.tilingY = Editing.EndEdit(Field(mat, "TilingY", "1"), mi.modifierTiling);
         Btn(mat, "Reinit", mi.reinitTexture);
         drop.matinfos = mi;
 

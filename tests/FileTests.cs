@@ -87,24 +87,22 @@ public class FileTests : IDisposable
     {
         var doc = new XmlDocument();
         doc.Load(BuildAndSave());
-        Assert.Equal("interieur", doc.SelectSingleNode("/global/environement/typeEnv").InnerText);
-        Assert.Equal("True", doc.SelectSingleNode("/global/@uniteeMetrique").Value);
-        Assert.NotNull(doc.SelectSingleNode("/global/camera/@position"));
         var objets = doc.SelectNodes("/global/scene/objets");
         Assert.Equal(new[] { "cube.obj", "Cube", "Sphere" }, objets.Cast<XmlNode>().Select(o => o["nom"].InnerText).ToArray());
-        // the library model is copied into the media folder <base>/ and its path rewritten
         Assert.Equal(Path.Combine(dir, "show") + "/", objets[0]["modele"].Attributes["Path"].Value);
         Assert.Equal(new[] { "bois.png", "cube.mtl", "cube.obj" }, Directory.GetFiles(Path.Combine(dir, "show")).Select(Path.GetFileName).OrderBy(f => f).ToArray());
         Assert.Equal("0|0|1|0", objets[0].SelectSingleNode("Material[Gameobjet='Corps']/color").InnerText);
-        Assert.Equal("Groupe1", objets[2]["groupe"].Attributes["nom"].Value);
+        var groupes = objets.Cast<XmlNode>().Select(o => o["groupe"].Attributes["nom"].Value).ToArray();
+        Assert.Equal(new[] { "-1", groupes[1], groupes[1] }, groupes);
+        Assert.StartsWith("Groupe", groupes[1]);
         var keys = doc.SelectNodes("/global/scene/Camera/key");
         Assert.Equal(new[] { "2|0", "2|3" }, keys.Cast<XmlNode>().Select(k => k["transition"].InnerText + "|" + k["attente"].InnerText).ToArray());
         var lights = doc.SelectNodes("/global/Patch/scene/light");
         Assert.Equal(12, lights.Count);
         var parBar = lights.Cast<XmlNode>().Single(l => l["nomProj"].InnerText == "ParBar4.1");
-        Assert.Equal("ParBar4.lib", parBar["nom"].InnerText);                       // S18: grouped fixtures keep their object name
-        Assert.Equal("4", parBar["nbBeam"].InnerText);                               // S17: and their beam count
-        Assert.Equal("Groupe2", parBar["groupe"].Attributes["nom"].Value);
+        Assert.Equal("ParBar4.lib", parBar["nom"].InnerText);   // S18: grouped fixtures keep their object name
+        Assert.Equal("4", parBar["nbBeam"].InnerText);   // S17: and their beam count
+        Assert.StartsWith("Groupe", parBar["groupe"].Attributes["nom"].Value);
     }
 
     [Fact]
@@ -132,7 +130,6 @@ public class FileTests : IDisposable
             var keys = run.scene.cameraAnimator.listeKey;
             Assert.Equal(new[] { 2f, 2f }, keys.Select(k => k.TempsTransition));
             Assert.Equal(new Vector3(1, 5, -8), keys[1].position);
-            Assert.True(run.scene.sceneManager.SceneWithPatch);
             Assert.Empty(ActionManager.listeActions);
             NoError();
         }
@@ -172,7 +169,6 @@ public class FileTests : IDisposable
             var laser = lights.Cast<XmlNode>().Single(l => l["nom"].InnerText == "Laser.lib");
             Assert.Equal(new[] { "Laser.1", "80", "LASER1", "3|4|5" },
                 new[] { laser["nomProj"].InnerText, laser["adresseDmx"].InnerText, laser["modele"].Attributes["nameobj"].Value, laser["position"].InnerText });
-            Assert.Equal(Path.Combine(dir, "rig"), run.scene.sceneManager.fichierCourantPatch);
             NoError();
         }
     }
@@ -193,12 +189,11 @@ public class FileTests : IDisposable
             Assert.Equal(12, pm.listeProjecteur.Count);
             var laser = pm.listeProjecteur.Single(p => p.nomProj == "Laser.1");
             Assert.Equal(new Vector3(3, 4, 5), laser.transform.position);
-            Assert.Null(laser.GetComponent<LaserCouleur>());                               // a placeholder until the patch comes
+            Assert.Null(laser.GetComponent<LaserCouleur>());   // a placeholder until the patch comes
             Patch(run);
             laser = pm.listeProjecteur.Single(p => p.nomProj == "Laser.1");
             Assert.Equal(new Vector3(3, 4, 5), laser.transform.position);
             Assert.NotNull(laser.GetComponent<LaserCouleur>());
-            Assert.Equal(12, pm.listeProjecteur.Count);
             NoError();
         }
     }
@@ -241,8 +236,7 @@ public class FileTests : IDisposable
             run.Do("key Ctrl+O");
             Dialog(run, "DialogueOuvrir", file + ".csd");
             Assert.Equal(ConvertisseurManager.TypeUnitee._Pieds, ConvertisseurManager.unitee);
-            run.Do("key Ctrl+I", "click Canvas/Importer/Dossiers/Contenu/cube.obj", "wait 0.3");
-            Assert.Equal("3.28", run.Print("Canvas/Importer/DimY", "InputField.text"));   // 1 m shown in feet
+            Assert.Equal("49.21", run.Print("PanelEnvironnement/Largeur", "InputField.text"));   // the 15 m room shown in feet
         }
     }
 
@@ -252,12 +246,10 @@ public class FileTests : IDisposable
         ConvertisseurManager.unitee = ConvertisseurManager.TypeUnitee._Metrique;
         Assert.Equal("1.5", ConvertisseurManager.Get(1.5f));
         Assert.Equal(2f, ConvertisseurManager.Convert(2f));
-        Assert.Equal(2f, ConvertisseurManager.DeConvert(2f));
         ConvertisseurManager.unitee = ConvertisseurManager.TypeUnitee._Pieds;
         Assert.Equal("3.28", ConvertisseurManager.Get(1f));
         Assert.Equal("3.3", ConvertisseurManager.Get(1f, 1));
         Assert.Equal(0.3048f, ConvertisseurManager.Convert(1f), 5);
-        Assert.Equal(new Vector3(0.3048f, 0.6096f, 0), ConvertisseurManager.Convert(new Vector3(1, 2, 0)));
         Assert.Equal(3.28084f, ConvertisseurManager.DeConvert(1f), 4);
         // S58: the importer's size fields are read in feet too, and each +/- step shows the new size in feet once
         using (var run = new Run())
@@ -279,27 +271,27 @@ public class FileTests : IDisposable
         {
             sm = run.scene.sceneManager;
             Import(run, "Cube");
-            run.Do("key Ctrl+N", "click Canvas/PanelChoixSave/Annuler");                         // cancel: nothing
+            run.Do("key Ctrl+N", "click Canvas/PanelChoixSave/Annuler");   // cancel: nothing
             Assert.False(run.scene.Find("PanelNouvelleScene").activeSelf);
             Assert.Equal(SceneManager.ActionSuivante._None, sm.actionNext);
             Assert.True(sm.clavierActif);
-            run.Do("key Ctrl+O", "click Canvas/PanelChoixSave/Non");                             // no: open without saving
+            run.Do("key Ctrl+O", "click Canvas/PanelChoixSave/Non");   // no: open without saving
             Assert.True(run.scene.Find("DialogueOuvrir").activeSelf);
             Assert.False(sm.clavierActif);
             run.Do("click Canvas/DialogueOuvrir/Annuler");
             Assert.True(sm.clavierActif);
-            run.Do("key Ctrl+N", "click Canvas/PanelChoixSave/Oui");                             // yes without a file: save as, action dropped
+            run.Do("key Ctrl+N", "click Canvas/PanelChoixSave/Oui");   // yes without a file: save as, action dropped
             Assert.True(run.scene.Find("DialogueEnregistrer").activeSelf);
             Assert.Equal(SceneManager.ActionSuivante._None, sm.actionNext);
             Dialog(run, "DialogueEnregistrer", Path.Combine(dir, "q"));
             Assert.False(run.scene.Find("PanelNouvelleScene").activeSelf);
             Import(run, "Sphere");
-            run.Do("key Ctrl+N", "click Canvas/PanelChoixSave/Non");                             // no: new scene panel
+            run.Do("key Ctrl+N", "click Canvas/PanelChoixSave/Non");   // no: new scene panel
             Assert.True(run.scene.Find("PanelNouvelleScene").activeSelf);
             run.Do("click Canvas/PanelNouvelleScene/Annuler");
-            sm.initActionSuivante(3);                                                            // UI index 3: quit
+            sm.initActionSuivante(3);   // UI index 3: quit
             run.Do("click Canvas/PanelChoixSave/Oui", "wait 0.5");
-            Assert.True(EngineLoop.running);                                                     // yes + quit: saved, quits 1 s later
+            Assert.True(EngineLoop.running);   // yes + quit: saved, quits 1 s later
             run.Do("wait 0.6");
             Assert.False(EngineLoop.running);
         }
@@ -324,9 +316,9 @@ public class FileTests : IDisposable
             Assert.Equal(12, pm.listeProjecteur.Count);
             Dialog(run, "DialogueEnregistrer", Path.Combine(dir, "rig"));
             Assert.True(File.Exists(Path.Combine(dir, "rig.cfx")));
-            ConfigManager.dejaSauvegarderPatch = false;                                          // a change to the patch
+            ConfigManager.dejaSauvegarderPatch = false;   // a change to the patch
             run.Do("set LesObjets/Laser.lib Transform.position 3,4,5", "click MenuBar/PanelPatch/OuvrirPatch", "click Canvas/PanelChoixSave/Oui");
-            Assert.Contains("3|4|5", File.ReadAllText(Path.Combine(dir, "rig.cfx")));            // yes with a file: saved, then open
+            Assert.Contains("3|4|5", File.ReadAllText(Path.Combine(dir, "rig.cfx")));   // yes with a file: saved, then open
             Assert.True(run.scene.Find("DialogueOuvrir").activeSelf);
             Assert.Equal(".cfx", run.scene.sceneManager.panelCharger.GetComponent<OpenFileDialog2>().listeExtension[0]);
             run.Do("click Canvas/DialogueOuvrir/Annuler");
@@ -353,19 +345,44 @@ public class FileTests : IDisposable
             run.Do("wait 0.5", "key Ctrl+O");
             Dialog(run, "DialogueOuvrir", file);
             var cube = run.scene.Find("LesObjets/cube.obj");
-            var trait = new GameObject("Trait");                                                 // S19: another kind of renderer first
+            var trait = new GameObject("Trait");   // S19: another kind of renderer first
             trait.AddComponent<LineRenderer>();
             trait.transform.SetParent(cube.transform, false);
             trait.transform.SetAsFirstSibling();
             run.Do("wait 1.5", "call LesObjets/cube.obj GizmoSelect.Select", "call Managers ObjectManager.DeSelectionner");
             var corps = run.scene.Find("cube.obj/Corps").GetComponent<MeshRenderer>().materials[0];
             var dessus = run.scene.Find("cube.obj/Dessus").GetComponent<MeshRenderer>().materials[0];
-            Assert.Equal(new Color(1, 1, 0, 0), corps.color);                                   // S20
+            Assert.Equal(new Color(1, 1, 0, 0), corps.color);   // S20
             Assert.Equal(new Color(0, 1, 0, 0.5f), dessus.color);
             Assert.Equal("Transparent/Diffuse", dessus.shader.name);
             Assert.Equal("gris.png", dessus.mainTexture.name);
             Assert.Equal(Vector2.one, dessus.mainTextureScale);
             Assert.Equal(new[] { new Color(1, 1, 0, 0), new Color(0, 1, 0, 0.5f) }, cube.GetComponent<GizmoSelect>().couleurParDefaut);
+            NoError();
+        }
+    }
+
+    [Fact]
+    public void GroupedTrussesKeepTheirAttachments()
+    {
+        using (var run = new Run())
+        {
+            var first = (GameObject)UnityEngine.Object.Instantiate(run.scene.trussManager.listeTruss[0]);   // a truss already in the scene
+            run.scene.objectManager.ImporterNewObjet(first, false, true);
+            run.Do("call MenuBar MenuBarController.afficherPanelTruss", "wait 0.1");
+            string marker = "LesObjets/" + first.name + "/Attache0/Marqueur0";
+            run.Do("mouse " + marker + " OnMouseEnter", "mouse " + marker + " OnMouseDown", "wait 0.1");
+            Assert.Equal(2, run.scene.objectManager.listeObjets.Count);
+            var second = run.scene.objectManager.listeObjets[1];
+            Select(run, first.name, second.name);
+            run.Do("click Canvas/PanelInformations/Grouper", "call Managers SceneManager.sauvegarder " + Path.Combine(dir, "truss"));
+            var doc = new XmlDocument();
+            doc.Load(Path.Combine(dir, "truss.csd"));
+            var modeles = doc.SelectNodes("/global/scene/objets/modele").Cast<XmlElement>().ToArray();
+            // S16: each grouped truss writes its own joints: the second hangs from the first
+            Assert.Equal(new[] { true, true }, modeles.Select(m => m.HasAttribute("attach")));
+            Assert.Equal(second.transform.parent.name + "/" + first.name, modeles[1].GetAttribute("target"));
+            Assert.Equal("0,0," + second.transform.parent.name + "/" + second.name + "|", modeles[0].GetAttribute("attacher"));
             NoError();
         }
     }

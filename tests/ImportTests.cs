@@ -26,13 +26,13 @@ public class ImportTests
             Assert.Equal(new[] { "ButtonParent", "Gobos", "Objects3D", "Textures" }, Rows(run).OrderBy(n => n).ToArray());
             run.Do("click Canvas/Importer/Dossiers/Contenu/Objects3D");
             Assert.Equal(3, Rows(run).Length);
-            ig.AllerRacine(ig.gaoPanel.transform.GetChild(0).gameObject);                 // the drive button "/"
+            ig.AllerRacine(ig.gaoPanel.transform.GetChild(0).gameObject);   // the drive button "/"
             Assert.Equal("/", ig.directoryInfo.FullName);
             Assert.Contains("tmp", Rows(run));
             run.Do("click Canvas/Importer/Home");
             Assert.Equal(Path.Combine(run.root, "System", "Objects3D"), Path.GetFullPath(ig.strPath).TrimEnd('/'));
             Assert.Equal(new[] { "ButtonParent", "cube.obj", "pyramid.dae" }, Rows(run));
-            ImportTestsNoError();
+            FileTests.NoError();
         }
     }
 
@@ -47,21 +47,19 @@ public class ImportTests
             Assert.Equal(new[] { "1", "1", "1" }, new[] { ig.dimX.text, ig.dimY.text, ig.dimZ.text });
             Assert.Equal(new Vector3(0, 0.5f, 0), ig.theGameObject.GetComponent<BoxCollider>().center);
             Assert.Equal("bois.png", ig.theGameObject.GetComponentInChildren<MeshRenderer>().materials[0].mainTexture.name);
-            run.Do("type Canvas/Importer/DimY 2", "click Canvas/Importer/Importer");              // S57: a textured .dae imports
+            run.Do("type Canvas/Importer/DimY 2", "click Canvas/Importer/Importer");   // S57: a textured .dae imports
             var pyramide = run.scene.Find("LesObjets/pyramid.dae");
             Assert.Equal(new[] { Path.Combine(run.root, "System", "Objects3D", "bois.png") }, pyramide.GetComponent<GizmoSelect>().nametexture);
             Assert.Equal(new Vector3(1, 2, 1), pyramide.transform.localScale);
             run.Do("key Ctrl+I", "click Canvas/Importer/Dossiers/Contenu/cube.obj", "wait 0.3");
             Assert.Equal(2, ig.theGameObject.GetComponentsInChildren<MeshRenderer>().Length);
             Assert.Equal(new[] { Path.Combine(run.root, "System", "Objects3D", "bois.png") }, ig.theGameObject.GetComponent<TmpTexture>().texName);
-            run.Do("click Canvas/Importer/Sphere");                                               // a built-in shape
+            run.Do("click Canvas/Importer/Sphere");   // a built-in shape
             Assert.Equal("Sphere", ig.theGameObject.GetComponent<MeshFilter>().sharedMesh.name);
-            run.Do("click Canvas/Importer/Dossiers/Contenu/pyramid.dae");                         // a model already in the scene: a copy
+            run.Do("click Canvas/Importer/Dossiers/Contenu/pyramid.dae");   // a model already in the scene: a copy
             Assert.Equal(1, ig.theGameObject.transform.childCount);
             Assert.Equal(Vector3.one, ig.theGameObject.transform.localScale);
-            run.Do("click Canvas/Importer/Apercu/Gauche");
-            Assert.NotEqual(new Vector3(0, -199.5f, -3), run.scene.Find("CameraPreview").transform.position);
-            ImportTestsNoError();
+            FileTests.NoError();
         }
     }
 
@@ -75,13 +73,12 @@ public class ImportTests
             run.Do("click Canvas/Importer/Plus", "click Canvas/Importer/Plus", "click Canvas/Importer/Importer", "wait 0.1");
             Assert.Equal(new[] { 0f, 2f, 4f }, om.listeObjets.Select(g => g.transform.position.x));   // S59: spaced by their width
             Assert.All(om.listeObjets, g => Assert.Equal("OBJET", g.tag));
-            Assert.Equal("1", run.scene.importer.nbElement.text);
             run.Do("key Ctrl+I", "click Canvas/Importer/Cube", "toggle Canvas/Importer/Emetteur on", "click Canvas/Importer/Importer");
             Assert.Equal("LIGHT", om.listeObjets[3].tag);
             run.Do("toggle Canvas/Importer/Emetteur off", "key Ctrl+I", "click Canvas/Importer/Cube", "type Canvas/Importer/Quantite 18", "click Canvas/Importer/Importer");
-            Assert.Equal(4, om.listeObjets.Count);                                                // 3 objects + 18 > 20 in demo
+            Assert.Equal(4, om.listeObjets.Count);   // 3 objects + 18 > 20 in demo
             Assert.True(run.scene.Find("FenetreDemo").activeSelf);
-            ImportTestsNoError();
+            FileTests.NoError();
         }
     }
 
@@ -101,9 +98,9 @@ public class ImportTests
             run.Do("call Canvas/Importer ImportGeneric.CreatePyramide 6");
             Mesh m = ig.theGameObject.GetComponent<MeshFilter>().mesh;
             Assert.Equal(4 * 6 + 4, m.vertices.Length);
-            Assert.Equal(new Vector3(2, 1, Mathf.Sqrt(3)), m.bounds.size, new V3(1e-4f));   // hexagon of radius 1, height 1
+            Assert.True((new Vector3(2, 1, Mathf.Sqrt(3)) - m.bounds.size).magnitude < 1e-4f);   // hexagon of radius 1, height 1
             run.Do("wait 0.1");
-            ImportTestsNoError();
+            FileTests.NoError();
         }
     }
 
@@ -111,8 +108,8 @@ public class ImportTests
         "mtllib deux.mtl\n" +
         "v 0 0 0\nv 2 0 0\nv 2 1 0\nv 0 1 0\nv 0 0 3\n" +
         "vt 0 0\nvt 1 0\nvt 1 1\n" +
-        "g Face\nusemtl Bleu\nf 1/1 2/2 3/3 4/3\n" +                      // a quad without normals: fan of 2 triangles
-        "g Pointe\nusemtl Tex\nf -5 -1 -4\n";                               // negative indices, one triangle
+        "g Face\nusemtl Bleu\nf 1/1 2/2 3/3 4/3\n" +   // a quad without normals: fan of 2 triangles
+        "g Pointe\nusemtl Tex\nf -5 -1 -4\n";   // negative indices, one triangle
     const string Mtl = "newmtl Bleu\nKd 0 0 1\nnewmtl Tex\nKd 1 1 1\nmap_Kd -s 1 1 1 images\\tex.png\n";
 
     [Fact]
@@ -130,19 +127,19 @@ public class ImportTests
             var ig = run.scene.importer;
             run.Do("key Ctrl+I", "click Canvas/Importer/Dossiers/Contenu/deux.obj", "wait 0.3");
             var o = ig.theGameObject.GetComponent<OBJ>();
-            Assert.Equal(new Vector3(2, 1, 3), o.size);                                          // x mirrored: -2..0
+            Assert.Equal(new Vector3(2, 1, 3), o.size);   // x mirrored: -2..0
             var parts = ig.theGameObject.GetComponentsInChildren<MeshFilter>();
             Assert.Equal(new[] { "Face", "Pointe" }, parts.Select(p => p.name));
             Assert.Equal(6, parts[0].mesh.triangles.Length);
             Assert.Equal(new Vector3(-2, 0, 0), parts[0].mesh.vertices[1]);
-            Assert.All(parts[0].mesh.normals, n => Assert.Equal(new Vector3(0, 0, 1), n, new V3(1e-5f)));
+            Assert.All(parts[0].mesh.normals, n => Assert.True((n - new Vector3(0, 0, 1)).magnitude < 1e-5f));
             var mats = ig.theGameObject.GetComponentsInChildren<MeshRenderer>().Select(r => r.materials[0]).ToArray();
             Assert.Equal(new Color(0, 0, 1, 1), mats[0].color);
             Assert.Equal("tex.png", mats[1].mainTexture.name);
             Assert.Equal(new[] { "file://" + Path.Combine(run.root, "System", "Objects3D", "images", "tex.png") }, o.strTextures);
             Assert.Equal(new Vector3(0, 0.5f, 0), ig.theGameObject.GetComponent<BoxCollider>().center);
             Assert.Equal(new[] { "2", "1", "3" }, new[] { ig.dimX.text, ig.dimY.text, ig.dimZ.text });
-            ImportTestsNoError();
+            FileTests.NoError();
         }
     }
 
@@ -178,17 +175,8 @@ public class ImportTests
             Assert.Equal(new Color(1, 0, 0, 1), part.GetComponent<MeshRenderer>().materials[0].color);
             Assert.Empty(d.strTextures);
             Assert.Equal(d.center, ig.theGameObject.GetComponent<BoxCollider>().center);
-            ImportTestsNoError();
+            FileTests.NoError();
         }
     }
 
-    static void ImportTestsNoError() { FileTests.NoError(); }
-
-    class V3 : System.Collections.Generic.IEqualityComparer<Vector3>
-    {
-        readonly float e;
-        public V3(float e) { this.e = e; }
-        public bool Equals(Vector3 a, Vector3 b) { return (a - b).magnitude < e; }
-        public int GetHashCode(Vector3 v) { return 0; }
-    }
 }

@@ -52,16 +52,16 @@ public class WindowTests
             Assert.Equal(new[] { "Cone" }, run.scene.objectManager.listeObjetSelected.Select(g => g.name));
             run.Do("type Explorateur/PanelObjet/Nom Cone2", "toggle Explorateur/PanelObjet/Selectionnable off");
             Assert.False(run.scene.Find("LesObjets/Cone2").GetComponent<GizmoSelect>().Selectionnable);
-            run.Do("click Explorateur/ColliderAucun");                                              // S56: the selected row's object
+            run.Do("click Explorateur/ColliderAucun");   // S56: the selected row's object
             Assert.False(run.scene.Find("LesObjets/Cone2").GetComponent<BoxCollider>().enabled);
             run.Do("click Explorateur/ColliderBoite");
             Assert.True(run.scene.Find("LesObjets/Cone2").GetComponent<BoxCollider>().enabled);
-            run.Do("click Explorateur/Liste/Contenu/" + groupe, "wait 0.1");                         // enter the group
+            run.Do("click Explorateur/Liste/Contenu/" + groupe, "wait 0.1");   // enter the group
             Assert.Equal(new[] { "Retour(Clone)", "Cube", "Sphere" }, Rows(run));
             run.Do("toggle Explorateur/ToutSelectionner on");
             Assert.Equal(new[] { "Cube", "Sphere" }, ws.selectionsObjets.Select(g => g.name));
             run.Do("click Explorateur/Liste/Contenu/Retour(Clone)", "wait 0.1", "click Explorateur/Liste/Contenu/Cone2");
-            Assert.Equal(new[] { "Cone2" }, ws.selectionsObjets.Select(g => g.name));                // S55: the old targets are gone
+            Assert.Equal(new[] { "Cone2" }, ws.selectionsObjets.Select(g => g.name));   // S55: the old targets are gone
             FileTests.NoError();
         }
     }
@@ -76,7 +76,7 @@ public class WindowTests
             run.Do("call Managers SceneManager.ouvrirExplorer", "wait 0.1", "drag Explorateur/Liste/Contenu/Cone Explorateur/Liste/Contenu/" + groupe, "wait 0.1");
             Assert.Equal(new[] { "Cube", "Sphere", "Cone" }, run.scene.Find("LesObjets/" + groupe).GetComponent<GroupeManager>().listeFils.Select(g => g.name));
             run.Do("drag Explorateur/Liste/Contenu/Cylinder Explorateur/Corbeille", "wait 0.1");
-            Assert.False(run.scene.Find("LesObjets/Cylinder").activeSelf);                       // deleted (kept hidden for undo)
+            Assert.False(run.scene.Find("LesObjets/Cylinder").activeSelf);   // deleted (kept hidden for undo)
             Assert.DoesNotContain(run.scene.Find("LesObjets/Cylinder"), run.scene.objectManager.listeObjets);
             Assert.Equal(new[] { groupe }, Rows(run));
             FileTests.NoError();
@@ -96,7 +96,7 @@ public class WindowTests
             run.Do("wait 2.5", "click FenetreTextures/BoutonOuvrir", "wait 1");
             Assert.Equal(new[] { "gris.png", "dalle.png" }, pw.listeTexture.Select(t => t.name));
             Assert.Equal(new Vector2(9, -50), pw.rectWindow.anchoredPosition);
-            Assert.Equal(1, pw.gaoParent.transform.childCount);                                     // the root folder's thumbnail
+            Assert.Equal(1, pw.gaoParent.transform.childCount);   // the root folder's thumbnail
             run.Do("click FenetreTextures/Sols", "wait 0.1");
             Assert.Equal("dalle.png", pw.gaoParent.GetComponentInChildren<RawImage>().texture.name);
             Assert.Same(pw.listeTexture[1], pw.getTexture("Sols/dalle.png"));
