@@ -15,7 +15,6 @@ public class CreateCone : MonoBehaviour {
 	public float angleCourant;
 	public float longueur;
 	public float radiusBottom;
-	public int indexBeam;
 	public Projecteur projecteur;
 
 	/// <summary>
@@ -29,7 +28,6 @@ public class CreateCone : MonoBehaviour {
 		}
 		projecteur = t.GetComponent<Projecteur> ();
 		angleOuverture = openingDeg;
-		indexBeam = beamIndex;
 		longueur = projecteur.longueurCone;
 		MeshRenderer rendu = GetComponent<MeshRenderer> ();
 		if (rendu != null && beamIndex < projecteur.listeMatVolumetric.Count) {

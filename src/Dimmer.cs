@@ -196,7 +196,7 @@ public class Dimmer : Effets
             if (mPreset.ParamMax <= 1)
                 return val;
             else
-                return (val / 100.0f);
+                return (val /100.0f);
         }
         else
             return ((float)valeurDmx / limiteMax);

@@ -100,6 +100,7 @@ public class Commands
                 {
                     Need(a, 3, "call <object> <Component>.<method> [args...]");
                     var c = Comp(Obj(a[1]), a[2], out string method);
+                    Licence(c, method);
                     var m = Method(c, method, a.Skip(3).ToArray(), out object[] args);
                     object r = null;
                     Handler(() => r = m.Invoke(m.IsStatic ? null : c, args));
@@ -111,6 +112,7 @@ public class Commands
                 {
                     Need(a, 4, "set <object> <Component>.<field> <value>");
                     var c = Comp(Obj(a[1]), a[2], out string member);
+                    Licence(c, member);
                     var f = c.GetType().GetField(member, All);
                     if (f != null) f.SetValue(c, Convert(string.Join(" ", a.Skip(3)), f.FieldType));
                     else
@@ -264,6 +266,13 @@ public class Commands
         var c = Obj(name).GetComponent<T>();
         if (c == null) throw new ArgumentException(name + " has no " + typeof(T).Name);
         return c;
+    }
+
+    /// <summary>The licence stays in force: typed input neither writes the licence level nor reaches the unlock file.</summary>
+    static void Licence(Component c, string member)
+    {
+        if (c is FileBinaire || (c is SocketClient && (member == "limited" || member == "verifLimited" || member == "Limit")))
+            throw new ArgumentException("the licence is not for typed input");
     }
 
     /// <summary>"Component.rest": the component of that type name on go, and the rest of the path.</summary>

@@ -17,6 +17,15 @@ public static class Program
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
         // The scripts read their arguments themselves (Environment.GetCommandLineArgs: licence level, language, OEM).
+        // This project runs in demo mode only (licence level 0 or below), and without arguments the handshake would be
+        // broadcast on the network (GAPS.md 9.16): both are refused.
+        string[] args = Environment.GetCommandLineArgs();
+        int level;
+        if (args.Length < 4 || !int.TryParse(args[1], out level) || level > 0)
+        {
+            Console.Error.WriteLine("usage: Visualiseur3D.exe <licence level: 0 or below> <language code> <OEM number>");
+            return 2;
+        }
         string root = Path.GetFullPath(Environment.GetEnvironmentVariable("VISUALISEUR_ROOT") ?? Path.Combine(Directory.GetCurrentDirectory(), "data"));
         EngineLoop.log = Console.Out;
         EngineLoop.SetScreen(1280, 720);

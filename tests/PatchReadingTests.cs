@@ -16,22 +16,20 @@ public class PatchReadingTests
     [Fact]
     public void MiseAJourReadsProfilesChannelsDefaultPresetsAndFixtures()
     {
-        EngineLoop.Reset();
-        var managers = new GameObject("Managers");
-        var profiles = managers.AddComponent<ProfileManager>();
-        var patch = managers.AddComponent<PatchManager>();
-        patch.managerProfile = profiles;
-        EngineLoop.Frame();
-        patch.fichierName = Patch;
+        using (var run = new Run())
+        {
+            var patch = run.scene.patchManager;
+            patch.fichierName = Patch;
 
-        patch.MiseAJour();
+            patch.MiseAJour();
 
-        Profile profile = profiles.GetProfile("Generic");
-        Assert.NotNull(profile);
-        Assert.Equal("TRAD1", profile.typeObjet3D);
-        Assert.Equal(lpChannelType.LP_CH_DIMMER, profile.listeChannel[0].type);
-        Assert.Equal(lpPresetType.LP_PR_DIMMER, profile.listeChannel[0].listePreset[0].type);
-        Assert.Equal(new[] { 0, 1 }, patch.listeFixture.ConvertAll(f => f.adresse).ToArray());
-        Assert.Equal("Generic.PAR", patch.listeFixture[1].nomProfile);
+            Profile profile = patch.managerProfile.GetProfile("Generic");
+            Assert.NotNull(profile);
+            Assert.Equal("TRAD1", profile.typeObjet3D);
+            Assert.Equal(lpChannelType.LP_CH_DIMMER, profile.listeChannel[0].type);
+            Assert.Equal(lpPresetType.LP_PR_DIMMER, profile.listeChannel[0].listePreset[0].type);
+            Assert.Equal(new[] { 0, 1 }, patch.listeFixture.ConvertAll(f => f.adresse).ToArray());
+            Assert.Equal("Generic.PAR", patch.listeFixture[1].nomProfile);
+        }
     }
 }

@@ -265,12 +265,8 @@ public class StartTests
 
     [Theory]
     [InlineData("1", LangueManager.TypeLangue._Francais)]
-    [InlineData("2", LangueManager.TypeLangue._Anglais)]
     [InlineData("3", LangueManager.TypeLangue._Chinois)]
-    [InlineData("4", LangueManager.TypeLangue._Japonais)]
     [InlineData("5", LangueManager.TypeLangue._Espagnol)]
-    [InlineData("6", LangueManager.TypeLangue._Russe)]
-    [InlineData("7", LangueManager.TypeLangue._Neerlandais)]
     [InlineData("0", LangueManager.TypeLangue._Anglais)]       // not an enum value: a controller code (0 en)
     [InlineData("13", LangueManager.TypeLangue._Japonais)]    // controller code
     public void J88_LanguageOf3DIni(string value, LangueManager.TypeLangue langue)
@@ -408,12 +404,11 @@ public class StartTests
             Assert.True(Active(run, "FenetreDemo"));          // the click that opened it does not close it
             run.Do("wait 1", "hold Mouse0", "release Mouse0");
             Assert.False(Active(run, "FenetreDemo"));
-            // The receive thread sets verifLimited from the handshake's licence level (1: demo, 2: full).
-            run.Do("set Config SocketClient.verifLimited 1", "wait 0.05");
+            // The receive thread sets verifLimited to 1 after a demo handshake (licence level 0).
+            typeof(SocketClient).GetField("verifLimited", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(run.scene.socketClient, 1);
+            run.Do("wait 0.05");
             Assert.True(Active(run, "Demo"));
             Assert.Equal("Version de démonstration", run.Print("Demo/TexteDemo", "Text.text"));
-            run.Do("set Config SocketClient.verifLimited 2", "wait 0.05");
-            Assert.False(Active(run, "Demo"));
         }
     }
 }

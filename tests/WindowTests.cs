@@ -110,15 +110,16 @@ public class WindowTests
     [Fact]
     public void J74_AnImageChosenInTheDialogIsCopiedIntoTheLibrary()
     {
-        string image = Path.Combine(Path.GetTempPath(), "visualiseur-photo.png");
-        File.Copy(Path.Combine(Run.Data, "System", "Objects3D", "bois.png"), image, true);
         using (var run = new Run())
         {
+            string dossier = Path.Combine(run.root, "Photos");
+            Directory.CreateDirectory(dossier);
+            File.Copy(Path.Combine(Run.Data, "System", "Objects3D", "bois.png"), Path.Combine(dossier, "visualiseur-photo.png"));
             var pw = run.scene.textures;
             run.Do("wait 2.5", "click FenetreTextures/Importer");
             var dialog = run.scene.Find("DialogueTexture").GetComponent<OpenFileDialog2>();
             Assert.Equal(new[] { ".png", ".jpg" }, dialog.listeExtension);
-            run.Do("call DialogueTexture OpenFileDialog2.AllerA " + Path.GetTempPath());
+            run.Do("call DialogueTexture OpenFileDialog2.AllerA " + dossier);
             Assert.Contains("visualiseur-photo.png", dialog.listeFichiers);
             run.Do("call DialogueTexture OpenFileDialog2.selectionnerFichier visualiseur-photo.png", "click DialogueTexture/OK", "wait 1");
             Assert.True(File.Exists(Path.Combine(run.root, "System", "Textures", "visualiseur-photo.png")));
@@ -128,6 +129,5 @@ public class WindowTests
             Assert.True(run.scene.sceneManager.clavierActif);
             FileTests.NoError();
         }
-        File.Delete(image);
     }
 }

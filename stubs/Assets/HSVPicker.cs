@@ -12,11 +12,9 @@ public class HSVPicker : MonoBehaviour
     }
 
     public ColorChangedEvent onValueChanged = new ColorChangedEvent();
-    public Color currentColor = Color.white;
 
     public void AssignColor(Color color)
     {
-        currentColor = color;
         onValueChanged.Invoke(color);
     }
 }

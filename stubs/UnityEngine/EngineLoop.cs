@@ -67,13 +67,6 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>Frames until Time.time has grown by the given seconds (one frame at least).</summary>
-        public static void RunFor(float seconds)
-        {
-            double end = time + seconds - 1e-4;
-            do Frame(); while (time < end);
-        }
-
         static List<Component> LiveComponents()
         {
             var l = new List<Component>();

@@ -17,7 +17,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyDown(string name) { return down.Contains(KeyByName(name)); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetMouseButton(int button) { return mouseHeld.Contains(button); }
         public static bool GetMouseButtonDown(int button) { return mouseDown.Contains(button); }
         public static bool GetMouseButtonUp(int button) { return mouseUp.Contains(button); }
         public static Vector3 mousePosition { get { return EngineLoop.mousePosition; } }
