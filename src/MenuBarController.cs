@@ -639,7 +639,7 @@ public class MenuBarController : MonoBehaviour {
 	//fonction affichant le panel des structures truss
 	public void afficherPanelTruss(){
 		//fermer le panel afin de ne pas cacher la structure truss
-		texturePanel.fermerWindowTexture ();
+		texturePanel.FermerWindow ();
 		managerTruss.afficherPanelTruss ();
 		// CacherPanel runs last, so its reset of the texture and truss offsets to -50 is what
 		// stays in effect.

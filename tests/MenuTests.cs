@@ -74,6 +74,9 @@ public class MenuTests
             Assert.False(Active(run, "MenuBar/PanelPatch") || Active(run, "MenuBar/PanelLangue"));
             Assert.Equal(40f, run.scene.cameraManager.limiteHaute);
             Assert.Equal(-50f, run.scene.textures.rectWindow.offsetMax.y);
+            run.Do("call FenetreTextures PanelWindowTextureScript.OuvrirWindow", "wait 1");
+            run.Do("call MenuBar MenuBarController.afficherPanelTruss", "wait 1");   // the truss panel closes the texture window
+            Assert.Equal(-185f, run.scene.textures.rectWindow.anchoredPosition.x);
 
             bool locked = mb.VerrousBarre;
             run.Do("click MenuBar/BoutonVerrou");
