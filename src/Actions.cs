@@ -121,6 +121,21 @@ public class Actions
                 break;
             case TypeAction._Colorer:
                 matTmp.color = couleur;
+                // The owner's stored colour of that material goes back too (same walk as
+                // GizmoSelect.DeSelectionCouleur), or its next deselection shows the undone colour.
+                GizmoSelect gc = listeObjet[0].GetComponent<GizmoSelect>();
+                int n = 0;
+                foreach (MeshRenderer r in gc.arrayRenderer)
+                {
+                    if (r.gameObject.layer != LayerMask.NameToLayer("projector") && r.gameObject.layer != LayerMask.NameToLayer("glow"))
+                    {
+                        foreach (Material m in r.materials)
+                        {
+                            if (m == matTmp) gc.couleurParDefaut[n] = couleur;
+                            n++;
+                        }
+                    }
+                }
                 break;
             default:
                 break;

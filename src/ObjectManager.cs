@@ -177,11 +177,10 @@ public class ObjectManager : MonoBehaviour
         if (Selecter)
             {
 
-            // Select2 is called before AjouterAction, so the new item is in listeObjetSelected
-            // when the action copies it.
             g.Select2();
         }
-        AjouterAction(Actions.TypeAction._Ajouter, Vector3.zero);
+        // the action holds the new item, selected or not
+        AjouterAction(Actions.TypeAction._Ajouter, gao);
             
         }
         else
@@ -214,6 +213,16 @@ public class ObjectManager : MonoBehaviour
         TrussAuto t = g.GetComponent<TrussAuto>();
         if(t != null)
         {
+            // A truss loaded as a copy of one already in the scene (ImportGeneric.existeDeja) carries
+            // that truss's marker states and paths: only the saved ones count.
+            foreach (TrussAttach ta in t.ListeAttach)
+            {
+                foreach (trussSelected ts in ta.ListeOrientation)
+                {
+                    ts.gameObject.SetActive(false);
+                    ts.path = string.Empty;
+                }
+            }
             string[] tab = indices.Split('|');
             int num = tab.Length;
             if (num % 2 != 0)
@@ -350,7 +359,7 @@ public class ObjectManager : MonoBehaviour
 
                 gao.GetComponent<GizmoSelect>().Select2();
             }
-            AjouterAction(Actions.TypeAction._Ajouter, Vector3.zero);
+            AjouterAction(Actions.TypeAction._Ajouter, gao);
 
         }
         else
@@ -1794,6 +1803,12 @@ public class ObjectManager : MonoBehaviour
         {
             listeObjets.Add(g);
             g.SetActive(true);
+            // the label that supprimer hid comes back with its light
+            Projecteur p = g.GetComponent<Projecteur>();
+            if (p && p.worldUi)
+            {
+                p.worldUi.gameObject.SetActive(true);
+            }
             window.updateListe();
         }
     }
@@ -1838,9 +1853,11 @@ public class ObjectManager : MonoBehaviour
             if (g.tag == "LIGHT")
             {
                 Projecteur p = g.GetComponent<Projecteur>();
-            // Lights are duplicated through the patch manager so that they get DMX patch data.
-            // They are not added to gaoForActions, so they are not reselected after.
+            // Lights are duplicated through the patch manager so that they get DMX patch data;
+            // the copy is its last fixture.
             sceneManager.patchManager.DupliquerProjecteur(p, false);
+            List<Projecteur> lp = sceneManager.patchManager.listeProjecteur;
+            gaoForActions.Add(lp[lp.Count - 1].gameObject);
 			}
             else
             {
@@ -1982,7 +1999,7 @@ public class ObjectManager : MonoBehaviour
             Projecteur p = g.GetComponent<Projecteur>();
             if (p != null)
             {
-                if (p.indiceForRotation < p.listeSousObjet.Count)
+                if (p.indiceForRotation >= 0 && p.indiceForRotation < p.listeSousObjet.Count)
                 {
                     p.listeSousObjet[p.indiceForRotation].angle = alpha;
                     p.listeSousObjet[p.indiceForRotation].rotationner();
@@ -1998,7 +2015,7 @@ public class ObjectManager : MonoBehaviour
                         Projecteur p2 = gsl.gameObject.GetComponent<Projecteur>();
                         if (p2 != null)
                         {
-                            if (p2.indiceForRotation < p2.listeSousObjet.Count)
+                            if (p2.indiceForRotation >= 0 && p2.indiceForRotation < p2.listeSousObjet.Count)
                             {
                                 p2.listeSousObjet[p2.indiceForRotation].angle = alpha;
                                 p2.listeSousObjet[p2.indiceForRotation].rotationner();

@@ -30,11 +30,13 @@ public class ReglageScene : MonoBehaviour
         return new Material[] { sol, plafond, murGauche, murDroit, fond, face };
     }
 
+    // a surface that got a texture keeps its number hidden (see cacherChiffre)
     public void afficheCubeChiffre()
     {
-        foreach (GameObject g in listeChiffre)
+        Material[] tab = getMateriaux();
+        for (int i = 0; i < listeChiffre.Count; i++)
         {
-            g.SetActive(true);
+            listeChiffre[i].SetActive(tab[i].mainTexture == null);
         }
     }
 

@@ -48,11 +48,10 @@ public class trussSelected : MonoBehaviour
     }
     public void OnMouseDown()
     {
-        // The marker is hidden whether or not the truss is validated, so it can only be used once.
-        if (trussManager.ValiderTruss(this.gameObject))
-            this.gameObject.SetActive(false);
-        else
-            this.gameObject.SetActive(false);
+        // A refused truss (demo cap) leaves the marker free; a hung one takes it.
+        if (!trussManager.ValiderTruss(this.gameObject))
+            return;
+        this.gameObject.SetActive(false);
 
 
         //on desactive toutes les fleches orthogonal pour réduire les calcul par la suite.

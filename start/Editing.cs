@@ -7,13 +7,14 @@ using UnityEngine.UI;
 /// <summary>Editor-set prefab fields of the scene-editing jobs.</summary>
 public static class Editing
 {
-    /// <summary>The built-in shapes carry a GizmoSelect whose starting size is their box (the size fields divide by it,
-    /// src/ImportGeneric.cs:1046, src/ObjectManager.cs:2400); the pyramid slot gets its own (src/ImportGeneric.cs:827).</summary>
+    /// <summary>The cube, sphere and cylinder prefabs and the trusses carry a GizmoSelect whose starting size is their box (the
+    /// size fields divide by it, src/ImportGeneric.cs:1046, src/ObjectManager.cs:2400); the code adds one to the cone, plane and
+    /// pyramid (src/ImportGeneric.cs:802-827).</summary>
     public static void ShapeSizes(List<GameObject> shapes)
     {
         foreach (var p in shapes)
         {
-            if (p.name == "pyramide") continue;
+            if (p.name == "Cone" || p.name == "Plane_Double" || p.name == "pyramide") continue;
             var gs = p.AddComponent<GizmoSelect>();
             gs.dimDepart = gs.dimActuel = p.GetComponent<BoxCollider>().size;
         }
@@ -24,6 +25,7 @@ public static class Editing
     {
         // The object panel's numeric fields carry InputFieldEvent (read by every OnSubmit*, src/ObjectManager.cs:1970-2537).
         var om = s.objectManager;
+        ShapeSizes(s.trussManager.listeTruss);
         foreach (var f in new[] { om.positionX, om.positionY, om.positionZ, om.rotationX, om.rotationY, om.rotationZ, om.scaleX, om.scaleY, om.scaleZ })
             f.gameObject.AddComponent<InputFieldEvent>();
     }

@@ -910,6 +910,7 @@ public class Scene
         }
         truss.listeTruss.Add(t);
         truss.indiceTruss = 0;
+        ig.listeObjetInterne.Add(t);   // loaded again by name from scene files (src/SceneManager.cs:2741, ImportGeneric.getPrefab)
     }
 
     // ---- plain placeholders ------------------------------------------------------------------------
