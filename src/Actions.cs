@@ -33,6 +33,8 @@ public class Actions
     public Color couleur;
     public Vector2 uvTmp;
     public Material matTmp;
+    // material slot of matTmp on its owner (GizmoSelect.couleurParDefaut index)
+    public int indiceMat;
     public string mName;
 
     public void Annuler()
@@ -121,21 +123,9 @@ public class Actions
                 break;
             case TypeAction._Colorer:
                 matTmp.color = couleur;
-                // The owner's stored colour of that material goes back too (same walk as
-                // GizmoSelect.DeSelectionCouleur), or its next deselection shows the undone colour.
-                GizmoSelect gc = listeObjet[0].GetComponent<GizmoSelect>();
-                int n = 0;
-                foreach (MeshRenderer r in gc.arrayRenderer)
-                {
-                    if (r.gameObject.layer != LayerMask.NameToLayer("projector") && r.gameObject.layer != LayerMask.NameToLayer("glow"))
-                    {
-                        foreach (Material m in r.materials)
-                        {
-                            if (m == matTmp) gc.couleurParDefaut[n] = couleur;
-                            n++;
-                        }
-                    }
-                }
+                // The owner's stored colour of that slot goes back too, or its next deselection
+                // shows the undone colour.
+                listeObjet[0].GetComponent<GizmoSelect>().couleurParDefaut[indiceMat] = couleur;
                 break;
             default:
                 break;

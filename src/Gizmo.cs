@@ -14,8 +14,6 @@ public class Gizmo : MonoBehaviour
     public bool necessiteUpdate = false;
     public List<Transform> SelectedObjects = new List<Transform>();
     public GizmoTypes typeGizmo = GizmoTypes.Position;
-    // true when the last click selected a group, false for a single object
-    public bool selectionGroupe = false;
 
     void Update()
     {
@@ -84,14 +82,13 @@ public class Gizmo : MonoBehaviour
         }
     }
 
+    // a single object or a group was clicked: the handles work the same for both
     public void IsObjet()
     {
-        selectionGroupe = false;
     }
 
     public void IsGroupe()
     {
-        selectionGroupe = true;
     }
 
     public void refreshPositionGizmo()

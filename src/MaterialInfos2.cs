@@ -73,6 +73,7 @@ public class MaterialInfos2 : MonoBehaviour
         a.typeAction = typ;
         a.listeObjet.Add(listeProprio[i].gameObject);
         a.matTmp = listeMat[i];
+        a.indiceMat = slot;
         a.couleur = listeProprio[i].couleurParDefaut[slot];
         a.texture = listeMat[i].mainTexture as Texture2D;
         a.uvTmp = listeMat[i].mainTextureScale;

@@ -1591,8 +1591,8 @@ public class ObjectManager : MonoBehaviour
                 // the layout.
                 if (liste[x, y] != null)
                 {
-                    liste[x, y].transform.position = mini + new Vector3(xAct, yAct, 0);
                     listeV3.Add(liste[x, y].transform.position);
+                    liste[x, y].transform.position = mini + new Vector3(xAct, yAct, 0);
                 }
                 xAct += val1;
                 cpt++;
@@ -1676,6 +1676,8 @@ public class ObjectManager : MonoBehaviour
         if (index >= 0)
         {
             positionnerMatrixSpecific(val1, val2, index);
+            updatePositionProj();
+            gizmoControl.refreshPositionGizmo();
             return;
         }
         

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public static class Editing
 {
     /// <summary>The cube, sphere and cylinder prefabs and the trusses carry a GizmoSelect whose starting size is their box (the
-    /// size fields divide by it, src/ImportGeneric.cs:1046, src/ObjectManager.cs:2400); the code adds one to the cone, plane and
+    /// size fields divide by it, src/ImportGeneric.cs:1046, src/ObjectManager.cs:2409); the code adds one to the cone, plane and
     /// pyramid (src/ImportGeneric.cs:802-827).</summary>
     public static void ShapeSizes(List<GameObject> shapes)
     {
@@ -23,7 +23,7 @@ public static class Editing
     /// <summary>Scene wiring of the editing panels.</summary>
     public static void Wire(Scene s)
     {
-        // The object panel's numeric fields carry InputFieldEvent (read by every OnSubmit*, src/ObjectManager.cs:1970-2537).
+        // The object panel's numeric fields carry InputFieldEvent (read by every OnSubmit*, src/ObjectManager.cs:1989-2551).
         var om = s.objectManager;
         ShapeSizes(s.trussManager.listeTruss);
         foreach (var f in new[] { om.positionX, om.positionY, om.positionZ, om.rotationX, om.rotationY, om.rotationZ, om.scaleX, om.scaleY, om.scaleZ })

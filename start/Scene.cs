@@ -902,7 +902,7 @@ public class Scene
                 var m = Child(point, "Marqueur" + i, true, false);
                 m.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
                 var ts = m.AddComponent<trussSelected>();
-                ts.parent = t.transform; ts.indice = i; ts.decalage = offsets[i] * s;
+                ts.parent = t.transform; ts.indice = i; ts.decalage = i == 0 ? offsets[i] * s : offsets[i];   // up and sideways at both ends
                 ts.listePivot.AddRange(pivots);
                 attach.ListeOrientation.Add(ts);
             }
