@@ -15,10 +15,7 @@ static class Fx
     public static Run Patched(string file)
     {
         var run = new Run();
-        run.scene.socketClient.bufferTotal = new byte[512];
-        run.scene.patchManager.fichierName = File.ReadAllText(Path.Combine(run.root, "Patches", file));
-        run.scene.patchManager.necessiteUpdatePatch = true;
-        run.Do("wait 2");
+        run.Patch(file);
         return run;
     }
 

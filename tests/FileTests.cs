@@ -35,12 +35,7 @@ public class FileTests : IDisposable
     /// <summary>The demo patch as the controller sends it (FIXTURES_READY), auto-patched.</summary>
     internal static PatchManager Patch(Run run)
     {
-        var pm = run.scene.patchManager;
-        run.scene.socketClient.bufferTotal = new byte[512];
-        pm.fichierName = File.ReadAllText(Path.Combine(run.root, "Patches", "demo.xml"));
-        pm.necessiteUpdatePatch = true;
-        run.Do("wait 2");
-        return pm;
+        return run.Patch("demo.xml");
     }
 
     static void Dialog(Run run, string dialog, string path)

@@ -12,12 +12,7 @@ public class PatchTests
     /// <summary>The patch text as SocketClient hands it over, then auto-patch (1.5 s) and the DMX feed (0.2 s later).</summary>
     static PatchManager Patch(Run run, string fileOrXml)
     {
-        var pm = run.scene.patchManager;
-        if (run.scene.socketClient.bufferTotal.Length == 0) run.scene.socketClient.bufferTotal = new byte[512];
-        pm.fichierName = fileOrXml.StartsWith("<") ? fileOrXml : File.ReadAllText(Path.Combine(run.root, "Patches", fileOrXml));
-        pm.necessiteUpdatePatch = true;
-        run.Do("wait 2");
-        return pm;
+        return run.Patch(fileOrXml);
     }
 
     static Projecteur Fixture(PatchManager pm, int id) { return pm.listeProjecteur.First(p => p.identif == id); }

@@ -54,6 +54,18 @@ public sealed class Run : IDisposable
         return printed.Split('\n').First(l => l.StartsWith("> ")).Substring(2).TrimEnd('\r');
     }
 
+    /// <summary>A patch (a file of data/Patches or the XML itself) handed over as SocketClient's receive path does
+    /// (fichierName, necessiteUpdatePatch), then auto-patch (1.5 s) and the DMX feed (0.2 s later).</summary>
+    public PatchManager Patch(string fileOrXml)
+    {
+        var pm = scene.patchManager;
+        if (scene.socketClient.bufferTotal.Length == 0) scene.socketClient.bufferTotal = new byte[512];
+        pm.fichierName = fileOrXml.StartsWith("<") ? fileOrXml : File.ReadAllText(Path.Combine(root, "Patches", fileOrXml));
+        pm.necessiteUpdatePatch = true;
+        Do("wait 2");
+        return pm;
+    }
+
     public void Frames(int n)
     {
         for (int i = 0; i < n && EngineLoop.running; i++)
