@@ -12,7 +12,8 @@
 //   key <combo>                                    press for one frame, then release: key Ctrl+Z, key F1,
 //                                                  key Delete, key Ctrl+Shift+1 (digits are the Alpha keys)
 //   hold <key> / release <key>                     keep a key (or Mouse0, Mouse1, Mouse2) down / let it go
-//   mouse <object> OnMouseDown|OnMouseUp|OnMouseEnter|OnMouseExit    send that message to the object
+//   mouse <object> OnMouseDown|OnMouseUp|OnMouseEnter|OnMouseExit    send that message to the object (after
+//                                                  OnMouseDown: OnMouseDrag while Mouse0 is held, OnMouseUp at release)
 //   pointer <object> enter|exit|click|drop [<dragged object>]        call the pointer / drop handlers
 //   drag <source> <target>                         OnBeginDrag on source, OnDrop on target, OnEndDrag on source
 //   move <x> <y>                                   mouse position in pixels (y up; screen 1280 x 720)

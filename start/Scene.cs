@@ -328,7 +328,12 @@ public class Scene
         var chiffres = Child(environement, "Chiffres", true, false);
         for (int i = 1; i <= 6; i++) reg.listeChiffre.Add(Shape(Child(chiffres, "Chiffre" + i, false, false), Box("Chiffre" + i)));
         giz.managerObjet = om;
-        foreach (var axe in new[] { "X", "Y", "Z" }) Child(gizmo, axe, false, false);
+        foreach (var axe in new[] { "X", "Y", "Z" })
+        {
+            var poignee = Add<GizmoAxe>(Child(gizmo, axe, false, false));
+            poignee.gizmo = giz; poignee.selection = sel;
+            poignee.axe = new Vector3(axe == "X" ? 1 : 0, axe == "Y" ? 1 : 0, axe == "Z" ? 1 : 0);
+        }
         sel.managerObjet = om;
         deselect.managerObjet = om;
         var bg = Add<BoxCollider>(background);

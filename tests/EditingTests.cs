@@ -102,8 +102,15 @@ public class EditingTests
 
     static GroupeManager Grp(Run run) { return run.scene.objectManager.listeObjets.Select(g => g.GetComponent<GroupeManager>()).Last(g => g != null); }
 
+    /// <summary>A left drag on a handle of the gizmo, dx, dy pixels from the middle of the screen.</summary>
+    static void Handle(Run run, string axe, int dx, int dy)
+    {
+        run.Do("move 640 360", "mouse Gizmo/" + axe + " OnMouseDown", "hold Mouse0", "wait 0.05",
+            "move " + (640 + dx) + " " + (360 + dy), "wait 0.05", "release Mouse0", "wait 0.05");
+    }
+
     [Fact]
-    public void J43_GizmoDragsMoveTurnAndScaleWithUndoAndColourTheAxisFields()
+    public void J43_GizmoHandleDragsMoveTurnAndScaleWithUndoAndColourTheAxisFields()
     {
         using (var run = Three())
         {
@@ -111,19 +118,29 @@ public class EditingTests
             run.Do("click " + Info + "Tourner");
             Assert.Equal(run.scene.objectManager.myVert, run.scene.objectManager.rotationY.textComponent.color);
             Assert.Equal(Color.black, run.scene.objectManager.positionX.textComponent.color);
-            run.Do("click " + Info + "Deplacer", "call Gizmo Gizmo.DebutDrag", "call Gizmo Gizmo.Drag 0.5,0,0", "call Gizmo Gizmo.Drag 0.5,0,0");
-            Near(new Vector3(1, 0.5f, 0), P(run, "Cube"));
-            Near(new Vector3(2.5f, 0.5f, 0), run.scene.Find("Gizmo").transform.position);
-            run.Do("click " + Info + "Tourner", "call Gizmo Gizmo.DebutDrag", "call Gizmo Gizmo.Drag 0,30,0");
-            run.Do("click " + Info + "Echelle", "call Gizmo Gizmo.DebutDrag", "call Gizmo Gizmo.Drag 1,0,0");
-            Assert.Equal(new Vector3(2, 1, 1), O(run, "Sphere").transform.localScale);
-            Assert.Equal(new Vector3(2, 1, 1), O(run, "Sphere").GetComponent<GizmoSelect>().dimActuel);
+            var gizmo = run.scene.Find("Gizmo").transform;
+            float x = Camera.main.WorldToScreenPoint(gizmo.position).x;
+            run.Do("click " + Info + "Deplacer");
+            Handle(run, "X", 60, 25);
+            Assert.Equal(x + 60, Camera.main.WorldToScreenPoint(gizmo.position).x, 1);   // the handle follows the mouse along x
+            Assert.Equal(P(run, "Cube").x + 3, P(run, "Sphere").x, 3);
+            Near(new Vector3(P(run, "Cube").x, 0.5f, 0), P(run, "Cube"));
+            Assert.Equal(new[] { "Cube", "Sphere" }, Selected(run));   // the drag drew no rubber band
+            run.Do("click " + Info + "Tourner");
+            Handle(run, "X", 30, 0);
+            Near(new Vector3(30, 0, 0), O(run, "Cube").transform.eulerAngles);
+            run.Do("click " + Info + "Echelle");
+            Handle(run, "X", 60, 0);
+            var scale = O(run, "Sphere").transform.localScale;
+            Assert.True(scale.x > 1 && scale.y == 1 && scale.z == 1, "scaled along x: " + scale);
+            Assert.Equal(scale, O(run, "Sphere").GetComponent<GizmoSelect>().dimActuel);
             run.Do("key Ctrl+Z");
             Assert.Equal(Vector3.one, O(run, "Sphere").GetComponent<GizmoSelect>().dimActuel);
             run.Do("key Ctrl+Z");
             Near(Vector3.zero, O(run, "Cube").transform.eulerAngles);
             run.Do("key Ctrl+Z");
             Near(new Vector3(3, 0.5f, 0), P(run, "Sphere"));
+            Near(new Vector3(0, 0.5f, 0), P(run, "Cube"));
             FileTests.NoError();
         }
     }

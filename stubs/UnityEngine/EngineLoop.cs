@@ -24,6 +24,7 @@ namespace UnityEngine
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static List<Object> pendingDestroy = new List<Object>();
         internal static Dictionary<string, Object> resources = new Dictionary<string, Object>();
+        static GameObject mouseTarget;   // got OnMouseDown: OnMouseDrag each frame while Mouse0 is held, OnMouseUp at its release
 
         /// <summary>Empty scene, no templates, resources or coroutines, input cleared, time 0, running.</summary>
         public static void Reset()
@@ -31,6 +32,7 @@ namespace UnityEngine
             foreach (var g in objects.ToArray()) Forget(g);
             foreach (var g in templates) Forget(g);
             objects.Clear(); templates.Clear(); coroutines.Clear(); pendingDestroy.Clear(); resources.Clear();
+            mouseTarget = null;
             Input.Clear();
             time = 0; frameCount = 0;
             running = true;
@@ -54,6 +56,7 @@ namespace UnityEngine
             foreach (var c in LiveComponents())
                 if (c.enabledState && !c.started && !c.destroyed && !pendingDestroy.Contains(c) && !pendingDestroy.Contains(c.gameObject)) { c.started = true; Call(c, "Start"); }
             Phase("FixedUpdate");
+            MouseMessages();
             Phase("Update");
             RunCoroutines(false);
             Phase("LateUpdate");
@@ -65,6 +68,16 @@ namespace UnityEngine
                 foreach (var o in l) Object.DestroyImmediate(o);
             }
             Input.EndFrame();
+        }
+
+        /// <summary>The engine's mouse events after the physics step: the object that got OnMouseDown gets OnMouseDrag
+        /// while the button is held and OnMouseUp when it is released.</summary>
+        static void MouseMessages()
+        {
+            var go = mouseTarget;
+            if (go == null) return;
+            if (Input.mouseUp.Contains(0)) SendMessage(go, "OnMouseUp");
+            else if (Input.mouseHeld.Contains(0)) SendMessage(go, "OnMouseDrag");
         }
 
         static List<Component> LiveComponents()
@@ -125,6 +138,8 @@ namespace UnityEngine
 
         public static void SendMessage(GameObject go, string method, params object[] args)
         {
+            if (method == "OnMouseDown") mouseTarget = go;
+            else if (method == "OnMouseUp") mouseTarget = null;
             foreach (var c in go.components.ToArray()) if (!c.destroyed) Call(c, method, args ?? new object[0]);
         }
 
