@@ -1,7 +1,7 @@
 /// <summary>
 /// Partner branding of the program.
+/// The numbers are the controller's OEM codes, shared with the controller stand-in.
 /// </summary>
-// The numbers are the controller's OEM codes, shared with the controller stand-in.
 public enum IdOEM {
 	OEM_NONE = 0,
 	OEM_MIROFEN = 1,

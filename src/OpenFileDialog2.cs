@@ -72,10 +72,6 @@ public class OpenFileDialog2 : MonoBehaviour {
 		UpdateListe ();
 	}
 
-	public void selectionnerFichier(string nom){
-		nomFichier = nom;
-	}
-
 	/// <summary>
 	/// The name typed in the name field; a save adds its own extension when it is missing.
 	/// </summary>

@@ -1,7 +1,7 @@
 /// <summary>
 /// Kind of a fixture channel, read from LPChannelType in the patch XML.
+/// The numbers are the controller's LPChannelType codes (this order, from 0); the sample patches and the controller stand-in use the same.
 /// </summary>
-// The numbers are the controller's LPChannelType codes (this order, from 0); the sample patches and the controller stand-in use the same.
 public enum lpChannelType
 {
     LP_CH_NONE,

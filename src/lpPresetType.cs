@@ -1,7 +1,7 @@
 /// <summary>
 /// Kind of a DMX range (preset) of a fixture channel, read from LPPresetType in the patch XML.
+/// The numbers are the controller's LPPresetType codes (this order, from 0); the sample patches and the controller stand-in use the same.
 /// </summary>
-// The numbers are the controller's LPPresetType codes (this order, from 0); the sample patches and the controller stand-in use the same.
 public enum lpPresetType
 {
     LP_PR_UNDEF,

@@ -781,16 +781,11 @@ public class Scene
         pa.input2.onValueChanged.AddListener(v => pa.ModifierInput2());   // while typing (comment at PanelWindowTextureScript.cs:1041)
         pa.fieldEvent2 = pa.input2.gameObject.AddComponent<InputFieldEvent>();
         pa.slider2 = Sld(pa.gaoSize2, "Slider", 0, 3600, 10, v => pa.modifierSlider2());
-        ButtonEvent Step(string name, UnityAction click, bool moins)
-        {
-            var e = Btn(pa.gaoSize2, name, click).gameObject.AddComponent<ButtonEvent>();
-            e.slider = pa.slider2; e.moins = moins;
-            return e;
-        }
-        pa.button2plus = Step("Plus", pa.ajouterSlider2, false);
-        pa.button2moins = Step("Moins", pa.retirerSlider2, true);
-        pa.bouton2plusplus = Step("PlusPlus", pa.ajouterSlider2Plus, false);
-        pa.bouton2moinsmoins = Step("MoinsMoins", pa.retirerSlider2Plus, true);
+        ButtonEvent Step(string name, UnityAction click) { return Btn(pa.gaoSize2, name, click).gameObject.AddComponent<ButtonEvent>(); }
+        pa.button2plus = Step("Plus", pa.ajouterSlider2);
+        pa.button2moins = Step("Moins", pa.retirerSlider2);
+        pa.bouton2plusplus = Step("PlusPlus", pa.ajouterSlider2Plus);
+        pa.bouton2moinsmoins = Step("MoinsMoins", pa.retirerSlider2Plus);
         pa.gaoMatrix = Child(g, "Matrice", false);
         pa.colonne = Field(pa.gaoMatrix, "Colonnes", "1", v => pa.ModifierColonneMatrix());
         pa.ligne = Field(pa.gaoMatrix, "Lignes", "1", v => pa.ModifierLigneMatrix());

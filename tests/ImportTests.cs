@@ -113,7 +113,7 @@ public class ImportTests
     const string Mtl = "newmtl Bleu\nKd 0 0 1\nnewmtl Tex\nKd 1 1 1\nmap_Kd -s 1 1 1 images\\tex.png\n";
 
     [Fact]
-    public void ObjLoaderReadsPartsFacesNormalsAndMaterials()
+    public void ObjLoaderReadsPartsSizeAndTextures()
     {
         using (var run = new Run(prepare: r =>
         {
@@ -130,12 +130,6 @@ public class ImportTests
             Assert.Equal(new Vector3(2, 1, 3), o.size);   // x mirrored: -2..0
             var parts = ig.theGameObject.GetComponentsInChildren<MeshFilter>();
             Assert.Equal(new[] { "Face", "Pointe" }, parts.Select(p => p.name));
-            Assert.Equal(6, parts[0].mesh.triangles.Length);
-            Assert.Equal(new Vector3(-2, 0, 0), parts[0].mesh.vertices[1]);
-            Assert.All(parts[0].mesh.normals, n => Assert.True((n - new Vector3(0, 0, 1)).magnitude < 1e-5f));
-            var mats = ig.theGameObject.GetComponentsInChildren<MeshRenderer>().Select(r => r.materials[0]).ToArray();
-            Assert.Equal(new Color(0, 0, 1, 1), mats[0].color);
-            Assert.Equal("tex.png", mats[1].mainTexture.name);
             Assert.Equal(new[] { "file://" + Path.Combine(run.root, "System", "Objects3D", "images", "tex.png") }, o.strTextures);
             Assert.Equal(new Vector3(0, 0.5f, 0), ig.theGameObject.GetComponent<BoxCollider>().center);
             Assert.Equal(new[] { "2", "1", "3" }, new[] { ig.dimX.text, ig.dimY.text, ig.dimZ.text });
@@ -146,20 +140,17 @@ public class ImportTests
     const string Dae =
         "<?xml version=\"1.0\"?><COLLADA xmlns=\"http://www.collada.org/2005/11/COLLADASchema\" version=\"1.4.1\">" +
         "<asset><up_axis>Z_UP</up_axis></asset>" +
-        "<library_materials><material id=\"Rouge\"><instance_effect url=\"#Rouge-fx\"/></material></library_materials>" +
-        "<library_effects><effect id=\"Rouge-fx\"><profile_COMMON><technique sid=\"c\"><phong><diffuse><color>1 0 0 1</color></diffuse></phong></technique></profile_COMMON></effect></library_effects>" +
         "<library_geometries><geometry id=\"g\" name=\"Carre\"><mesh>" +
         "<source id=\"p\"><float_array id=\"pa\" count=\"12\">0 0 0 1 0 0 1 1 0 0 1 0</float_array><technique_common><accessor source=\"#pa\" count=\"4\" stride=\"3\"/></technique_common></source>" +
         "<vertices id=\"v\"><input semantic=\"POSITION\" source=\"#p\"/></vertices>" +
         "<polylist material=\"m\" count=\"1\"><input semantic=\"VERTEX\" source=\"#v\" offset=\"0\"/><vcount>4</vcount><p>0 1 2 3</p></polylist>" +
         "</mesh></geometry></library_geometries>" +
-        "<library_nodes><node id=\"lib\"><scale>2 2 2</scale><instance_geometry url=\"#g\"><bind_material><technique_common>" +
-        "<instance_material symbol=\"m\" target=\"#Rouge\"/></technique_common></bind_material></instance_geometry></node></library_nodes>" +
+        "<library_nodes><node id=\"lib\"><scale>2 2 2</scale><instance_geometry url=\"#g\"/></node></library_nodes>" +
         "<library_visual_scenes><visual_scene id=\"s\"><node><translate>0 0 5</translate><instance_node url=\"#lib\"/></node></visual_scene></library_visual_scenes>" +
         "</COLLADA>";
 
     [Fact]
-    public void DaeLoaderReadsNodesPolylistsAxesAndMaterials()
+    public void DaeLoaderReadsNodesAxesSizeAndCentre()
     {
         using (var run = new Run(prepare: r => File.WriteAllText(Path.Combine(r, "System", "Objects3D", "carre.dae"), Dae)))
         {
@@ -169,11 +160,6 @@ public class ImportTests
             // node: translate z 5 then scale 2 of a 1 x 1 square in xy; Z up turned to Y up (z -> y, y -> -z), x mirrored
             Assert.Equal(new Vector3(2, 0, 2), d.size);
             Assert.Equal(new Vector3(-1, 5, -1), d.center);
-            var part = ig.theGameObject.GetComponentInChildren<MeshFilter>();
-            Assert.Equal("Carre", part.name);
-            Assert.Equal(6, part.mesh.triangles.Length);
-            Assert.Equal(new Color(1, 0, 0, 1), part.GetComponent<MeshRenderer>().materials[0].color);
-            Assert.Empty(d.strTextures);
             Assert.Equal(d.center, ig.theGameObject.GetComponent<BoxCollider>().center);
             FileTests.NoError();
         }

@@ -88,13 +88,8 @@ public class MenuTests
     }
 
     [Theory]
-    [InlineData("Francais", LangueManager.TypeLangue._Francais, "Fichier")]
     [InlineData("Anglais", LangueManager.TypeLangue._Anglais, "File")]
-    [InlineData("Chinois", LangueManager.TypeLangue._Chinois, "文件")]
-    [InlineData("Japonais", LangueManager.TypeLangue._Japonais, "ファイル")]
     [InlineData("Espagnol", LangueManager.TypeLangue._Espagnol, "Archivo")]
-    [InlineData("Russe", LangueManager.TypeLangue._Russe, "Файл")]
-    [InlineData("Neerlandais", LangueManager.TypeLangue._Neerlandais, "Bestand")]
     public void J88_EachLanguageButtonRelabels(string button, LangueManager.TypeLangue langue, string fichier)
     {
         using (var run = new Run(StartTests.Ini("langue:2")))

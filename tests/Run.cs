@@ -33,6 +33,7 @@ public sealed class Run : IDisposable
         commands.output = log;
         scene = Scene.Build(root);
         Frames(1);
+        if (SocketClient.limited > 0) throw new InvalidOperationException("licence level above 0: tests run in demo mode only");
     }
 
     /// <summary>Executes typed input lines, running frames while a command waits; returns what they printed.</summary>

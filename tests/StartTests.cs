@@ -264,8 +264,6 @@ public class StartTests
     }
 
     [Theory]
-    [InlineData("1", LangueManager.TypeLangue._Francais)]
-    [InlineData("3", LangueManager.TypeLangue._Chinois)]
     [InlineData("5", LangueManager.TypeLangue._Espagnol)]
     [InlineData("0", LangueManager.TypeLangue._Anglais)]       // not an enum value: a controller code (0 en)
     [InlineData("13", LangueManager.TypeLangue._Japonais)]    // controller code

@@ -121,7 +121,7 @@ public class WindowTests
             Assert.Equal(new[] { ".png", ".jpg" }, dialog.listeExtension);
             run.Do("call DialogueTexture OpenFileDialog2.AllerA " + dossier);
             Assert.Contains("visualiseur-photo.png", dialog.listeFichiers);
-            run.Do("call DialogueTexture OpenFileDialog2.selectionnerFichier visualiseur-photo.png", "click DialogueTexture/OK", "wait 1");
+            run.Do("call DialogueTexture OpenFileDialog2.ModifierNom visualiseur-photo.png", "click DialogueTexture/OK", "wait 1");
             Assert.True(File.Exists(Path.Combine(run.root, "System", "Textures", "visualiseur-photo.png")));
             Assert.Equal("visualiseur-photo.png", pw.getTexture("visualiseur-photo.png").name);
             Assert.Equal(2, pw.gaoParent.transform.childCount);

@@ -269,14 +269,13 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { w = width; h = height; }
     }
 
-    /// <summary>A video texture (legacy); playback only moves the isPlaying flag.</summary>
+    /// <summary>A video texture (legacy); playback does nothing.</summary>
     public class MovieTexture : Texture
     {
         public AudioClip audioClip;
         public bool loop;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class Projector : Behaviour
@@ -316,8 +315,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        public void Play() { }
     }
 
     public class Sprite : Object { }

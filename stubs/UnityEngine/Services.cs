@@ -67,20 +67,13 @@ namespace UnityEngine
         public int width, height;
     }
 
-    /// <summary>The fixed size the start chose; SetResolution only stores (B31).</summary>
+    /// <summary>The fixed size the start chose; SetResolution does nothing.</summary>
     public static class Screen
     {
-        internal static Resolution requested;
-        internal static bool fullScreen;
-
         public static int width { get { return EngineLoop.screenWidth; } }
         public static int height { get { return EngineLoop.screenHeight; } }
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            requested = new Resolution { width = width, height = height };
-            fullScreen = fullscreen;
-        }
+        public static void SetResolution(int width, int height, bool fullscreen) { }
     }
 
     public static class Resources
