@@ -487,10 +487,10 @@ public class Scene
         // ---- About, demo, dialogs ----
         var about = mb.panelAbout = oem.panelAbout = Window("PanelAbout", "aide_apropos");
         sm.textAbout = Label(about, "TextAbout");
-        Btn(about, "Fermer", mb.CloseAbout, "bouton_fermer");
+        Btn(about, "Fermer", () => about.SetActive(false), "bouton_fermer");
         var about2 = mb.panelAbout2 = Window("PanelAbout2", "aide_apropos");
         sm.textAbout2 = Label(about2, "TextAbout2");
-        Btn(about2, "Fermer", mb.CloseAbout, "bouton_fermer");
+        Btn(about2, "Fermer", () => about2.SetActive(false), "bouton_fermer");
         var about3 = oem.panelAboutSeltator = Window("PanelAboutSeltator", "aide_apropos");
         Btn(about3, "Fermer", () => about3.SetActive(false), "bouton_fermer");
         socketClient.DemoUi = Child(canvas, "Demo", false);
@@ -548,7 +548,7 @@ public class Scene
         Btn(w, "Fermer", sm.CloseOptions, "bouton_fermer");
         var g1 = onglets.onglet1 = Child(w, "General");
         cfg.sliderQualite = Sld(g1, "Qualite", 0, 5, 0, v => cfg.modifierSliderQualite());
-        cfg.transparence = Tog(g1, "Transparence", true, v => cfg.ModifierWindowTransparent());
+        cfg.transparence = Tog(g1, "Transparence", false, v => cfg.ModifierWindowTransparent());
         cfg.pleinEcran = Tog(g1, "PleinEcran", false, v => cfg.switchFenetre());
         cfg.toggleBarreEtat = Tog(g1, "BarreEtat", true, v => cfg.afficherBarreEtat());
         mode.ShowAdresseDmx = Tog(g1, "AdresseDmx", true, v => mode.AfficherCacherAdresseDmx());
@@ -565,6 +565,7 @@ public class Scene
         options.adresseIp = Label(g2, "AdresseIp");
         options.qualite = cfg.sliderQualite;
         Btn(g2, "Tester", options.testerConnexion);
+        Btn(g2, "Actualiser", options.Refresh);
         w = sm.panelRaccourci = Window("PanelRaccourcis", null);
         var skinRaccourci = w.AddComponent<SkinForPanelRaccourci>();
         Btn(w, "Fermer", () => sm.panelRaccourci.SetActive(false), "bouton_fermer");

@@ -133,6 +133,9 @@ public class LinkTests
             // J14: the options window shows the link; "test connection" searches again on fresh sockets (S51).
             program.Send("call Managers SceneManager.ouvrirOptions 1");
             program.Until("print Connexion Text.text", "Commnication :<color=#00ff00> On </color>");
+            program.Send("set Config SocketClient.IPLogiciel False");   // as Tester leaves it until the controller answers
+            program.Send("click Actualiser");
+            program.Until("print Connexion Text.text", "Commnication :<color=#ff0000> Off </color>");
             program.Send("click Tester");
             controller.Expect("received GET_IP [1]");
             controller.Expect("received DMX_OFF [8]");

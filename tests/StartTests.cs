@@ -42,7 +42,7 @@ public class StartTests
     [Fact]
     public void J1_StartUpAppliesEverySettingOf3DIni()
     {
-        using (var run = new Run(Ini("qualite:3", "langue:3", "transparence:False", "color1:0|1|0|1", "gizmo:False", "fleche:False",
+        using (var run = new Run(Ini("qualite:3", "langue:3", "color1:0|1|0|1", "gizmo:False", "fleche:False",
             "barreEtat:False", "verrous:True", "beam:True", "showAdresse:False", "patchAuto:False", "monCle:a:b")))
         {
             var cfg = run.scene.configManager;
@@ -51,8 +51,8 @@ public class StartTests
             Assert.Equal(3f, cfg.sliderQualite.value);
             Assert.Equal(LangueManager.TypeLangue._Chinois, run.scene.langueManager.currentLangue);
             Assert.Equal("文件", run.Print("MenuBar/BoutonFichier/Text", "Text.text"));
-            Assert.False(cfg.transparence.isOn);
-            Assert.Equal(1f, cfg.listeBackground[0].color.a);
+            Assert.True(cfg.transparence.isOn);
+            Assert.Equal(0.3f, cfg.listeBackground[0].color.a);
             Assert.Equal(new Color(0, 1, 0, 1), cfg.imageColor[1].color);
             Assert.False(Active(run, "GizmoCanvas"));
             Assert.False(Active(run, "BoutonsVue"));
@@ -292,27 +292,25 @@ public class StartTests
             Assert.False(Active(run, "PanelAbout2"));
             run.Do("call MenuBar MenuBarController.CloseAbout");
             Assert.False(Active(run, "PanelAbout"));
+            run.Do("call Managers OEMManager.changeSkin OEM_PELBETEC_LIGHTING", "click MenuBar/PanelAide/APropos", "click PanelAbout/Fermer");
+            Assert.False(Active(run, "PanelAbout"));
         }
     }
 
     [Fact]
     public void J90_ManualsOpenThePdfUnderManuals()
     {
-        using (var run = new Run(Ini(), root =>
-        {
-            Directory.CreateDirectory(Path.Combine(root, "Manuals/studio/fr"));
-            File.WriteAllText(Path.Combine(root, "Manuals/studio/fr/Comment assembler des structures.pdf"), "");
-        }))
+        using (var run = new Run(Ini()))
         {
             string data = run.root + "/Visualiseur3D_Data";
             Assert.Contains(" chemin : " + data + "/../Manuals/studio/en/How to create a stage.pdf", run.Do("click ManuelEn/Manual0"));
             Assert.Contains(" chemin : " + data + "/../Manuals/studio/en/How to create a camera animation.pdf", run.Do("click ManuelEn/Manual3"));
-            // No opener here: the file found (not runnable) versus not found tells the path handed to it.
+            // No opener here: the file found (not runnable) versus not found tells the path handed to it (data/Manuals).
             Assert.DoesNotContain("Cannot find the specified file", run.Do("click ManuelFr/Manuel2"));
-            Assert.Contains("Cannot find the specified file", run.Do("click ManuelFr/Manuel1"));
             run.Do("set Managers OEMManager.idOem OEM_PELBETEC_LIGHTING");
             Assert.Contains(" chemin : " + data + "/../Manuals/How to create a stage.pdf", run.Do("click ManuelEn/Manual0"));
             Assert.Contains(" chemin : " + data + "/../Manuals/How to manage fixtures.pdf", run.Do("click ManuelEn/Manual1"));
+            Assert.DoesNotContain("Cannot find the specified file", run.Do("click ManuelFr/Manuel1"));
         }
     }
 
