@@ -2,19 +2,18 @@ using UnityEngine;
 
 /// <summary>
 /// Volumetric cone of one beam, on a child of the beam's Projector. Nothing is drawn: the cone is
-/// kept as numbers (opening, lens radius, length, end radius) and its renderer, when there is one,
+/// kept as numbers (opening, lens radius, length) and its renderer, when there is one,
 /// shows the beam's volumetric material.
 /// </summary>
 public class CreateCone : MonoBehaviour {
 
 	/// <summary>Lens radius; the caller moves the source back so the cone apex sits behind the lens.</summary>
 	public float radiusTop = 0.05f;
-	/// <summary>Opening in degrees given to CreationCone, the reference of nouveauAngle.</summary>
+	/// <summary>Opening in degrees given to CreationCone or by the last zoom (Projecteur.lastValeur), the reference of nouveauAngle.</summary>
 	public float angleOuverture;
 	/// <summary>Current opening in degrees, after beam-angle, zoom and frost changes.</summary>
 	public float angleCourant;
 	public float longueur;
-	public float radiusBottom;
 	public Projecteur projecteur;
 
 	/// <summary>
@@ -37,23 +36,16 @@ public class CreateCone : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Sets the opening to factor times the CreationCone opening (absolute, not cumulative).
+	/// Sets the opening to factor times angleOuverture (absolute, not cumulative).
 	/// </summary>
 	public void nouveauAngle(float factor){
 		angleCourant = factor * angleOuverture;
-		calculer ();
 	}
 
 	/// <summary>
-	/// Zoom and frost: the opening becomes angleMin x scale, like the projectors' field of view.
+	/// Zoom and frost: the opening and its reference become angleMin x scale, like the projectors' field of view.
 	/// </summary>
 	public void ZoomCylTr(float scale, float angleMin, float angleMax){
-		angleCourant = angleMin * scale;
-		calculer ();
-	}
-
-	// End radius of the cone: the lens radius plus the spread over the cone length.
-	void calculer(){
-		radiusBottom = radiusTop + longueur * Mathf.Tan (angleCourant * 0.5f * Mathf.PI / 180f);
+		angleOuverture = angleCourant = angleMin * scale;
 	}
 }

@@ -154,11 +154,11 @@ public class Dimmer : Effets
                 projecteur.listeMatVolumetric[indexCurrent].SetFloat("_Dimmer", dimmer);
             }
             if (projecteur.ListeProj.Count > indexCurrent)
+            {
                 projecteur.ListeProj[indexCurrent].material.SetFloat("_Dimmer", dimmer);
-            // This read is outside the count test above, so it throws when indexCurrent is past
-            // the beam list.
-            Color currCol = projecteur.ListeProj[indexCurrent].material.GetColor("_Color");
-            ModifierLentille(currCol);
+                Color currCol = projecteur.ListeProj[indexCurrent].material.GetColor("_Color");
+                ModifierLentille(currCol);
+            }
             ModePulse = false;
         }
         else

@@ -97,6 +97,9 @@ public class Projecteur : MonoBehaviour {
 		selectG = GetComponent<GizmoSelect> ();
 		if(selectG == null)
 			Debug.Log(" GizmoSelect introuvable sur projecteur");
+		// A Glow fixture writes its pixel texture, dimmer, intensity and shutter on its surface's own material.
+		if (matForGlow != null)
+			matForGlow = gaoForShutter.GetComponent<Renderer> ().material;
 	}
 
 	/// <summary>

@@ -60,6 +60,8 @@ public class BeamTests
             Fx.Set(run, 11, 128);
             Fx.Near(10 + 30 * 128 / 255f, head.ListeProj[0].fieldOfView);
             Fx.Near(head.ListeProj[0].fieldOfView, head.CCone.angleCourant);
+            run.Do("call SpotHead.lib Projecteur.ModifierOpenBeam 40");   // the beam-angle slider after the zoom
+            Fx.Near(40, head.CCone.angleCourant);
             // Beam-angle slider and lamp power of the ParBar4 (no zoom channel): every beam.
             var bar = Fx.P(run, 4);
             run.Do("call ParBar4.lib Projecteur.ModifierOpenBeam 45");

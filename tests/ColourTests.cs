@@ -132,6 +132,7 @@ public class ColourTests
             var head = new HashSet<float>();
             var glow = new HashSet<float>();
             var led = Fx.P(run, 2).GetComponent<Shutter>().matGlow;
+            Assert.Same(Fx.P(run, 2).matForGlow, led);
             for (int i = 0; i < 50; i++) { run.Do("wait 0.02"); head.Add(Fx.P(run, 0).ListeProj[0].aspectRatio); glow.Add(led.GetFloat("_Shutter")); }
             Assert.Equal(2, head.Count);
             Assert.Equal(2, glow.Count);
@@ -150,6 +151,7 @@ public class ColourTests
             Fx.Near(new Color(0, 1, 0), Fx.Pixel(run, 2, 0));
             Fx.Near(new Color(0, 0, 1), Fx.Pixel(run, 2, 1));
             Assert.Equal(1f, led.matForGlow.GetFloat("_Dimmer"));
+            Assert.All(new[] { led, Fx.P(run, 3) }, p => Assert.Same(p.GetComponent<SurfaceLed>().texDyn, p.gaoForShutter.GetComponent<Renderer>().sharedMaterial.mainTexture));
         }
         using (var run = Fx.Patched("effects.xml"))
         {
