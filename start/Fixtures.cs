@@ -86,6 +86,17 @@ public static class Fixtures
                 mb.bordGauche = Part(beamParent, "BordGauche", null);
                 mb.bordDroit = Part(beamParent, "BordDroit", null);
             }
+            if ((string)row[1] == "MH5")
+            {
+                // A matrix moving head: MultibeamLyre lays out its 3 x 3 spots, head frame and arms in Awake, then merges
+                // the parts (with mesh filters) into the bare gao... objects.
+                var lyre = g.AddComponent<MultibeamLyre>();
+                lyre.nbColonne = lyre.nbLigne = 3;
+                lyre.mat = new Material(Shader.Find("Diffuse"));
+                foreach (var f in typeof(MultibeamLyre).GetFields())
+                    if (f.FieldType == typeof(GameObject))
+                        f.SetValue(lyre, f.Name.StartsWith("gao") ? Part(beamParent, f.Name, null) : Part(beamParent, f.Name, null).AddComponent<MeshFilter>().gameObject);
+            }
             if (kind == Kind.Led)
             {
                 // Glow: the surface shows the pixel texture through matForGlow; the shutter closes it.

@@ -278,5 +278,12 @@ public class BeamTests
             Assert.Equal(12 * 3, lyre.gaoTete.GetComponent<MeshFilter>().mesh.vertices.Length);
             Fx.Near(0.295f, lyre.gaoTete.transform.localPosition.y);
         }
+        using (var run = Fx.Patched("effects.xml"))
+        {
+            // MatrixHead (shape MH5): its prefab's 3 x 3 spots are laid out when the patch builds it.
+            var lyre = Fx.P(run, 5).GetComponent<MultibeamLyre>();
+            Assert.Equal(9, lyre.listeSpot.Count);
+            Fx.Near(0, Vector3.Distance(new Vector3(0.1f, -0.09f, 0), lyre.listeSpot[8].transform.localPosition), 1e-5f);
+        }
     }
 }

@@ -11,7 +11,7 @@ using Xunit;
 static class Fx
 {
     // data/Patches/demo.xml: [0] SpotHead @0, [2] LedBar4 @32, [4] ParBar4 @70, [5] Laser @80, [6] Par56 @100.
-    // data/Patches/effects.xml: [0] EffectHead @0, [1] EffectHead (inverted pan/tilt) @32, [2] LedPixels @64, [3] LedWash @80.
+    // data/Patches/effects.xml: [0] EffectHead @0, [1] EffectHead (inverted pan/tilt) @32, [2] LedPixels @64, [3] LedWash @80, [5] MatrixHead @112.
     public static Run Patched(string file)
     {
         var run = new Run();
