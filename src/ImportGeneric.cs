@@ -165,9 +165,9 @@ public class ImportGeneric : MonoBehaviour {
 		}
 		scrollDossier.value=1.0f;
 		foreach (System.IO.FileInfo ff in directoryInfo.GetFiles()) {
-			// An empty extension list lets every file through. Path.GetExtension includes the dot
-			// and keeps the case, so "MODEL.OBJ" does not match ".obj".
-			if (listeExtension.Count==0 || listeExtension.Contains(Path.GetExtension(ff.Name))) {
+			// An empty extension list lets every file through. Path.GetExtension includes the dot;
+			// it is lowered so that "MODEL.OBJ" matches ".obj".
+			if (listeExtension.Count==0 || listeExtension.Contains(Path.GetExtension(ff.Name).ToLower())) {
 				ajouterButtonFichier(ff.Name,h);
 				gaoDossier.GetComponent<RectTransform>().sizeDelta+=new Vector2(0,25);
 				h-=25.0f;
@@ -800,6 +800,7 @@ public class ImportGeneric : MonoBehaviour {
 		theGameObject.transform.rotation=Quaternion.identity;
 		chargerOk = true;
 		theGameObject.AddComponent<GizmoSelect>();
+		getSize();
 		modifierAlpha(1);
 	}
 	public void CreateCone(){
@@ -812,6 +813,7 @@ public class ImportGeneric : MonoBehaviour {
 		theGameObject.transform.rotation=Quaternion.identity;
 		chargerOk = true;
 		theGameObject.AddComponent<GizmoSelect>();
+		getSize();
 		modifierAlpha(1);
 	}
 	public void CreatePyramide(){
@@ -825,6 +827,7 @@ public class ImportGeneric : MonoBehaviour {
 		theGameObject.transform.rotation=Quaternion.identity;
 		chargerOk = true;
 		theGameObject.AddComponent<GizmoSelect>();
+		getSize();
 		modifierAlpha(1);
 	}
 

@@ -251,13 +251,11 @@ public class SceneManager : MonoBehaviour {
 		GameObject[] tabGroupe=GameObject.FindGameObjectsWithTag("GROUPE");
 		for (int i = 0; i < tabGroupe.Length; i++) {
 			GroupeManager m = tabGroupe[i].GetComponent<GroupeManager> ();
-			// Group ids are released even for groups that still hold members, such as fixtures,
-			// and are kept.
-			Identifiant.supprimerIdentifiant (m.id);
 			m.listeFils.RemoveAll (delegate(GizmoSelect match) {
 				return (match == null);
 			});
 			if (m.listeFils.Count == 0) {
+				Identifiant.supprimerIdentifiant (m.id);
 				objetManager.listeObjets.Remove (tabGroupe [i]);
 				Destroy (tabGroupe [i]);
 			}

@@ -1058,9 +1058,9 @@ public class WindowScene : MonoBehaviour
             if (typeSelection == 2)
                 afficherInfosObj(liste[0].target, false);
             // After the loop, selectedListe is the target of the last row, so these checkboxes
-            // take their state from the last item. This differs from the panel above, which reads
-            // the first.
-            if (selectedListe != null)
+            // take their state from the last item (a group, without GizmoSelect, leaves them as
+            // they are). This differs from the panel above, which reads the first.
+            if (selectedListe != null && selectedListe.GetComponent<GizmoSelect>() != null)
             {
                 if (affichageObjets)
                 {

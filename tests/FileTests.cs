@@ -145,6 +145,11 @@ public class FileTests : IDisposable
             Assert.Equal(new Vector3(20, 1, 200), run.scene.reglageScene.plan.transform.localScale);
             Assert.Equal(ConvertisseurManager.TypeUnitee._Pieds, ConvertisseurManager.unitee);
             Assert.Empty(run.scene.cameraAnimator.listeKey);
+            Select(run, "ParBar4.lib", "Laser.lib");   // a kept group of fixtures keeps its id across a new scene
+            run.Do("click Canvas/PanelInformations/Grouper", "key Ctrl+N", "click Canvas/PanelNouvelleScene/OK", "wait 0.1");
+            Select(run, "SpotHead.lib", "LedBar4.lib");
+            run.Do("click Canvas/PanelInformations/Grouper");
+            Assert.Equal(2, run.scene.objectManager.listeObjets.Where(g => g.tag == "GROUPE").Select(g => g.GetComponent<GroupeManager>().id).Distinct().Count());
             NoError();
         }
     }

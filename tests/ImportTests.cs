@@ -32,6 +32,9 @@ public class ImportTests
             run.Do("click Canvas/Importer/Home");
             Assert.Equal(Path.Combine(run.root, "System", "Objects3D"), Path.GetFullPath(ig.strPath).TrimEnd('/'));
             Assert.Equal(new[] { "ButtonParent", "cube.obj", "pyramid.dae" }, Rows(run));
+            File.Copy(Path.Combine(run.root, "System", "Objects3D", "cube.obj"), Path.Combine(run.root, "System", "Objects3D", "MODEL.OBJ"));
+            run.Do("click Canvas/Importer/Home");
+            Assert.Contains("MODEL.OBJ", Rows(run));   // extensions whatever their case
             FileTests.NoError();
         }
     }
@@ -91,9 +94,10 @@ public class ImportTests
             run.Do("key Ctrl+I");
             foreach (var b in new[] { "Cube", "Sphere", "Cylindre", "Cone", "Plan", "Pyramide" })
             {
-                run.Do("click Canvas/Importer/" + b);
+                run.Do("click Canvas/Importer/" + b, "type Canvas/Importer/DimX 2");
                 Assert.Equal(new Vector3(0, -200, 0), ig.theGameObject.transform.position);
                 Assert.NotNull(ig.theGameObject.GetComponent<MeshFilter>());
+                Assert.Equal(2, ig.theGameObject.transform.localScale.x * ig.theGameObject.GetComponent<GizmoSelect>().dimDepart.x, 4);   // the typed size
             }
             run.Do("call Canvas/Importer ImportGeneric.CreatePyramide 6");
             Mesh m = ig.theGameObject.GetComponent<MeshFilter>().mesh;

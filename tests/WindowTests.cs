@@ -62,6 +62,8 @@ public class WindowTests
             Assert.Equal(new[] { "Cube", "Sphere" }, ws.selectionsObjets.Select(g => g.name));
             run.Do("click Explorateur/Liste/Contenu/Retour(Clone)", "wait 0.1", "click Explorateur/Liste/Contenu/Cone2");
             Assert.Equal(new[] { "Cone2" }, ws.selectionsObjets.Select(g => g.name));   // S55: the old targets are gone
+            run.Do("toggle Explorateur/ToutSelectionner on");   // a group as the last row
+            Assert.Equal(new[] { "Cone2", groupe }, ws.selectionsObjets.Select(g => g.name));
             FileTests.NoError();
         }
     }
