@@ -94,8 +94,12 @@ public static class Fixtures
                 lyre.nbColonne = lyre.nbLigne = 3;
                 lyre.mat = new Material(Shader.Find("Diffuse"));
                 foreach (var f in typeof(MultibeamLyre).GetFields())
-                    if (f.FieldType == typeof(GameObject))
-                        f.SetValue(lyre, f.Name.StartsWith("gao") ? Part(beamParent, f.Name, null) : Part(beamParent, f.Name, null).AddComponent<MeshFilter>().gameObject);
+                {
+                    if (f.FieldType != typeof(GameObject)) continue;
+                    var part = Part(beamParent, f.Name, null);
+                    if (!f.Name.StartsWith("gao")) part.AddComponent<MeshFilter>();
+                    f.SetValue(lyre, part);
+                }
             }
             if (kind == Kind.Led)
             {
