@@ -173,9 +173,11 @@ public class Dimmer : Effets
                     projecteur.listeMatVolumetric[indexCurrent].SetFloat("_Dimmer", dimmer);
                 }
                 if (projecteur.ListeProj.Count > indexCurrent)
+                {
                     projecteur.ListeProj[indexCurrent].material.SetFloat("_Dimmer", dimmer);
-                Color currCol = projecteur.ListeProj[indexCurrent].material.GetColor("_Color");
-                ModifierLentille(currCol);
+                    Color currCol = projecteur.ListeProj[indexCurrent].material.GetColor("_Color");
+                    ModifierLentille(currCol);
+                }
                 temps = 0;
                 ModePulse = false;
             }
@@ -256,16 +258,14 @@ public class Dimmer : Effets
             {
                 projecteur.listeMatVolumetric[indexCurrent].SetFloat("_Dimmer", temps);
             }
+            // dimmer follows the pulse so the lens matches the beam.
+            dimmer = temps;
             if (projecteur.ListeProj.Count > indexCurrent)
             {
                 projecteur.ListeProj[indexCurrent].material.SetFloat("_Dimmer", temps);
-
+                Color currCol = projecteur.ListeProj[indexCurrent].material.GetColor("_Color");
+                ModifierLentille(currCol);
             }
-            Color currCol = projecteur.ListeProj[indexCurrent].material.GetColor("_Color");
-            // dimmer follows the pulse so the lens matches the beam.
-            dimmer = temps;
-
-            ModifierLentille(currCol);
 
         }
     }

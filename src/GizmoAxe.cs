@@ -31,7 +31,8 @@ public class GizmoAxe : MonoBehaviour
         precedente = Input.mousePosition;
         float longueur = Mathf.Sqrt(sens.x * sens.x + sens.y * sens.y);
         float pixels = (m.x * sens.x + m.y * sens.y) / longueur;
-        if (pixels != 0)
+        // a handle seen end-on (shorter than a pixel on screen) gives no direction to drag along
+        if (longueur >= 1 && pixels != 0)
         {
             gizmo.Drag(axe * (gizmo.typeGizmo == GizmoTypes.Rotation ? pixels : pixels / longueur));
         }

@@ -255,10 +255,10 @@ public class ImportGeneric : MonoBehaviour {
 		string strPathName=strPath+name;
 
 		if (!IsInterne(name) && System.IO.File.Exists(strPathName)) {
-			if (name.Contains (".OBJ") || name.Contains (".obj")) {
+			if (name.ToLower ().Contains (".obj")) {
 					chargerOBJ (name, coll);
 				}
-			if (name.Contains (".DAE") || name.Contains (".dae")) {
+			if (name.ToLower ().Contains (".dae")) {
 					chargerDAE (name, coll);
 				}
 		} else {
@@ -272,10 +272,10 @@ public class ImportGeneric : MonoBehaviour {
 
 
 	public void ChargerObjet3D(string name,bool coll=true){
-		if (name.Contains(".OBJ") || name.Contains(".obj")) {
+		if (name.ToLower().Contains(".obj")) {
 			chargerOBJ(name,coll);
 		}
-		if (name.Contains(".DAE") || name.Contains(".dae")) {
+		if (name.ToLower().Contains(".dae")) {
 			chargerDAE(name,coll);
 		}
 	}
@@ -730,7 +730,7 @@ public class ImportGeneric : MonoBehaviour {
 	}
 	public void initTexture(GameObject gg){
 		GizmoSelect gs=gg.GetComponent<GizmoSelect>();
-		if (gg.name.Contains(".obj") || gg.name.Contains(".OBJ")) {
+		if (gg.name.ToLower().Contains(".obj")) {
 			if (ObjScript.strTextures != null) {
 				gs.nametexture= new string[ObjScript.strTextures.Length];
 				for (int i=0; i<ObjScript.strTextures.Length; i++) {
@@ -740,7 +740,7 @@ public class ImportGeneric : MonoBehaviour {
 				}
 			}
 		}
-		if (gg.name.Contains(".dae")|| gg.name.Contains(".DAE") ) {
+		if (gg.name.ToLower().Contains(".dae")) {
 			if (DaeScript != null && DaeScript.strTextures != null) {
 				gs.nametexture = new string[DaeScript.strTextures.Length];
 				for (int i=0;i<DaeScript.strTextures.Length;i++) {

@@ -989,7 +989,8 @@ public class ObjectManager : MonoBehaviour
             gao.transform.parent = g.transform;
             GizmoSelect giz = gao.GetComponent<GizmoSelect>();
             GroupeManager gm = g.GetComponent<GroupeManager>();
-            gm.listeFils.Add(giz);
+            if (!gm.listeFils.Contains(giz))
+                gm.listeFils.Add(giz);
             giz.parent = gm;
             // The existing-group path lowers nbObjets and leaves the window list alone. The
             // new-group path does not lower nbObjets.

@@ -30,7 +30,6 @@ public class OpenFileDialog2 : MonoBehaviour {
 		if (dossierCourant.Length == 0) {
 			dossierCourant = Environment.GetFolderPath (Environment.SpecialFolder.Personal);
 		}
-		nomFichier = string.Empty;
 		UpdateListe ();
 	}
 

@@ -97,9 +97,10 @@ public class Projecteur : MonoBehaviour {
 		selectG = GetComponent<GizmoSelect> ();
 		if(selectG == null)
 			Debug.Log(" GizmoSelect introuvable sur projecteur");
-		// A Glow fixture writes its pixel texture, dimmer, intensity and shutter on its surface's own material.
+		// A Glow fixture writes its pixel texture, dimmer, intensity and shutter on its surface's own material
+		// (a drawn surface is its own surface).
 		if (matForGlow != null)
-			matForGlow = gaoForShutter.GetComponent<Renderer> ().material;
+			matForGlow = (gaoForShutter ? gaoForShutter : gameObject).GetComponent<Renderer> ().material;
 	}
 
 	/// <summary>

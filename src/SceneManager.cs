@@ -651,8 +651,8 @@ public class SceneManager : MonoBehaviour {
 					if (indMat >= 0) {
 						// Only Diffuse and Specular materials are restored; materials with other
 						// shaders keep their imported look.
-						if (tabRend [indMat].materials [listTmpMat [i].indiceMat].shader.name.Equals ("Diffuse") || tabRend [indMat].materials [listTmpMat [i].indiceMat].shader.name.Equals ("Specular")) {
-							if (indMat >=0 && listTmpMat [i].indiceMat >= 0 && listTmpMat [i].indiceMat < tabRend [indMat].materials.Length) {
+						if (indMat >=0 && listTmpMat [i].indiceMat >= 0 && listTmpMat [i].indiceMat < tabRend [indMat].materials.Length) {
+							if (tabRend [indMat].materials [listTmpMat [i].indiceMat].shader.name.Equals ("Diffuse") || tabRend [indMat].materials [listTmpMat [i].indiceMat].shader.name.Equals ("Specular")) {
 								tabRend [indMat].materials [listTmpMat [i].indiceMat].color = listTmpMat [i].coul;
 								// Alpha strictly between 0.05 and 1 switches the shader to a
 								// transparent one; at 0.05 or below the colour is set but the

@@ -850,30 +850,34 @@ public class WindowScene : MonoBehaviour
 
     /// <summary>
     /// These handlers apply the checkbox state to every selected scene object, not only the one
-    /// shown in the panel.
+    /// shown in the panel; a group root, without GizmoSelect, is left as it is.
     /// </summary>
     public void changeAffecterByLight()
     {
         foreach (GameObject g in selectionsObjets)
-            g.GetComponent<GizmoSelect>().changeLayer(checkForLight.isOn);
+            if (g.GetComponent<GizmoSelect>() != null)
+                g.GetComponent<GizmoSelect>().changeLayer(checkForLight.isOn);
     }
 
     public void changeSelectionnable()
     {
         foreach (GameObject g in selectionsObjets)
-            g.GetComponent<GizmoSelect>().changeSelection(checkForSelect.isOn);
+            if (g.GetComponent<GizmoSelect>() != null)
+                g.GetComponent<GizmoSelect>().changeSelection(checkForSelect.isOn);
     }
 
     public void changeSelectionnableLight()
     {
         foreach (GameObject g in selectionsObjets)
-            g.GetComponent<GizmoSelect>().changeSelection(checkForSelectLight.isOn);
+            if (g.GetComponent<GizmoSelect>() != null)
+                g.GetComponent<GizmoSelect>().changeSelection(checkForSelectLight.isOn);
     }
 
     public void changeBeamVisible()
     {
         foreach (GameObject g in selectionsObjets)
-            g.GetComponent<GizmoSelect>().changeBeamVisible(checkForBeam.isOn);
+            if (g.GetComponent<GizmoSelect>() != null)
+                g.GetComponent<GizmoSelect>().changeBeamVisible(checkForBeam.isOn);
     }
 
     public void modifierIntensite()

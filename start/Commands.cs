@@ -12,7 +12,7 @@
 //   key <combo>                                    press for one frame, then release: key Ctrl+Z, key F1,
 //                                                  key Delete, key Ctrl+Shift+1 (digits are the Alpha keys)
 //   hold <key> / release <key>                     keep a key (or Mouse0, Mouse1, Mouse2) down / let it go
-//   mouse <object> OnMouseDown|OnMouseUp|OnMouseEnter|OnMouseExit    send that message to the object (after
+//   mouse <object> OnMouseDown|OnMouseUp|OnMouseEnter|OnMouseExit    send that message to the object if active (after
 //                                                  OnMouseDown: OnMouseDrag while Mouse0 is held, OnMouseUp at release)
 //   pointer <object> enter|exit|click|drop [<dragged object>]        call the pointer / drop handlers
 //   drag <source> <target>                         OnBeginDrag on source, OnDrop on target, OnEndDrag on source
@@ -176,7 +176,10 @@ public class Commands
                 }
             case "mouse":
                 Need(a, 3, "mouse <object> OnMouseDown|OnMouseUp|OnMouseEnter|OnMouseExit");
-                EngineLoop.SendMessage(Obj(a[1]), a[2]);
+                {
+                    var target = Obj(a[1]);
+                    if (target.activeInHierarchy) EngineLoop.SendMessage(target, a[2]);
+                }
                 break;
             case "pointer":
                 {

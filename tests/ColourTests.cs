@@ -25,6 +25,22 @@ public class ColourTests
             Assert.True(seen.Count > 5);
             Assert.All(seen, v => Assert.InRange(v, 0f, 1f));
         }
+        // a dimmer naming beams 0 and 1 of a one-beam wash: levels, pulse and no preset (124: full level) on beam 0 only
+        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/LedWash.lib\">"
+            + "<LPProperties LPFixtType=\"0\" LPShapeType=\"0\" LP3DObject=\"LED/LED5.png\" LPBeamOpening=\"30\" LPBeamNumber=\"1\"/>"
+            + "<LPBeams LPNbBeam=\"1\"><LPBeam LPBeamPosX=\"50\" LPBeamPosY=\"50\"/></LPBeams><LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"3\" LPChannelName=\"Dimmer\">"
+            + "<LPBeams LPNbBeam=\"2\"><LPBeam LPBeamIndex=\"0\"/><LPBeam LPBeamIndex=\"1\"/></LPBeams><LPPresets LPNbPreset=\"2\">"
+            + "<LPPreset LPPresetName=\"Dimmer\" LPPresetDmxStart=\"0\" LPPresetDmxEnd=\"123\" LPPresetType=\"5\" LPPresetParamMin=\"0\" LPPresetParamMax=\"100\"/>"
+            + "<LPPreset LPPresetName=\"Pulse\" LPPresetDmxStart=\"128\" LPPresetDmxEnd=\"255\" LPPresetType=\"7\" LPPresetParamMin=\"5\" LPPresetParamMax=\"50\"/>"
+            + "</LPPresets></LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"LedWash.1\" LPUniverse=\"0\"/>"
+            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+        {
+            Fx.Set(run, 0, 60);
+            Fx.Set(run, 0, 200);
+            Fx.Set(run, 0, 124);
+            Fx.Near(1f, Fx.Proj(run, 0).GetFloat("_Dimmer"));
+            FileTests.NoError();
+        }
     }
 
     [Fact]
@@ -172,6 +188,10 @@ public class ColourTests
             Assert.Equal(Projecteur.TypeProjecteur._Glow, tube.typeproj);
             Assert.Equal(200, tube.adresseDmxDepart);
             Assert.Same(tube.GetComponent<SurfaceLed>().texDyn, tube.matForGlow.mainTexture);
+            run.Do("wait 1.2", "mouse LesObjets/Tube1 OnMouseDown", "mouse LesObjets/Tube1 OnMouseUp", "key Ctrl+D", "wait 0.1");
+            var copie = run.scene.Find("LesObjets/Tube1-Clone");
+            Assert.Same(copie.GetComponent<Renderer>().material, copie.GetComponent<Projecteur>().matForGlow);   // a copy writes on its own surface
+            FileTests.NoError();
         }
     }
 }

@@ -141,6 +141,13 @@ public class EditingTests
             run.Do("key Ctrl+Z");
             Near(new Vector3(3, 0.5f, 0), P(run, "Sphere"));
             Near(new Vector3(0, 0.5f, 0), P(run, "Cube"));
+            int actions = ActionManager.listeActions.Count;
+            Handle(run, "X", 60, 0);   // nothing selected: the hidden handle gets no mouse message
+            Assert.Equal(actions, ActionManager.listeActions.Count);
+            Click(run, "Cube");
+            run.Do("click " + Info + "Deplacer", "key F6", "wait 3.1");
+            Handle(run, "Y", 60, 25);   // top view: the Y handle is seen end-on
+            Near(new Vector3(0, 0.5f, 0), P(run, "Cube"));
             FileTests.NoError();
         }
     }

@@ -126,6 +126,24 @@ public class FileTests : IDisposable
             Assert.Equal(new[] { 2f, 2f }, keys.Select(k => k.TempsTransition));
             Assert.Equal(new Vector3(1, 5, -8), keys[1].position);
             Assert.Empty(ActionManager.listeActions);
+            // a new scene keeps the fixtures' group; the reopened dialog keeps the name it opened
+            run.Do("key Ctrl+N", "click Canvas/PanelNouvelleScene/OK", "wait 0.1", "key Ctrl+O", "click Canvas/DialogueOuvrir/OK", "wait 1.5");
+            Assert.NotNull(run.scene.Find("LesObjets/cube.obj"));
+            Assert.Equal(new[] { "ParBar4.lib", "Laser.lib" }, grp2.Select(g => g.name));   // each fixture once in the kept group
+            NoError();
+        }
+        using (var run = new Run())
+        {
+            // the colours saved after a pyramid's come back
+            Import(run, "Pyramide");
+            Import(run, "Cube");
+            run.Do("call LesObjets/Cube GizmoSelect.Select", "click Canvas/PanelInformations/Materiaux/Contenu/PrefabMat(Clone)/Couleur",
+                "call Canvas/PanelInformations/ColorPicker HSVPicker.AssignColor 0,0,1,1", "call Managers SceneManager.ouvrirSauvegarde");
+            Dialog(run, "DialogueEnregistrer", Path.Combine(dir, "pyramide"));
+            run.Do("key Ctrl+N", "click Canvas/PanelNouvelleScene/OK", "key Ctrl+O");
+            Dialog(run, "DialogueOuvrir", Path.Combine(dir, "pyramide.csd"));
+            run.Do("wait 1.5");
+            Assert.Equal(new Color(0, 0, 1, 0), run.scene.Find("LesObjets/Cube").GetComponent<MeshRenderer>().materials[0].color);
             NoError();
         }
     }

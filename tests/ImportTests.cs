@@ -32,9 +32,11 @@ public class ImportTests
             run.Do("click Canvas/Importer/Home");
             Assert.Equal(Path.Combine(run.root, "System", "Objects3D"), Path.GetFullPath(ig.strPath).TrimEnd('/'));
             Assert.Equal(new[] { "ButtonParent", "cube.obj", "pyramid.dae" }, Rows(run));
-            File.Copy(Path.Combine(run.root, "System", "Objects3D", "cube.obj"), Path.Combine(run.root, "System", "Objects3D", "MODEL.OBJ"));
+            File.Copy(Path.Combine(run.root, "System", "Objects3D", "cube.obj"), Path.Combine(run.root, "System", "Objects3D", "Mixed.Obj"));
             run.Do("click Canvas/Importer/Home");
-            Assert.Contains("MODEL.OBJ", Rows(run));   // extensions whatever their case
+            Assert.Contains("Mixed.Obj", Rows(run));   // extensions whatever their case
+            run.Do("click Canvas/Importer/Dossiers/Contenu/Mixed.Obj", "wait 0.3");
+            Assert.Equal(2, ig.theGameObject.transform.childCount);
             FileTests.NoError();
         }
     }

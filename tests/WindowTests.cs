@@ -64,6 +64,8 @@ public class WindowTests
             Assert.Equal(new[] { "Cone2" }, ws.selectionsObjets.Select(g => g.name));   // S55: the old targets are gone
             run.Do("toggle Explorateur/ToutSelectionner on");   // a group as the last row
             Assert.Equal(new[] { "Cone2", groupe }, ws.selectionsObjets.Select(g => g.name));
+            run.Do("toggle Explorateur/PanelObjet/Selectionnable on");   // on the objects; the group root is left
+            Assert.True(run.scene.Find("LesObjets/Cone2").GetComponent<GizmoSelect>().Selectionnable);
             FileTests.NoError();
         }
     }
