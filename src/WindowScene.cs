@@ -849,35 +849,40 @@ public class WindowScene : MonoBehaviour
     }
 
     /// <summary>
-    /// These handlers apply the checkbox state to every selected scene object, not only the one
-    /// shown in the panel; a group root, without GizmoSelect, is left as it is.
+    /// The checkbox handlers below apply their state to these: every selected scene object, not
+    /// only the one shown in the panel; a group root, without GizmoSelect, is left out.
     /// </summary>
-    public void changeAffecterByLight()
+    List<GizmoSelect> gizmosSelectionnes()
     {
+        List<GizmoSelect> liste = new List<GizmoSelect>();
         foreach (GameObject g in selectionsObjets)
             if (g.GetComponent<GizmoSelect>() != null)
-                g.GetComponent<GizmoSelect>().changeLayer(checkForLight.isOn);
+                liste.Add(g.GetComponent<GizmoSelect>());
+        return liste;
+    }
+
+    public void changeAffecterByLight()
+    {
+        foreach (GizmoSelect gs in gizmosSelectionnes())
+            gs.changeLayer(checkForLight.isOn);
     }
 
     public void changeSelectionnable()
     {
-        foreach (GameObject g in selectionsObjets)
-            if (g.GetComponent<GizmoSelect>() != null)
-                g.GetComponent<GizmoSelect>().changeSelection(checkForSelect.isOn);
+        foreach (GizmoSelect gs in gizmosSelectionnes())
+            gs.changeSelection(checkForSelect.isOn);
     }
 
     public void changeSelectionnableLight()
     {
-        foreach (GameObject g in selectionsObjets)
-            if (g.GetComponent<GizmoSelect>() != null)
-                g.GetComponent<GizmoSelect>().changeSelection(checkForSelectLight.isOn);
+        foreach (GizmoSelect gs in gizmosSelectionnes())
+            gs.changeSelection(checkForSelectLight.isOn);
     }
 
     public void changeBeamVisible()
     {
-        foreach (GameObject g in selectionsObjets)
-            if (g.GetComponent<GizmoSelect>() != null)
-                g.GetComponent<GizmoSelect>().changeBeamVisible(checkForBeam.isOn);
+        foreach (GizmoSelect gs in gizmosSelectionnes())
+            gs.changeBeamVisible(checkForBeam.isOn);
     }
 
     public void modifierIntensite()
