@@ -45,10 +45,12 @@ public class LangueManager : MonoBehaviour {
 		for (int i = 0; i < lesLignes.Length-1; i++) 
 		{
 			string key = lesLignes [i].Split ( ';')[0];
-			// A line with fewer columns than the current language index throws, and a repeated key
-			// makes Add throw.
+			// A line with fewer columns than the current language index (a blank line too) is
+			// skipped, so its key shows itself; a repeated key keeps its last line.
+			if (lesLignes[i].Split (';').Length <= (int)currentLangue)
+				continue;
 			string val = lesLignes[i].Split (';')[(int)currentLangue] ;
-			dico.Add (key, val);
+			dico [key] = val;
 		}
 	}
 

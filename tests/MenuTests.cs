@@ -106,6 +106,17 @@ public class MenuTests
             run.Do("pointer MenuBar/BoutonVerrou enter");
             Assert.Equal(LangueManager.get("tip_verrou"), run.Print("Tooltip/Text", "Text.text"));
         }
+        // A blank line, a line short of columns and a repeated key in the table leave the other keys loaded.
+        using (var run = new Run(StartTests.Ini("langue:2"), root =>
+        {
+            string csv = Path.Combine(root, "Localisation.csv"), lignes = File.ReadAllText(csv);
+            File.WriteAllText(csv, "\n" + lignes + "cle_courte;Court\n" + lignes.Split('\n')[0] + "\n");
+        }))
+        {
+            run.Do("click MenuBar/BoutonLangue", "click MenuBar/PanelLangue/" + button);
+            Assert.Equal(fichier, run.Print("MenuBar/BoutonFichier/Text", "Text.text"));
+            Assert.True(Active(run, "MenuBar/PanelLangue/" + button + "/Fond"));
+        }
     }
 
     /// <summary>The start run as the controller runs it: licence 0 (demo), language code, OEM number.</summary>
