@@ -189,9 +189,11 @@ public class ConfigManager : MonoBehaviour {
 			while((line = sr.ReadLine()) != null)
 			{
 				// Each line is key:value, and colons after the first stay in the value. "a:b:c"
-				// gives key "a" and value "b:c". A line without ':' throws at tab[1], and a
-				// repeated key throws in Add.
+				// gives key "a" and value "b:c". A line without ':' is skipped, and a repeated
+				// key keeps its last value.
 				string[] tab = line.Split(':');
+				if(tab.Length<2)
+					continue;
 				string val = tab[1];
 				if(tab.Length>2)
 				{
@@ -200,7 +202,7 @@ public class ConfigManager : MonoBehaviour {
 						val+=":"+tab[i];
 					}
 				}
-				infoGlobal.Add(tab[0],val);
+				infoGlobal[tab[0]]=val;
 			}
 			// Keys absent from the file get defaults so that updateParam and SauverINI find them.
 			if(!infoGlobal.ContainsKey("epingle"))
@@ -537,9 +539,9 @@ public class ConfigManager : MonoBehaviour {
 	/// </summary>
 	IEnumerator positionnerWindow()
 	{
+		yield return new WaitForSeconds(0.5f);
 		if(window != null)
 		{
-			yield return new WaitForSeconds(0.5f);
 			int posX = int.Parse(infoGlobal["posX"]);
 			int posY = 0;
 			if(infoGlobal.ContainsKey("posY"))

@@ -64,6 +64,12 @@ public class StartTests
             Assert.False(run.scene.modeManager.patchAutoToggle.isOn);
             Assert.Equal("a:b", ConfigManager.infoGlobal["monCle"]);
         }
+        // A blank line and a repeated key (the last one counts) are read past.
+        using (var run = new Run(Ini("qualite:1") + "\nqualite:3\n"))
+        {
+            Assert.True(run.scene.configManager.ini3D);
+            Assert.Equal(3, run.scene.configManager.qualite);
+        }
     }
 
     [Fact]
