@@ -100,7 +100,7 @@ public class ModeManager : MonoBehaviour {
 		boutonPlay.SetActive (true);
 		boutonPause.SetActive (false);
 		lesMenus.SetActive (true);
-		RenderSettings.ambientLight = sceneManager.ambientEdit;
+		ModifierAmbient ();
 		if (ShowAdresseDmx.isOn)
 			patchManager.DesactiverAllProjector ();
 		

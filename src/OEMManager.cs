@@ -102,14 +102,15 @@ public class OEMManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Skips the work when the id is unchanged, because each skin call adds another About click
-	/// listener.
+	/// Skips the work when the id is unchanged; otherwise the earlier skin's About click listener is
+	/// removed before the new skin adds its own.
 	/// </summary>
 	public void changeSkin(IdOEM id)
 	{
 		if (id == idOem)
 			return;
 		idOem = id;
+		buttonAPropos.onClick.RemoveAllListeners ();
 		ModifierSkin ();
 		
 	}

@@ -31,14 +31,11 @@ public class SkinForPanelScene : SkinGeneric {
 	void Awake(){
 	}
 
-	/// <summary>
-	/// ButtonPoubelle is declared but never applied here, so the trash button keeps its current
-	/// sprite.
-	/// </summary>
 	public override void ModifierSkin(){
 		imLogoTitre.sprite = LogoTitre;
 		imButtonObjet.sprite = ButtonObjet;
 		imButtonPatch.sprite = ButtonPatch;
+		imButtonPoubelle.sprite = ButtonPoubelle;
 		imButtonHome.sprite = ButtonHome;
 		imFondWindow.color = FondWindow;
 		imFondListe.color = FondListe;
