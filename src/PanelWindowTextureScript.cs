@@ -180,6 +180,8 @@ public class PanelWindowTextureScript : MonoBehaviour
 
     public void OuvrirWindow()
     {
+        // a close still sliding would cancel the opening every frame
+        StopCoroutine("fermerWindowTexture");
         StartCoroutine("ouvrirWindowTexture");
         boutonFermer.SetActive(true);
         boutonOuvrir.SetActive(false);
@@ -187,6 +189,7 @@ public class PanelWindowTextureScript : MonoBehaviour
 
     public void FermerWindow()
     {
+        StopCoroutine("ouvrirWindowTexture");
         StartCoroutine("fermerWindowTexture");
         boutonOuvrir.SetActive(true);
         boutonFermer.SetActive(false);

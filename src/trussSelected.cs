@@ -31,7 +31,7 @@ public class trussSelected : MonoBehaviour
     {
         // An index outside listePivot yields zero rather than throwing.
         if (indice >= 0 && indice < listePivot.Count)
-            return new Vector3(listePivot[indice].x, listePivot[indice].y, listePivot[indice].z);
+            return listePivot[indice].eulerAngles;
         return Vector3.zero;
     }
 

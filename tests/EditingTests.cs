@@ -465,6 +465,7 @@ public class EditingTests
             Hang(run, "Truss/Attache1/Marqueur1");
             var hung = O(run, "Truss0");
             Near(new Vector3(-0.5f, 1, 0), hung.transform.position);   // hung upwards from the left end
+            Near(new Vector3(0, 0, 90), run.scene.Find("LesObjets/Truss/Attache1/Marqueur1").GetComponent<trussSelected>().getEulerAngle());
             Assert.Equal(truss, hung.GetComponent<TrussAuto>().target);
             Assert.False(run.scene.Find("LesObjets/Truss/Attache1/Marqueur0").activeSelf);
             Assert.Equal(hung, run.scene.Find("LesObjets/Truss/Attache1/Marqueur1").GetComponent<trussSelected>().attacher);

@@ -107,6 +107,8 @@ public class WindowTests
             run.Do("click FenetreTextures/BoutonFermer", "wait 1");
             Assert.Equal(new Vector2(-185, -50), pw.rectWindow.anchoredPosition);
             Assert.False(pw.gaoParent.activeSelf);
+            run.Do("click FenetreTextures/BoutonOuvrir", "wait 0.1", "click FenetreTextures/BoutonFermer", "wait 1");
+            Assert.Equal(new Vector2(-185, -50), pw.rectWindow.anchoredPosition);   // closed while still opening
             FileTests.NoError();
         }
     }
