@@ -1572,6 +1572,11 @@ public class ObjectManager : MonoBehaviour
         float yAct = 0;
         int line = 1;
         List<Vector3> listeV3 = new List<Vector3>();
+        // undo pairs the saved positions with the selected roots, in their order
+        foreach (GameObject g in listeObjetSelected)
+        {
+            listeV3.Add(g.transform.position);
+        }
         int cpt = 0;
         // The first index of positionProj is the column and the second is the row, read as
         // GetLength(0) and GetLength(1).
@@ -1592,7 +1597,6 @@ public class ObjectManager : MonoBehaviour
                 // the layout.
                 if (liste[x, y] != null)
                 {
-                    listeV3.Add(liste[x, y].transform.position);
                     liste[x, y].transform.position = mini + new Vector3(xAct, yAct, 0);
                 }
                 xAct += val1;

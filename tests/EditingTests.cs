@@ -550,6 +550,13 @@ public class EditingTests
             Click(run, "Laser.lib");
             run.Do("key Delete", "key Ctrl+Z");
             Assert.True(O(run, "Laser.lib").GetComponent<Projecteur>().worldUi.gameObject.activeSelf);   // S13
+            FileTests.Import(run, "Cube");
+            var m1 = matrix[1].transform.position;
+            run.Do("set LesObjets/Cube Transform.position " + m1.x + "," + m1.y + "," + m1.z);
+            run.Do("move 400 530", "hold Mouse0", "move 600 600", "wait 0.05", "release Mouse0", "wait 0.05");   // the matrix and a cube
+            Assert.Equal(7, run.scene.objectManager.listeObjetSelected.Count);
+            run.Do("click " + Info + "PlacementAuto/Matrice", "key Ctrl+Z", "key Ctrl+Z");   // one action per spacing slider
+            Near(matrix[0].transform.position + new Vector3(0.6f, 0, 0), matrix[2].transform.position);
             FileTests.NoError();
         }
     }
