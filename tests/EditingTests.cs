@@ -574,6 +574,8 @@ public class EditingTests
             Assert.Equal(new[] { 3.048f, 3.048f }, new[] { P(run, "Cube").x, P(run, "Sphere").x });   // S7
             Assert.Equal(0.5f, P(run, "Sphere").y);   // unfinished input is ignored
             Assert.Equal(0f, P(run, "Sphere").z);
+            run.Do("type " + Info + "PositionY 10", "type " + Info + "PositionZ 10");
+            Assert.Equal(new[] { 3.048f, 3.048f }, new[] { P(run, "Sphere").y, P(run, "Sphere").z });
             run.Do("type " + Info + "ScaleX 6.5616");   // 2 m
             Assert.Equal(2f, O(run, "Cube").transform.localScale.x, 3);
             Assert.Equal(4f, O(run, "Sphere").GetComponent<GizmoSelect>().dimActuel.x, 3);   // S8
