@@ -134,13 +134,13 @@ public class GizmoSelect : MonoBehaviour
 						// restore colours follow the same alpha rule.
 						m.color = new Color (m.color.r, m.color.g, m.color.b, 0);
 					}
-					// Glow materials add a texture but no colour, so couleurParDefaut can be
-					// shorter than textDefault.
+					// Glow materials add neither colour nor texture, as ReInitTexture counts
+					// only the other materials.
 					if (mat.gameObject.layer != LayerMask.NameToLayer ("glow")) {
 						this.couleurParDefaut.Add (m.color);
 						this.matParDefaut.Add (m.name);
+						textDefault.Add(m.mainTexture as Texture2D);
 					}
-					textDefault.Add(m.mainTexture as Texture2D);
 				}
 			}
 		}

@@ -619,6 +619,7 @@ public class WindowScene : MonoBehaviour
         if (grp == null)
         {
             Debug.LogWarning("GroupeManager est nulll");
+            return;
         }
 
         objetsManager.MettreDansGroupe(infos.target.name, targ, grp.id, grp.transform.position);
@@ -956,40 +957,46 @@ public class WindowScene : MonoBehaviour
 
     public void modifierAmplitudePan()
     {
+        // Empty or non-numeric text changes nothing.
+        int val;
+        if (!int.TryParse(amplitudePan.text, out val)) return;
         foreach (GameObject g in selectionsObjets)
         {
             Projecteur p = g.GetComponent<Projecteur>();
-            // int.Parse throws on empty or non-numeric text, which stops the loop partway through.
-            // In that case, items earlier in the selection keep the new value and later items keep
-            // the old one.
-            p.prof3D.AmpliPan = int.Parse(amplitudePan.text);
+            p.prof3D.AmpliPan = val;
         }
     }
 
     public void modifierAmplitudeTilt()
     {
+        int val;
+        if (!int.TryParse(amplitudeTilt.text, out val)) return;
         foreach (GameObject g in selectionsObjets)
         {
             Projecteur p = g.GetComponent<Projecteur>();
-            p.prof3D.AmpliTilt = int.Parse(amplitudeTilt.text);
+            p.prof3D.AmpliTilt = val;
         }
     }
 
     public void modifierTimeTilt()
     {
+        int val;
+        if (!int.TryParse(speedMvtTilt.text, out val)) return;
         foreach (GameObject g in selectionsObjets)
         {
             Projecteur p = g.GetComponent<Projecteur>();
-            p.prof3D.TimeTilt = int.Parse(speedMvtTilt.text);
+            p.prof3D.TimeTilt = val;
         }
     }
 
     public void modifierTimePan()
     {
+        int val;
+        if (!int.TryParse(speedMvtPan.text, out val)) return;
         foreach (GameObject g in selectionsObjets)
         {
             Projecteur p = g.GetComponent<Projecteur>();
-            p.prof3D.TimePan = int.Parse(speedMvtPan.text);
+            p.prof3D.TimePan = val;
         }
     }
 
