@@ -465,6 +465,7 @@ public class EditingTests
             Hang(run, "Truss/Attache1/Marqueur1");
             var hung = O(run, "Truss0");
             Near(new Vector3(-0.5f, 1, 0), hung.transform.position);   // hung upwards from the left end
+            Near(new Vector3(0, 0, 90), run.scene.Find("LesObjets/Truss/Attache1/Marqueur1").GetComponent<trussSelected>().getEulerAngle());
             Assert.Equal(truss, hung.GetComponent<TrussAuto>().target);
             Assert.False(run.scene.Find("LesObjets/Truss/Attache1/Marqueur0").activeSelf);
             Assert.Equal(hung, run.scene.Find("LesObjets/Truss/Attache1/Marqueur1").GetComponent<trussSelected>().attacher);
@@ -549,6 +550,13 @@ public class EditingTests
             Click(run, "Laser.lib");
             run.Do("key Delete", "key Ctrl+Z");
             Assert.True(O(run, "Laser.lib").GetComponent<Projecteur>().worldUi.gameObject.activeSelf);   // S13
+            FileTests.Import(run, "Cube");
+            var m1 = matrix[1].transform.position;
+            run.Do("set LesObjets/Cube Transform.position " + m1.x + "," + m1.y + "," + m1.z);
+            run.Do("move 400 530", "hold Mouse0", "move 600 600", "wait 0.05", "release Mouse0", "wait 0.05");   // the matrix and a cube
+            Assert.Equal(7, run.scene.objectManager.listeObjetSelected.Count);
+            run.Do("click " + Info + "PlacementAuto/Matrice", "key Ctrl+Z", "key Ctrl+Z");   // one action per spacing slider
+            Near(matrix[0].transform.position + new Vector3(0.6f, 0, 0), matrix[2].transform.position);
             FileTests.NoError();
         }
     }
@@ -566,6 +574,8 @@ public class EditingTests
             Assert.Equal(new[] { 3.048f, 3.048f }, new[] { P(run, "Cube").x, P(run, "Sphere").x });   // S7
             Assert.Equal(0.5f, P(run, "Sphere").y);   // unfinished input is ignored
             Assert.Equal(0f, P(run, "Sphere").z);
+            run.Do("type " + Info + "PositionY 10", "type " + Info + "PositionZ 10");
+            Assert.Equal(new[] { 3.048f, 3.048f }, new[] { P(run, "Sphere").y, P(run, "Sphere").z });
             run.Do("type " + Info + "ScaleX 6.5616");   // 2 m
             Assert.Equal(2f, O(run, "Cube").transform.localScale.x, 3);
             Assert.Equal(4f, O(run, "Sphere").GetComponent<GizmoSelect>().dimActuel.x, 3);   // S8
