@@ -24,11 +24,12 @@ public class Frost : Effets
         valeurDmx = adresse;
         if (adresse == -1)
         {
-            // No data clears frost, so the beam angle scale goes back to 1.
+            // No data clears frost and stops a pulse, so the beam angle scale goes back to 1.
             float valeurFocus = 0; //0 a 1
             if (projecteur.ListeProj.Count > 0)
                 projecteur.ListeProj[0].material.SetFloat("_Focus", valeurFocus);
             modifierAngle(valeurFocus);
+            ModePulse = false;
 
             return;
         }

@@ -409,9 +409,8 @@ public class Prisme : Effets {
         minv = (float)projecteur.listeChannel[indexChannel].getValeurMin(mPreset);
         vd = ((float)255 * (((float)valeurDmx - minv) / (maxv - minv)));
 
-        // Angle runs from 0 up to ParamMax - ParamMin degrees as the control value crosses its
-        // range.
-        float angle = (mPreset.ParamMax - mPreset.ParamMin) / 255f * vd;
+        // Angle runs from ParamMin up to ParamMax degrees as the control value crosses its range.
+        float angle = (mPreset.ParamMax - mPreset.ParamMin) / 255f * vd + mPreset.ParamMin;
 
         if(gaoPrisme)
         {

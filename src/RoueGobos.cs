@@ -318,9 +318,9 @@ public class RoueGobos : Effets
          dmxMax=projecteur.listeChannel[indexChannel].getValeurMax(mPreset);
          dmxMin =projecteur.listeChannel[indexChannel].getValeurMin(mPreset);
          // For example, on a 0 to 255 channel with ParamMin 0 and ParamMax 360, a DMX value of 128
-         // gives about 180.7°, which becomes about 3.15 rad.
+         // gives about 180.7°, which becomes about 3.15 rad; the angle starts at ParamMin.
          current =255 * (valeurDmx-dmxMin) / (dmxMax-dmxMin);
-         dmcCalcul = current * (mPreset.ParamMax-mPreset.ParamMin) / 255f;
+         dmcCalcul = current * (mPreset.ParamMax-mPreset.ParamMin) / 255f + mPreset.ParamMin;
 		 angleDegre=( dmcCalcul );
          RotationGobo1Speed = angleDegre * Mathf.PI / 180;
 
@@ -412,10 +412,9 @@ public class RoueGobos : Effets
         if (tps > 1f / listeGobos.Count)
         {
             tps = 0;
-            // Unlike the other wheel variant, the bound tests use <= and >=, so an index pushed
-            // out of range still reverses. It is not clamped, though, so the texture lookup can
-            // still fail.
-            index+=direction;
+            // The bound tests use <= and >=, so an index pushed out of range still reverses; the
+            // step is clamped to the wheel (e.g. on the first gobo going back, or with one gobo).
+            index = Mathf.Clamp(index + direction, 0, listeGobos.Count - 1);
             if (index <= 0)
             {
 				direction=1;

@@ -107,6 +107,21 @@ public class BeamTests
             Fx.Set(run, 14, 128);
             Fx.Near(0.502f, Fx.Vol(run, 0).GetFloat("_Focus"));
         }
+        // A frost channel with a pulse slot only: leaving the slot (no preset, -1) stops the pulse.
+        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/FrostHead.lib\">"
+            + "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPBeamNumber=\"1\"/>"
+            + "<LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"7\" LPChannelName=\"Frost\"><LPPresets LPNbPreset=\"1\">"
+            + "<LPPreset LPPresetName=\"Frost pulse\" LPPresetDmxStart=\"128\" LPPresetDmxEnd=\"255\" LPPresetType=\"30\" LPPresetEffectType=\"0\"/>"
+            + "</LPPresets></LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"FrostHead.1\" LPUniverse=\"0\"/>"
+            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+        {
+            Fx.Set(run, 0, 200);
+            run.Do("wait 0.3");
+            Fx.Set(run, 0, 10);
+            run.Do("wait 0.3");
+            Assert.Equal(1f, Fx.P(run, 0).scaleFrost);
+            Assert.Equal(0f, Fx.Proj(run, 0).GetFloat("_Focus"));
+        }
     }
 
     [Fact]
@@ -133,6 +148,17 @@ public class BeamTests
             Fx.Set(run, 15, 200);
             run.Do("wait 0.2");
             Assert.Equal(0f, mat.GetFloat("_Shake"));
+        }
+        // An indexed gobo turns from its preset's ParamMin (90) to ParamMax (180) degrees.
+        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/GoboHead.lib\">"
+            + "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPBeamNumber=\"1\"/>"
+            + "<LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"25\" LPChannelName=\"Gobo wheel\"><LPPresets LPNbPreset=\"1\">"
+            + "<LPPreset LPPresetName=\"Gobo 3 index\" LPPresetDmxStart=\"0\" LPPresetDmxEnd=\"255\" LPPresetType=\"8\" LPPresetIcon=\"System/Gobos/Gobo3.png\" LPPresetFunc=\"2\" LPPresetParamMin=\"90\" LPPresetParamMax=\"180\"/>"
+            + "</LPPresets></LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"GoboHead.1\" LPUniverse=\"0\"/>"
+            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+        {
+            Fx.Set(run, 0, 255);
+            Fx.Near(Mathf.PI, Fx.Vol(run, 0).GetFloat("_RotationGobo1Speed"));
         }
     }
 
@@ -203,6 +229,17 @@ public class BeamTests
             var seen = new System.Collections.Generic.HashSet<float>();
             for (int i = 0; i < 25; i++) { run.Do("wait 0.02"); seen.Add(wash.ListeProj[0].aspectRatio); }
             Assert.Equal(2, seen.Count);
+        }
+        // An indexed prism turns from its preset's ParamMin (90) to ParamMax (180) degrees.
+        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/PrismHead.lib\">"
+            + "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPBeamNumber=\"1\"/>"
+            + "<LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"22\" LPChannelName=\"Prism\"><LPPresets LPNbPreset=\"1\">"
+            + "<LPPreset LPPresetName=\"Prism 3 index\" LPPresetDmxStart=\"0\" LPPresetDmxEnd=\"255\" LPPresetType=\"34\" LPPresetPrismType=\"2\" LPPresetFunc=\"2\" LPPresetParamMin=\"90\" LPPresetParamMax=\"180\"/>"
+            + "</LPPresets></LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"PrismHead.1\" LPUniverse=\"0\"/>"
+            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+        {
+            Fx.Set(run, 0, 255);
+            Fx.Near(180, Fx.P(run, 0).GetComponent<Prisme>().gaoPrisme.transform.localEulerAngles.z);
         }
     }
 
