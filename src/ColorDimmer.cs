@@ -121,7 +121,9 @@ public class ColorDimmer : Effets
             }
             if (mPreset.type == lpPresetType.LP_PR_COLORDIMMER)
             {
-                dimmerForGlow();
+                // Every LED pixel takes the value.
+                for (indexCurrent = 0; indexCurrent < (surfaceled != null ? surfaceled.nbX * surfaceled.nbY : 1); indexCurrent++)
+                    dimmerForGlow();
             }
         }
     }
@@ -196,9 +198,9 @@ public class ColorDimmer : Effets
     }
     public void dimmerForGlow()
     {
-        if (projecteur.matForGlow != null)
+        // Without a SurfaceLed there is no pixel to write.
+        if (projecteur.matForGlow != null && surfaceled != null)
         {
-            // surfaceled is read before the null test below, so a missing SurfaceLed throws here.
             // LED cell indexCurrent is pixel (i % nbX, nbY-1-i/nbX), as in Trichromie.
             Texture2D tex = surfaceled.texDyn;
             int x = indexCurrent % surfaceled.nbX;

@@ -14,6 +14,8 @@ public class Trichromie : Effets
     public Vector3 HSVColor;
     public SurfaceLed surfaceled;
     public ColorDimmer dimmerColor;
+    // LED pixel -> its colour before the colour-dimmer mix (the pixel itself holds the mixed one).
+    System.Collections.Generic.Dictionary<int, Color> avantMelange = new System.Collections.Generic.Dictionary<int, Color>();
 
     public override void Awake()
     {
@@ -271,7 +273,9 @@ public class Trichromie : Effets
         }
         else
         {
-            trichromieForGlow(valeurCourante);
+            // Every LED pixel takes the value.
+            for (int i = 0; i < (surfaceled != null ? surfaceled.nbX * surfaceled.nbY : 1); i++)
+                trichromieForGlow(valeurCourante, i);
         }
     }
 
@@ -405,7 +409,13 @@ public class Trichromie : Effets
             Texture2D tex = surfaceled.texDyn;
             int x = i % surfaceled.nbX;
             int y = (surfaceled.nbY - 1) - i / surfaceled.nbX;
-            Color c = tex.GetPixel(x, y);
+            // With a colour dimmer the pixel holds the mixed colour: a change starts from the
+            // pixel's colour before the mix (black at first), so the dimmer is mixed in only once.
+            Color c;
+            if (dimmerColor == null)
+                c = tex.GetPixel(x, y);
+            else
+                avantMelange.TryGetValue(i, out c);
 
             //On modifie la valeur du buffer
             if (mPreset.type == lpPresetType.LP_PR_RED)
@@ -493,6 +503,7 @@ public class Trichromie : Effets
             }
 
             //couleur avec le dimmer
+			avantMelange[i] = c;
 			if (dimmerColor != null ) {
 				c = melangeCouleur(c, dimmerColor.getColor());
 			}

@@ -58,6 +58,18 @@ public class ColourTests
             Fx.Near(Color.white, Fx.Pixel(run, 2, 1));
             Fx.Near(Color.black, Fx.Pixel(run, 2, 0));
         }
+        // A colour dimmer naming no beam lights every LED pixel.
+        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/LedDim.lib\">"
+            + "<LPProperties LPFixtType=\"0\" LPShapeType=\"0\" LP3DObject=\"LED/LED1.png\" LPBeamOpening=\"25\" LPBeamNumber=\"1\"/>"
+            + "<LPBeams LPNbBeam=\"2\"><LPBeam LPBeamPosX=\"25\" LPBeamPosY=\"50\"/><LPBeam LPBeamPosX=\"75\" LPBeamPosY=\"50\"/></LPBeams>"
+            + "<LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"4\" LPChannelName=\"Dimmer\" LPChannelColorMax=\"16777215\"><LPBeams LPNbBeam=\"0\"/>"
+            + "<LPPresets LPNbPreset=\"0\"/></LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"LedDim.1\" LPUniverse=\"0\"/>"
+            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+        {
+            Fx.Set(run, 0, 255);
+            Fx.Near(Color.white, Fx.Pixel(run, 0, 0));
+            Fx.Near(Color.white, Fx.Pixel(run, 0, 1));
+        }
     }
 
     [Fact]
@@ -86,6 +98,25 @@ public class ColourTests
             // Hue 120 degrees, full saturation and value.
             Fx.Set(run, 5, 85, 6, 255, 7, 255);
             Fx.Near(new Color(0, 1, 0), Fx.Vol(run, 0).GetColor("_Color"));
+            // LedPixels with colour dimmers: each red change mixes the dimmer in once; the pixel does not drift.
+            Fx.Set(run, 65, 100, 67, 100);
+            Fx.Set(run, 67, 101);
+            var pixel = Fx.Pixel(run, 2, 0);
+            Fx.Set(run, 67, 100);
+            Fx.Set(run, 67, 101);
+            Fx.Near(pixel, Fx.Pixel(run, 2, 0));
+        }
+        // A red channel naming no beam lights every LED pixel.
+        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/LedRed.lib\">"
+            + "<LPProperties LPFixtType=\"0\" LPShapeType=\"0\" LP3DObject=\"LED/LED1.png\" LPBeamOpening=\"25\" LPBeamNumber=\"1\"/>"
+            + "<LPBeams LPNbBeam=\"2\"><LPBeam LPBeamPosX=\"25\" LPBeamPosY=\"50\"/><LPBeam LPBeamPosX=\"75\" LPBeamPosY=\"50\"/></LPBeams>"
+            + "<LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"8\" LPChannelName=\"Red\"><LPBeams LPNbBeam=\"0\"/><LPPresets LPNbPreset=\"0\"/>"
+            + "</LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"LedRed.1\" LPUniverse=\"0\"/>"
+            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+        {
+            Fx.Set(run, 0, 255);
+            Fx.Near(new Color(1, 0, 0), Fx.Pixel(run, 0, 0));
+            Fx.Near(new Color(1, 0, 0), Fx.Pixel(run, 0, 1));
         }
     }
 
