@@ -54,31 +54,31 @@ public class RGBTexture : Effets {
         mPreset = preset;
         valeurCourante = adresse;
 
-        // The starting colour is read from the first projector material, but only texColor is
-        // written, so each call resets the other two channels to that material's colour.
-        RGB =   projecteur.ListeProj[0].material.GetColor("_Color");
-
+        // Each beam's pixel keeps its other two channels; only the one of the preset changes.
         if(mPreset.type == lpPresetType.LP_PR_RED)
         {
-           RGB.r = (float) valeurCourante / 255f;
            for(int i=0;i<nbFaisceaux;i++)
            {
+                RGB = texColor.GetPixel(i,0);
+                RGB.r = (float) valeurCourante / 255f;
                 texColor.SetPixel(i,0,RGB);
            }
         }
         if(mPreset.type == lpPresetType.LP_PR_GREEN)
         {
-           RGB.g = (float) valeurCourante / 255f;
            for(int i=0;i<nbFaisceaux;i++)
            {
+                RGB = texColor.GetPixel(i,0);
+                RGB.g = (float) valeurCourante / 255f;
                 texColor.SetPixel(i,0,RGB);
            }
         }
         if(mPreset.type == lpPresetType.LP_PR_BLUE)
         {
-           RGB.b = (float) valeurCourante / 255f;
            for(int i=0;i<nbFaisceaux;i++)
            {
+                RGB = texColor.GetPixel(i,0);
+                RGB.b = (float) valeurCourante / 255f;
                 texColor.SetPixel(i,0,RGB);
            }
         }
@@ -90,10 +90,11 @@ public class RGBTexture : Effets {
         mPreset = preset;
         valeurCourante = adresse;
 
-        // RGB keeps its value between calls, so a channel set on one beam carries over to the next
-        // beam changed. An index outside the texture width is not written.
+        // Each listed beam starts from its own pixel. An index outside the texture width is not
+        // written.
         foreach(int ind in listeBeam)
         {        
+            RGB = texColor.GetPixel(ind,0);
             if(mPreset.type == lpPresetType.LP_PR_RED)
             {
                RGB.r = (float) valeurCourante / 255f;

@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Simpler second-wheel effect. It writes only to the first volumetric material and always uses the
-/// _Shake name, which is the wheel 1 property.
+/// Simpler second-wheel effect. It writes only to the first volumetric material and uses the wheel
+/// 2 shader properties (_Shake2 for the shake).
 /// </summary>
 public class RoueGobos2 : Effets
 {
@@ -20,7 +20,7 @@ public class RoueGobos2 : Effets
     public float RotationGobo2Speed;
     private float decal = 0;
     private string nomParam = "_RotationGobo2Speed";
-    private string nomParamShake = "_Shake";
+    private string nomParamShake = "_Shake2";
     private float sens = 1;
     private string ProjRoue = "_ShadowTex2";
     public override void Awake()
@@ -189,9 +189,8 @@ public class RoueGobos2 : Effets
     }
     public void indexation()
     {
-        // The angle is proportional to the raw DMX value without subtracting valeurMin. On a 0 to
-        // 255 range, 255 gives a full 360°.
-        float angleDegre = 360f / ((float)mPreset.valeurMax - (float)mPreset.valeurMin) * (float)valeurDmx;
+        // 0 at valeurMin to 360 at valeurMax; on a 0 to 255 range, 255 gives a full 360°.
+        float angleDegre = 360f / ((float)mPreset.valeurMax - (float)mPreset.valeurMin) * ((float)valeurDmx - (float)mPreset.valeurMin);
         RotationGobo2Speed = angleDegre * Mathf.PI / 180;
         if (projecteur.listeMatVolumetric.Count > 0)
         {

@@ -34,8 +34,7 @@ public class textureRGB : MonoBehaviour {
         // original is recreated here, so any texture assigned in the inspector is replaced.
         original = new Texture2D(tailleImage, tailleImage, TextureFormat.ARGB32, false);
 
-        // Without gobos2Tex the blend is skipped and original stays freshly created, not filled
-        // from gobos1Tex.
+        // Filled from gobos1Tex, times gobos2Tex when there is one.
         melangeTexture();
 
         for (int i = 0; i < tailleImage; i++)
@@ -69,12 +68,12 @@ public class textureRGB : MonoBehaviour {
 
     void melangeTexture() {
 
-        if (gobos2Tex != null) {
+        if (gobos1Tex != null) {
             for (int i = 0; i < tailleImage; i++)
                 for (int j = 0; j < tailleImage; j++) {
                     // Per-channel product, e.g. (1, 0.5, 0) times (0.5, 0.5, 1) gives (0.5, 0.25,
-                    // 0).
-                    original.SetPixel(i, j, gobos1Tex.GetPixel(i, j) * gobos2Tex.GetPixel(i, j));
+                    // 0); without gobos2Tex, gobos1Tex alone.
+                    original.SetPixel(i, j, gobos1Tex.GetPixel(i, j) * (gobos2Tex != null ? gobos2Tex.GetPixel(i, j) : Color.white));
                 }
             original.Apply();
         }
