@@ -15,6 +15,8 @@ public class ColorDimmer : Effets
     int indexCurrent;
     public SurfaceLed surfaceled;
     public DimmerColorMelange melangeur;
+    // LED pixel -> its colour before the mix (the pixel holds the mixed one), shared by the colour channels that mix with this dimmer.
+    public Dictionary<int, Color> avantMelange = new Dictionary<int, Color>();
     public override void Awake()
     {
         base.Awake();

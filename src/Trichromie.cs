@@ -14,8 +14,6 @@ public class Trichromie : Effets
     public Vector3 HSVColor;
     public SurfaceLed surfaceled;
     public ColorDimmer dimmerColor;
-    // LED pixel -> its colour before the colour-dimmer mix (the pixel itself holds the mixed one).
-    System.Collections.Generic.Dictionary<int, Color> avantMelange = new System.Collections.Generic.Dictionary<int, Color>();
 
     public override void Awake()
     {
@@ -415,7 +413,7 @@ public class Trichromie : Effets
             if (dimmerColor == null)
                 c = tex.GetPixel(x, y);
             else
-                avantMelange.TryGetValue(i, out c);
+                dimmerColor.avantMelange.TryGetValue(i, out c);
 
             //On modifie la valeur du buffer
             if (mPreset.type == lpPresetType.LP_PR_RED)
@@ -503,8 +501,8 @@ public class Trichromie : Effets
             }
 
             //couleur avec le dimmer
-			avantMelange[i] = c;
 			if (dimmerColor != null ) {
+				dimmerColor.avantMelange[i] = c;
 				c = melangeCouleur(c, dimmerColor.getColor());
 			}
 

@@ -118,6 +118,20 @@ public class ColourTests
             Fx.Near(new Color(1, 0, 0), Fx.Pixel(run, 0, 0));
             Fx.Near(new Color(1, 0, 0), Fx.Pixel(run, 0, 1));
         }
+        // With a colour dimmer, a green change keeps the pixel's red (red and green are separate channels).
+        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/LedRG.lib\">"
+            + "<LPProperties LPFixtType=\"0\" LPShapeType=\"0\" LP3DObject=\"LED/LED1.png\" LPBeamOpening=\"25\" LPBeamNumber=\"1\"/>"
+            + "<LPBeams LPNbBeam=\"1\"><LPBeam LPBeamPosX=\"50\" LPBeamPosY=\"50\"/></LPBeams><LPModes><LPMode LPNbChannel=\"3\">"
+            + "<LPChannel LPChannelType=\"4\" LPChannelName=\"Dimmer\" LPChannelColorMax=\"16777215\"><LPBeams LPNbBeam=\"0\"/><LPPresets LPNbPreset=\"0\"/></LPChannel>"
+            + "<LPChannel LPChannelType=\"8\" LPChannelName=\"Red\"><LPBeams LPNbBeam=\"0\"/><LPPresets LPNbPreset=\"0\"/></LPChannel>"
+            + "<LPChannel LPChannelType=\"9\" LPChannelName=\"Green\"><LPBeams LPNbBeam=\"0\"/><LPPresets LPNbPreset=\"0\"/></LPChannel>"
+            + "</LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"LedRG.1\" LPUniverse=\"0\"/></LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+        {
+            Fx.Set(run, 0, 255);
+            Fx.Set(run, 1, 255);
+            Fx.Set(run, 2, 255);
+            Fx.Near(new Color(1, 1, 0.75f), Fx.Pixel(run, 0, 0));
+        }
     }
 
     [Fact]
