@@ -63,8 +63,8 @@ public class MouvementPan : Effets {
     {
         mPreset = preset;
         valeurDmx = adresse;
-        // Cleared here, so that an unchanged value stops any ongoing glide where it is.
-        interpoler = false;
+        // Cleared only for a new value, so that an unchanged value lets an ongoing glide go on.
+        if (lastValeurDmx != valeurDmx) interpoler = false;
 
 #region mvt DMX -> deg
         // Recomputes only when the value changes, so repeated identical frames do not cancel an
@@ -196,9 +196,8 @@ public class MouvementPan : Effets {
     public void centrer()
     {
         Debug.Log("==> centrer pan " + valeurDmx);
-        // Zeroes only the yaw and keeps the other Euler components. This reads pivotPan before the
-        // null check below.
-        Vector3 angle = projecteur.pivotPan.transform.localRotation.eulerAngles;
+        // Zeroes only the yaw and keeps the other Euler components; with no pivotPan nothing turns.
+        Vector3 angle = projecteur.pivotPan ? projecteur.pivotPan.transform.localRotation.eulerAngles : Vector3.zero;
         angle.y = 0;
 
         Quaternion AngBoule = Quaternion.Euler(angle);

@@ -58,7 +58,7 @@ public class MouvementTilt : Effets {
     {
         mPreset = preset;
         valeurDmx = adresse;
-        interpoler = false;
+        if (lastValeurDmx != valeurDmx) interpoler = false;
 
 #region mvt DMX -> deg
         // lastValeurDmx starts at -1, so a first value of 0 moves the head too.

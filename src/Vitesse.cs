@@ -46,11 +46,12 @@ public class Vitesse : Effets
             }
 
             // Pan and tilt move together, so the same speed goes to the channel named "Tilt", or
-            // "Pan" in the reverse case.
+            // "Pan" in the reverse case (when that channel has a preset).
+            target2 = null;
             if (target.nameEffets == "MouvementPan")
             {
                 int indexChannel = getAutreChannel("Tilt");
-                if (indexChannel != -1)
+                if (indexChannel != -1 && projecteur.listeChannel[indexChannel].listePreset.Count > 0)
                 {
                     target2 = projecteur.listeChannel[indexChannel].listePreset[0].effets;
                 }
@@ -60,7 +61,7 @@ public class Vitesse : Effets
             if (target.nameEffets == "MouvementTilt")
             {
                 int indexChannel = getAutreChannel("Pan");
-                if (indexChannel != -1)
+                if (indexChannel != -1 && projecteur.listeChannel[indexChannel].listePreset.Count > 0)
                 {
                     target2 = projecteur.listeChannel[indexChannel].listePreset[0].effets;
                 }

@@ -33,6 +33,22 @@ public class BeamTests
             Fx.Near(0, Angle(Quaternion.Euler(0, 272.13f, 0), head.pivotPan.transform.localRotation), 0.1f);
             Fx.Near(-272.13f, inverse.GetComponent<MouvementPan>().lastAngle);
         }
+        // a pan preset over 0..200: two values past it (the preset left twice) do not stop the glide partway
+        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/PartPan.lib\">"
+            + "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPAmpliPan=\"540\" LPAmpliTilt=\"270\" LPTimePan=\"1000\" LPTimeTilt=\"1000\" LPBeamNumber=\"1\"/>"
+            + "<LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"1\" LPChannelName=\"Pan\"><LPPresets LPNbPreset=\"1\">"
+            + "<LPPreset LPPresetName=\"Pan\" LPPresetDmxStart=\"0\" LPPresetDmxEnd=\"200\" LPPresetType=\"42\"/>"
+            + "</LPPresets></LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"PartPan.1\" LPUniverse=\"0\"/>"
+            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+        {
+            var pan = Fx.P(run, 0).GetComponent<MouvementPan>();
+            Fx.Set(run, 0, 200);
+            run.Do("wait 1.2");
+            Fx.Set(run, 0, 220);
+            Fx.Set(run, 0, 230);
+            run.Do("wait 1.2");
+            Fx.Near(pan.angleAAtteindre, pan.lastAngle);
+        }
     }
 
     [Fact]
@@ -48,6 +64,20 @@ public class BeamTests
             Fx.Set(run, 0, 255, 16, 255);
             Fx.Near(267.9f, Fx.P(run, 0).GetComponent<MouvementPan>().lastAngle, 0.1f);
             Assert.True(Fx.P(run, 1).GetComponent<MouvementPan>().lastAngle < 100f);
+        }
+        // a speed on pan whose "Tilt" channel is the fine half of a 16-bit tilt (no preset of its own): pan still gets it
+        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/FineTilt.lib\">"
+            + "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPAmpliPan=\"540\" LPAmpliTilt=\"270\" LPTimePan=\"1000\" LPTimeTilt=\"1000\" LPBeamNumber=\"1\"/>"
+            + "<LPModes><LPMode LPNbChannel=\"4\">"
+            + "<LPChannel LPChannelType=\"5\" LPChannelName=\"Speed\" LPChannelParamMin=\"0\" LPChannelParamMax=\"100\" LPChannelTarget=\"1\"><LPPresets LPNbPreset=\"0\"/></LPChannel>"
+            + "<LPChannel LPChannelType=\"1\" LPChannelName=\"Pan\"><LPPresets LPNbPreset=\"0\"/></LPChannel>"
+            + "<LPChannel LPChannelType=\"2\" LPChannelName=\"Tilt coarse\" LPChannelMSB=\"1\" LPChannel16BitsIndex=\"3\"><LPPresets LPNbPreset=\"0\"/></LPChannel>"
+            + "<LPChannel LPChannelType=\"2\" LPChannelName=\"Tilt\" LPChannelLSB=\"1\" LPChannel16BitsIndex=\"2\"/>"
+            + "</LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"FineTilt.1\" LPUniverse=\"0\"/>"
+            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+        {
+            Fx.Set(run, 0, 255);
+            Assert.Equal(100f, Fx.P(run, 0).GetComponent<MouvementPan>().vitesseEffets);
         }
     }
 
