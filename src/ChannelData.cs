@@ -121,6 +121,7 @@ public class ChannelData : MonoBehaviour
 		{
 			val = Get16BitsValue (0,p.valeurMin);
 		}
+		else
 		if(bMSB)
 		{
 			val = Get16BitsValue (p.valeurMin,0);

@@ -236,7 +236,7 @@ public class MultibeamLyre : MonoBehaviour {
         listeSpot = new List<GameObject>(nbColonne);
         listeSpot.Add(spot);
         // Set on the original before cloning, so every copy carries the texture.
-        spot.GetComponent<Renderer>().materials[1].SetTexture(0, texForLight);
+        spot.GetComponent<Renderer>().materials[1].SetTexture("_MainTex", texForLight);
 
         for (int i = 1; i < this.nbColonne; i++)
         {

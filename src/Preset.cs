@@ -194,8 +194,11 @@ internal class PresetCouleur : Preset
     {
     }
 
-    public PresetCouleur(PresetCouleur p)
+    public PresetCouleur(PresetCouleur p) : base(p.valeurMin, p.valeurMax)
     {
+        type = p.type;
+        LevelMin = p.LevelMin;
+        LevelMax = p.LevelMax;
         demiCouleur = p.demiCouleur;
         couleur1 = p.couleur1;
         couleur2 = p.couleur2;

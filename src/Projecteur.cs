@@ -204,9 +204,8 @@ public class Projecteur : MonoBehaviour {
 				ActiverProjector ();
 		} else {
 			Debug.Log(" le profile du projecteur est null");
+			return;
 		}
-		// Runs even when profile is null, so a null profile throws here despite the log message
-		// above.
 		if (prf == null) {
 			prof3D.BeamOpening = profile.BeamOpening;
 			prof3D.AmpliPan = profile.AmpliPan;
