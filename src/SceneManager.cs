@@ -2086,6 +2086,8 @@ public class SceneManager : MonoBehaviour {
 		// A null resolver stops the loader from fetching external DTDs or entities named in the
 		// file.
 		xmlDoc.XmlResolver = null;
+		// As in chargementScene: only a Patch element of this file marks the scene as carrying its patch.
+		SceneWithPatch = false;
 		xmlDoc.Load(wrappername);
 
 		foreach(XmlNode node in xmlDoc.ChildNodes)

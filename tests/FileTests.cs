@@ -130,6 +130,14 @@ public class FileTests : IDisposable
             run.Do("key Ctrl+N", "click Canvas/PanelNouvelleScene/OK", "wait 0.1", "key Ctrl+O", "click Canvas/DialogueOuvrir/OK", "wait 1.5");
             Assert.NotNull(run.scene.Find("LesObjets/cube.obj"));
             Assert.Equal(new[] { "ParBar4.lib", "Laser.lib" }, grp2.Select(g => g.name));   // each fixture once in the kept group
+            // then a scene without a Patch element: its side .cfx is read, not the patch of the scene before
+            var doc = new XmlDocument();
+            doc.Load(file);
+            doc.DocumentElement.RemoveChild(doc.SelectSingleNode("/global/Patch"));
+            doc.Save(Path.Combine(dir, "sanspatch.csd"));
+            run.Do("set Laser.lib Transform.position 3,4,5", "call Managers SceneManager.sauvegarderPatch " + Path.Combine(dir, "sanspatch"), "set Laser.lib Transform.position 0,0,0", "key Ctrl+O");
+            Dialog(run, "DialogueOuvrir", Path.Combine(dir, "sanspatch.csd"));
+            Assert.Equal(new Vector3(3, 4, 5), run.scene.Find("Laser.lib").transform.position);
             NoError();
         }
         using (var run = new Run())
