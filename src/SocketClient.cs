@@ -426,7 +426,8 @@ public class SocketClient : MonoBehaviour
     {
         serveurOk = true;
 
-        dmxThread = new Thread(new ThreadStart(attenteInfoDmxV2));
+        // Each protocol reads its own packets: the older one (attenteAdresseIP) has no type byte.
+        dmxThread = new Thread(new ThreadStart(VersionCom == 1 ? (ThreadStart)attenteInfoDmxV2 : attenteInfoDmx));
         dmxThread.Start();
     }
 
@@ -491,6 +492,7 @@ public class SocketClient : MonoBehaviour
                         IPLogiciel = true;
                         AdresseIPLogiciel = adresseMachines[0];
                         StartInfoDmx();
+                        break;
                     }
                 }
 
@@ -737,8 +739,6 @@ public class SocketClient : MonoBehaviour
             tabStr[index] = chaine;
             concatener();
         }
-
-        profileXml += chaine;
 
         if (profileXml.Contains("<Patch3D Version=\"1.0\"/>"))
         {

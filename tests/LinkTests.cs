@@ -119,6 +119,24 @@ public class LinkTests
             Assert.True(program.Exits());
             Assert.True(File.Exists(Path.Combine(root, "3D.ini")));
         }
+        // J9, J10 by the older protocol (no type byte, every byte encoded): its DMX frames reach bufferTotal.
+        using (var v1 = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 8021)))
+        using (var program = new Child("Visualiseur3D.exe", "0 3 0", root))
+        {
+            var from = new System.Net.IPEndPoint(System.Net.IPAddress.Any, 0);
+            v1.Client.ReceiveTimeout = 20000;
+            program.Send("set Config SocketClient.VersionCom 0");
+            program.Send("call Managers SceneManager.ouvrirOptions 1");
+            program.Send("click Tester");
+            while (Encoding.ASCII.GetString(v1.Receive(ref from)) != "3D") { }
+            Func<byte[], byte[]> enc = b => Array.ConvertAll(b, x => (byte)(x + 32));
+            v1.Send(enc(Encoding.ASCII.GetBytes("127.0.0.1|0|1")), 13, "127.0.0.1", 8022);
+            program.Until("print Config SocketClient.AdresseIPLogiciel", "127.0.0.1");
+            var frame = new byte[513];
+            frame[5] = 200;
+            v1.Send(enc(frame), 513, "127.0.0.1", 8022);
+            program.Until("print Config SocketClient.bufferTotal[4]", "200");
+        }
         Directory.Delete(root, true);
     }
 
