@@ -84,12 +84,12 @@ public class ImportGeneric : MonoBehaviour {
 		
 
 		if (typeImport==TypeImport._Texture) {
-			listeExtension.Add("png");
-			listeExtension.Add("jpg");
-			listeExtension.Add("jpeg");
-			listeExtension.Add("giff");
-			listeExtension.Add("bmp");
-			listeExtension.Add("dds");
+			listeExtension.Add(".png");
+			listeExtension.Add(".jpg");
+			listeExtension.Add(".jpeg");
+			listeExtension.Add(".giff");
+			listeExtension.Add(".bmp");
+			listeExtension.Add(".dds");
 		}
 		if (typeImport == TypeImport._Models) {
 			listeExtension.Add(".obj");
@@ -731,7 +731,9 @@ public class ImportGeneric : MonoBehaviour {
 	public void initTexture(GameObject gg){
 		GizmoSelect gs=gg.GetComponent<GizmoSelect>();
 		if (gg.name.ToLower().Contains(".obj")) {
-			if (ObjScript.strTextures != null) {
+			// Only the loader of the current preview lists its textures; a copy of a model already in the
+			// scene keeps the names copied with it.
+			if (ObjScript != null && ObjScript.gameObject == theGameObject && ObjScript.strTextures != null) {
 				gs.nametexture= new string[ObjScript.strTextures.Length];
 				for (int i=0; i<ObjScript.strTextures.Length; i++) {
 					string noFile=ObjScript.strTextures[i].Replace("file://",string.Empty);

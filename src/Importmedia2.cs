@@ -27,8 +27,8 @@ public class Importmedia2 : MonoBehaviour
             yield return 0;
         }
 
-        // An error is only logged; execution continues and reads the movie anyway.
-        if (videoStreamer.error != null) { Debug.Log(" j'ai une errrrrrrreur" + videoStreamer.error); }
+        // An error is logged and the stream stops: there is no movie to read.
+        if (videoStreamer.error != null) { Debug.Log(" j'ai une errrrrrrreur" + videoStreamer.error); yield break; }
 
         movieTexture = videoStreamer.movie;
         

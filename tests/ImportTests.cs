@@ -37,6 +37,9 @@ public class ImportTests
             Assert.Contains("Mixed.Obj", Rows(run));   // extensions whatever their case
             run.Do("click Canvas/Importer/Dossiers/Contenu/Mixed.Obj", "wait 0.3");
             Assert.Equal(2, ig.theGameObject.transform.childCount);
+            run.Do("key Ctrl+I", "set Canvas/Importer ImportGeneric.typeImport _Texture", "call Canvas/Importer ImportGeneric.afficherImporter");
+            run.Do("click Canvas/Importer/Dossiers/Contenu/ButtonParent", "click Canvas/Importer/Dossiers/Contenu/Textures");
+            Assert.Equal(new[] { "ButtonParent", "gris.png" }, Rows(run));   // images in texture mode
             FileTests.NoError();
         }
     }
@@ -71,7 +74,12 @@ public class ImportTests
     [Fact]
     public void J68_ImportsCopiesSideBySideAsObjectsOrLightsWithinTheDemoCap()
     {
-        using (var run = new Run())
+        using (var run = new Run(prepare: r =>
+        {
+            string d = Path.Combine(r, "System", "Objects3D");
+            File.WriteAllText(Path.Combine(d, "autre.obj"), File.ReadAllText(Path.Combine(d, "cube.obj")).Replace("cube.mtl", "autre.mtl"));
+            File.WriteAllText(Path.Combine(d, "autre.mtl"), File.ReadAllText(Path.Combine(d, "cube.mtl")).Replace("bois.png", "../Textures/gris.png"));
+        }))
         {
             var om = run.scene.objectManager;
             run.Do("key Ctrl+I", "click Canvas/Importer/Dossiers/Contenu/cube.obj", "wait 0.3", "type Canvas/Importer/DimX 2");
@@ -83,6 +91,9 @@ public class ImportTests
             run.Do("toggle Canvas/Importer/Emetteur off", "key Ctrl+I", "click Canvas/Importer/Cube", "type Canvas/Importer/Quantite 18", "click Canvas/Importer/Importer");
             Assert.Equal(4, om.listeObjets.Count);   // 3 objects + 18 > 20 in demo
             Assert.True(run.scene.Find("FenetreDemo").activeSelf);
+            FileTests.Import(run, "Dossiers/Contenu/autre.obj");
+            FileTests.Import(run, "Dossiers/Contenu/cube.obj");   // a copy of the cubes: their texture, not the last model's
+            Assert.Equal(new[] { Path.Combine(run.root, "System", "Objects3D", "bois.png") }, om.listeObjets.Last().GetComponent<GizmoSelect>().nametexture);
             FileTests.NoError();
         }
     }
