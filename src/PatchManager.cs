@@ -167,7 +167,8 @@ public class PatchManager : MonoBehaviour {
 		objManager.DeSelectionner ();
 		objManager.gizmoControl.multiSelect = true;
 		foreach (Projecteur proj in listeProjecteur) {
-			if (pp.nomProfile == proj.profile.nomProfile) {
+			// A clone not rebuilt by the patch has no profile yet and is not of any type.
+			if (proj.profile != null && pp.nomProfile == proj.profile.nomProfile) {
 				proj.selectG.Select2 ();
 			} 
 		}
@@ -275,6 +276,8 @@ public class PatchManager : MonoBehaviour {
 
 	public void nettoyageMatrix(){
 
+		// Only the current matrices are saved: a patch that skipped GenererMatrix left its entries here.
+		listeEcart.Clear ();
 		for (int i = 0; i < objManager.MatriceManager.Count; i++) {
 			// Spacing and grid size are stored in the same order as MatriceManager. GenererMatrix
 			// looks them up by the same index.

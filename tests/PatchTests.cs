@@ -135,6 +135,15 @@ public class PatchTests
             Assert.Equal(-1, pm.listeProjecteur.Single(p => p.identif == 1).idMatrix);
             Assert.Equal(5, run.scene.objectManager.MatriceManager.Single(x => x.id == 0).positionProj[0, 0].identif);
         }
+        using (var run = new Run())
+        {
+            // the same patch twice (all restored), the matrix spaced by hand, then a patch with one more fixture: the spacing stays
+            var pm = Patch(run, "demo.xml");
+            Patch(run, "demo.xml");
+            run.Do("key Ctrl+5", "call Managers ObjectManager.positionnerMatrix 2 2 3 2");
+            Patch(run, File.ReadAllText(Path.Combine(run.root, "Patches", "demo.xml")).Replace("</LPFixtures>", Lib("Test/Wash.lib", 1, 1, 0, 20, 200) + "</LPFixtures>"));
+            Assert.Equal(2, run.scene.objectManager.MatriceManager.Single().interDistY);
+        }
     }
 
     [Fact]
@@ -299,6 +308,14 @@ public class PatchTests
             run.Do("key Ctrl+2");
             Assert.Equal(new[] { 3, 4 }, om.listeObjetSelected.Select(g => g.GetComponent<Projecteur>().identif));
             run.Do("hold Shift", "mouse SpotHead.lib OnMouseDown", "mouse SpotHead.lib OnMouseUp", "release Shift");
+            Assert.Equal(new[] { 1, 2 }, om.listeObjetSelected.Select(g => g.GetComponent<Projecteur>().identif).OrderBy(i => i));
+            // a clone read from a patch file and left without a profile (no fixture at its address) is passed over
+            Patch(run, Xml(Lib("Test/Spot.lib", 1)));
+            pm.DupliquerProjecteur(Fixture(pm, 1));
+            run.Do("call Managers SceneManager.sauvegarderPatch " + Path.Combine(run.root, "rig"), "click MenuBar/PanelPatch/OuvrirPatch",
+                "type Canvas/DialogueOuvrir/Nom " + Path.Combine(run.root, "rig.cfx"), "click Canvas/DialogueOuvrir/OK");
+            Patch(run, Xml(Lib("Test/Wash.lib", 2, firstAddress: 10)));
+            run.Do("hold Shift", "mouse Wash.lib OnMouseDown", "mouse Wash.lib OnMouseUp", "release Shift");
             Assert.Equal(new[] { 1, 2 }, om.listeObjetSelected.Select(g => g.GetComponent<Projecteur>().identif).OrderBy(i => i));
         }
     }
