@@ -397,7 +397,7 @@ public class CameraAnimator : MonoBehaviour
 		
 		activerSelection(indiceCourant);
 		indiceCourant++;
-		if(!listeKey[indiceCourant].textureOk)
+		if(!listeKey[indiceCourant-1].textureOk)
 			StartCoroutine("capturer");
 		
 		

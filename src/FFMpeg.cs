@@ -58,6 +58,7 @@ public class FFMpeg : MonoBehaviour
     /// </summary>
     private void OnFfmpegExited(System.Object sender, System.EventArgs e)
     {
+        ((Process)sender).Dispose();
         destroyImage();
     }
 

@@ -137,6 +137,7 @@ public class captureEcran : MonoBehaviour {
 
       // Encode texture into PNG
       byte[] bytes = screenShot.EncodeToPNG();
+      Destroy(screenShot);
 
       string ajoutChemin = string.Empty;
       // On macOS, Application.dataPath points inside the app bundle, so one more level is climbed
@@ -223,6 +224,7 @@ public class captureEcran : MonoBehaviour {
 
       // Encode texture into PNG
       byte[] bytes = screenShot.EncodeToPNG();
+      Destroy(screenShot);
 
       string ajoutChemin = string.Empty;
       if (Application.platform == RuntimePlatform.OSXPlayer)
