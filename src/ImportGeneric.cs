@@ -687,7 +687,8 @@ public class ImportGeneric : MonoBehaviour {
 			// plus the copies must fit within Limit.nbObjet, e.g. 48 + 3 ≤ 50 passes and 48 + 3 ≤
 			// 50.5 would too, while 49 + 3 fails.
 			if (SocketClient.limited >= 1 || (SocketClient.limited <= 0 && objetManager.getNbObjets () + quantiteAjout <= SocketClient.Limit.nbObjet)) {
-				// The preview is made opaque before cloning so the copies inherit alpha 1.
+				// The preview takes the scene's alpha 0 (as GizmoSelect gives non-transparent materials)
+				// before cloning, so the copies inherit it.
 				modifierAlpha (0);
 				Vector3 offsetBbox=Vector3.zero;
 				for (int i = 0; i < quantiteAjout; i++) {
