@@ -34,12 +34,10 @@ public class BeamTests
             Fx.Near(-272.13f, inverse.GetComponent<MouvementPan>().lastAngle);
         }
         // a pan preset over 0..200: two values past it (the preset left twice) do not stop the glide partway
-        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/PartPan.lib\">"
-            + "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPAmpliPan=\"540\" LPAmpliTilt=\"270\" LPTimePan=\"1000\" LPTimeTilt=\"1000\" LPBeamNumber=\"1\"/>"
-            + "<LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"1\" LPChannelName=\"Pan\"><LPPresets LPNbPreset=\"1\">"
+        using (var run = Fx.OneFixture("PartPan", "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPAmpliPan=\"540\" LPAmpliTilt=\"270\" LPTimePan=\"1000\" LPTimeTilt=\"1000\" LPBeamNumber=\"1\"/>", 1,
+            "<LPChannel LPChannelType=\"1\" LPChannelName=\"Pan\"><LPPresets LPNbPreset=\"1\">"
             + "<LPPreset LPPresetName=\"Pan\" LPPresetDmxStart=\"0\" LPPresetDmxEnd=\"200\" LPPresetType=\"42\"/>"
-            + "</LPPresets></LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"PartPan.1\" LPUniverse=\"0\"/>"
-            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+            + "</LPPresets></LPChannel>"))
         {
             var pan = Fx.P(run, 0).GetComponent<MouvementPan>();
             Fx.Set(run, 0, 200);
@@ -66,15 +64,11 @@ public class BeamTests
             Assert.True(Fx.P(run, 1).GetComponent<MouvementPan>().lastAngle < 100f);
         }
         // a speed on pan whose "Tilt" channel is the fine half of a 16-bit tilt (no preset of its own): pan still gets it
-        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/FineTilt.lib\">"
-            + "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPAmpliPan=\"540\" LPAmpliTilt=\"270\" LPTimePan=\"1000\" LPTimeTilt=\"1000\" LPBeamNumber=\"1\"/>"
-            + "<LPModes><LPMode LPNbChannel=\"4\">"
-            + "<LPChannel LPChannelType=\"5\" LPChannelName=\"Speed\" LPChannelParamMin=\"0\" LPChannelParamMax=\"100\" LPChannelTarget=\"1\"><LPPresets LPNbPreset=\"0\"/></LPChannel>"
+        using (var run = Fx.OneFixture("FineTilt", "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPAmpliPan=\"540\" LPAmpliTilt=\"270\" LPTimePan=\"1000\" LPTimeTilt=\"1000\" LPBeamNumber=\"1\"/>", 4,
+            "<LPChannel LPChannelType=\"5\" LPChannelName=\"Speed\" LPChannelParamMin=\"0\" LPChannelParamMax=\"100\" LPChannelTarget=\"1\"><LPPresets LPNbPreset=\"0\"/></LPChannel>"
             + "<LPChannel LPChannelType=\"1\" LPChannelName=\"Pan\"><LPPresets LPNbPreset=\"0\"/></LPChannel>"
             + "<LPChannel LPChannelType=\"2\" LPChannelName=\"Tilt coarse\" LPChannelMSB=\"1\" LPChannel16BitsIndex=\"3\"><LPPresets LPNbPreset=\"0\"/></LPChannel>"
-            + "<LPChannel LPChannelType=\"2\" LPChannelName=\"Tilt\" LPChannelLSB=\"1\" LPChannel16BitsIndex=\"2\"/>"
-            + "</LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"FineTilt.1\" LPUniverse=\"0\"/>"
-            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+            + "<LPChannel LPChannelType=\"2\" LPChannelName=\"Tilt\" LPChannelLSB=\"1\" LPChannel16BitsIndex=\"2\"/>"))
         {
             Fx.Set(run, 0, 255);
             Assert.Equal(100f, Fx.P(run, 0).GetComponent<MouvementPan>().vitesseEffets);
@@ -138,12 +132,10 @@ public class BeamTests
             Fx.Near(0.502f, Fx.Vol(run, 0).GetFloat("_Focus"));
         }
         // A frost channel with a pulse slot only: leaving the slot (no preset, -1) stops the pulse.
-        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/FrostHead.lib\">"
-            + "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPBeamNumber=\"1\"/>"
-            + "<LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"7\" LPChannelName=\"Frost\"><LPPresets LPNbPreset=\"1\">"
+        using (var run = Fx.OneFixture("FrostHead", "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPBeamNumber=\"1\"/>", 1,
+            "<LPChannel LPChannelType=\"7\" LPChannelName=\"Frost\"><LPPresets LPNbPreset=\"1\">"
             + "<LPPreset LPPresetName=\"Frost pulse\" LPPresetDmxStart=\"128\" LPPresetDmxEnd=\"255\" LPPresetType=\"30\" LPPresetEffectType=\"0\"/>"
-            + "</LPPresets></LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"FrostHead.1\" LPUniverse=\"0\"/>"
-            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+            + "</LPPresets></LPChannel>"))
         {
             Fx.Set(run, 0, 200);
             run.Do("wait 0.3");
@@ -180,12 +172,10 @@ public class BeamTests
             Assert.Equal(0f, mat.GetFloat("_Shake"));
         }
         // An indexed gobo turns from its preset's ParamMin (90) to ParamMax (180) degrees.
-        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/GoboHead.lib\">"
-            + "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPBeamNumber=\"1\"/>"
-            + "<LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"25\" LPChannelName=\"Gobo wheel\"><LPPresets LPNbPreset=\"1\">"
+        using (var run = Fx.OneFixture("GoboHead", "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPBeamNumber=\"1\"/>", 1,
+            "<LPChannel LPChannelType=\"25\" LPChannelName=\"Gobo wheel\"><LPPresets LPNbPreset=\"1\">"
             + "<LPPreset LPPresetName=\"Gobo 3 index\" LPPresetDmxStart=\"0\" LPPresetDmxEnd=\"255\" LPPresetType=\"8\" LPPresetIcon=\"System/Gobos/Gobo3.png\" LPPresetFunc=\"2\" LPPresetParamMin=\"90\" LPPresetParamMax=\"180\"/>"
-            + "</LPPresets></LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"GoboHead.1\" LPUniverse=\"0\"/>"
-            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+            + "</LPPresets></LPChannel>"))
         {
             Fx.Set(run, 0, 255);
             Fx.Near(Mathf.PI, Fx.Vol(run, 0).GetFloat("_RotationGobo1Speed"));
@@ -261,12 +251,10 @@ public class BeamTests
             Assert.Equal(2, seen.Count);
         }
         // An indexed prism turns from its preset's ParamMin (90) to ParamMax (180) degrees.
-        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/PrismHead.lib\">"
-            + "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPBeamNumber=\"1\"/>"
-            + "<LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"22\" LPChannelName=\"Prism\"><LPPresets LPNbPreset=\"1\">"
+        using (var run = Fx.OneFixture("PrismHead", "<LPProperties LPFixtType=\"3\" LPShapeType=\"1\" LP3DObject=\"MH/MH1.png\" LPBeamOpening=\"20\" LPBeamNumber=\"1\"/>", 1,
+            "<LPChannel LPChannelType=\"22\" LPChannelName=\"Prism\"><LPPresets LPNbPreset=\"1\">"
             + "<LPPreset LPPresetName=\"Prism 3 index\" LPPresetDmxStart=\"0\" LPPresetDmxEnd=\"255\" LPPresetType=\"34\" LPPresetPrismType=\"2\" LPPresetFunc=\"2\" LPPresetParamMin=\"90\" LPPresetParamMax=\"180\"/>"
-            + "</LPPresets></LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"PrismHead.1\" LPUniverse=\"0\"/>"
-            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+            + "</LPPresets></LPChannel>"))
         {
             Fx.Set(run, 0, 255);
             Fx.Near(180, Fx.P(run, 0).GetComponent<Prisme>().gaoPrisme.transform.localEulerAngles.z);

@@ -26,14 +26,12 @@ public class ColourTests
             Assert.All(seen, v => Assert.InRange(v, 0f, 1f));
         }
         // a dimmer naming beams 0 and 1 of a one-beam wash: levels, pulse and no preset (124: full level) on beam 0 only
-        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/LedWash.lib\">"
-            + "<LPProperties LPFixtType=\"0\" LPShapeType=\"0\" LP3DObject=\"LED/LED5.png\" LPBeamOpening=\"30\" LPBeamNumber=\"1\"/>"
-            + "<LPBeams LPNbBeam=\"1\"><LPBeam LPBeamPosX=\"50\" LPBeamPosY=\"50\"/></LPBeams><LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"3\" LPChannelName=\"Dimmer\">"
-            + "<LPBeams LPNbBeam=\"2\"><LPBeam LPBeamIndex=\"0\"/><LPBeam LPBeamIndex=\"1\"/></LPBeams><LPPresets LPNbPreset=\"2\">"
+        using (var run = Fx.OneFixture("LedWash", "<LPProperties LPFixtType=\"0\" LPShapeType=\"0\" LP3DObject=\"LED/LED5.png\" LPBeamOpening=\"30\" LPBeamNumber=\"1\"/>"
+            + "<LPBeams LPNbBeam=\"1\"><LPBeam LPBeamPosX=\"50\" LPBeamPosY=\"50\"/></LPBeams>", 1,
+            "<LPChannel LPChannelType=\"3\" LPChannelName=\"Dimmer\"><LPBeams LPNbBeam=\"2\"><LPBeam LPBeamIndex=\"0\"/><LPBeam LPBeamIndex=\"1\"/></LPBeams><LPPresets LPNbPreset=\"2\">"
             + "<LPPreset LPPresetName=\"Dimmer\" LPPresetDmxStart=\"0\" LPPresetDmxEnd=\"123\" LPPresetType=\"5\" LPPresetParamMin=\"0\" LPPresetParamMax=\"100\"/>"
             + "<LPPreset LPPresetName=\"Pulse\" LPPresetDmxStart=\"128\" LPPresetDmxEnd=\"255\" LPPresetType=\"7\" LPPresetParamMin=\"5\" LPPresetParamMax=\"50\"/>"
-            + "</LPPresets></LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"LedWash.1\" LPUniverse=\"0\"/>"
-            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+            + "</LPPresets></LPChannel>"))
         {
             Fx.Set(run, 0, 60);
             Fx.Set(run, 0, 200);
@@ -59,12 +57,9 @@ public class ColourTests
             Fx.Near(Color.black, Fx.Pixel(run, 2, 0));
         }
         // A colour dimmer naming no beam lights every LED pixel.
-        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/LedDim.lib\">"
-            + "<LPProperties LPFixtType=\"0\" LPShapeType=\"0\" LP3DObject=\"LED/LED1.png\" LPBeamOpening=\"25\" LPBeamNumber=\"1\"/>"
-            + "<LPBeams LPNbBeam=\"2\"><LPBeam LPBeamPosX=\"25\" LPBeamPosY=\"50\"/><LPBeam LPBeamPosX=\"75\" LPBeamPosY=\"50\"/></LPBeams>"
-            + "<LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"4\" LPChannelName=\"Dimmer\" LPChannelColorMax=\"16777215\"><LPBeams LPNbBeam=\"0\"/>"
-            + "<LPPresets LPNbPreset=\"0\"/></LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"LedDim.1\" LPUniverse=\"0\"/>"
-            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+        using (var run = Fx.OneFixture("LedDim", "<LPProperties LPFixtType=\"0\" LPShapeType=\"0\" LP3DObject=\"LED/LED1.png\" LPBeamOpening=\"25\" LPBeamNumber=\"1\"/>"
+            + "<LPBeams LPNbBeam=\"2\"><LPBeam LPBeamPosX=\"25\" LPBeamPosY=\"50\"/><LPBeam LPBeamPosX=\"75\" LPBeamPosY=\"50\"/></LPBeams>", 1,
+            "<LPChannel LPChannelType=\"4\" LPChannelName=\"Dimmer\" LPChannelColorMax=\"16777215\"><LPBeams LPNbBeam=\"0\"/><LPPresets LPNbPreset=\"0\"/></LPChannel>"))
         {
             Fx.Set(run, 0, 255);
             Fx.Near(Color.white, Fx.Pixel(run, 0, 0));
@@ -107,25 +102,20 @@ public class ColourTests
             Fx.Near(pixel, Fx.Pixel(run, 2, 0));
         }
         // A red channel naming no beam lights every LED pixel.
-        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/LedRed.lib\">"
-            + "<LPProperties LPFixtType=\"0\" LPShapeType=\"0\" LP3DObject=\"LED/LED1.png\" LPBeamOpening=\"25\" LPBeamNumber=\"1\"/>"
-            + "<LPBeams LPNbBeam=\"2\"><LPBeam LPBeamPosX=\"25\" LPBeamPosY=\"50\"/><LPBeam LPBeamPosX=\"75\" LPBeamPosY=\"50\"/></LPBeams>"
-            + "<LPModes><LPMode LPNbChannel=\"1\"><LPChannel LPChannelType=\"8\" LPChannelName=\"Red\"><LPBeams LPNbBeam=\"0\"/><LPPresets LPNbPreset=\"0\"/>"
-            + "</LPChannel></LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"LedRed.1\" LPUniverse=\"0\"/>"
-            + "</LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+        using (var run = Fx.OneFixture("LedRed", "<LPProperties LPFixtType=\"0\" LPShapeType=\"0\" LP3DObject=\"LED/LED1.png\" LPBeamOpening=\"25\" LPBeamNumber=\"1\"/>"
+            + "<LPBeams LPNbBeam=\"2\"><LPBeam LPBeamPosX=\"25\" LPBeamPosY=\"50\"/><LPBeam LPBeamPosX=\"75\" LPBeamPosY=\"50\"/></LPBeams>", 1,
+            "<LPChannel LPChannelType=\"8\" LPChannelName=\"Red\"><LPBeams LPNbBeam=\"0\"/><LPPresets LPNbPreset=\"0\"/></LPChannel>"))
         {
             Fx.Set(run, 0, 255);
             Fx.Near(new Color(1, 0, 0), Fx.Pixel(run, 0, 0));
             Fx.Near(new Color(1, 0, 0), Fx.Pixel(run, 0, 1));
         }
         // With a colour dimmer, a green change keeps the pixel's red (red and green are separate channels).
-        using (var run = Fx.Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/LedRG.lib\">"
-            + "<LPProperties LPFixtType=\"0\" LPShapeType=\"0\" LP3DObject=\"LED/LED1.png\" LPBeamOpening=\"25\" LPBeamNumber=\"1\"/>"
-            + "<LPBeams LPNbBeam=\"1\"><LPBeam LPBeamPosX=\"50\" LPBeamPosY=\"50\"/></LPBeams><LPModes><LPMode LPNbChannel=\"3\">"
-            + "<LPChannel LPChannelType=\"4\" LPChannelName=\"Dimmer\" LPChannelColorMax=\"16777215\"><LPBeams LPNbBeam=\"0\"/><LPPresets LPNbPreset=\"0\"/></LPChannel>"
+        using (var run = Fx.OneFixture("LedRG", "<LPProperties LPFixtType=\"0\" LPShapeType=\"0\" LP3DObject=\"LED/LED1.png\" LPBeamOpening=\"25\" LPBeamNumber=\"1\"/>"
+            + "<LPBeams LPNbBeam=\"1\"><LPBeam LPBeamPosX=\"50\" LPBeamPosY=\"50\"/></LPBeams>", 3,
+            "<LPChannel LPChannelType=\"4\" LPChannelName=\"Dimmer\" LPChannelColorMax=\"16777215\"><LPBeams LPNbBeam=\"0\"/><LPPresets LPNbPreset=\"0\"/></LPChannel>"
             + "<LPChannel LPChannelType=\"8\" LPChannelName=\"Red\"><LPBeams LPNbBeam=\"0\"/><LPPresets LPNbPreset=\"0\"/></LPChannel>"
-            + "<LPChannel LPChannelType=\"9\" LPChannelName=\"Green\"><LPBeams LPNbBeam=\"0\"/><LPPresets LPNbPreset=\"0\"/></LPChannel>"
-            + "</LPMode></LPModes><LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"LedRG.1\" LPUniverse=\"0\"/></LPLibrary></LPFixtures></LPPatch></Patch3D>"))
+            + "<LPChannel LPChannelType=\"9\" LPChannelName=\"Green\"><LPBeams LPNbBeam=\"0\"/><LPPresets LPNbPreset=\"0\"/></LPChannel>"))
         {
             Fx.Set(run, 0, 255);
             Fx.Set(run, 1, 255);

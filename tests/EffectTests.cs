@@ -19,6 +19,14 @@ static class Fx
         return run;
     }
 
+    /// <summary>A patch of one fixture, "Effects/&lt;name&gt;.lib" at address 0: its properties (and beams), then its mode's channels.</summary>
+    public static Run OneFixture(string name, string properties, int nbChannel, string channels)
+    {
+        return Patched("<Patch3D><LPPatch LPNumber=\"1\"><LPFixtures><LPLibrary LPName=\"Effects/" + name + ".lib\">" + properties
+            + "<LPModes><LPMode LPNbChannel=\"" + nbChannel + "\">" + channels + "</LPMode></LPModes>"
+            + "<LPFixture LPAddress=\"0\" LPId=\"1\" LPName=\"" + name + ".1\" LPUniverse=\"0\"/></LPLibrary></LPFixtures></LPPatch></Patch3D>");
+    }
+
     /// <summary>Sets DMX slots (address, value, address, value...) and lets 0.1 s of frames run.</summary>
     public static void Set(Run run, params int[] av)
     {
