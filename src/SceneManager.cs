@@ -695,11 +695,11 @@ public class SceneManager : MonoBehaviour {
 					}
 					// The texture names kept by TmpTexture are copied onto the GizmoSelect so
 					// later saves can find and copy them.
-					TmpTexture ttt = giz.gameObject.GetComponent<TmpTexture> ();
-					if (ttt != null) {
-						giz.nametexture = new string[ttt.texName.Count];
+					TmpTexture tmpTexture = giz.gameObject.GetComponent<TmpTexture> ();
+					if (tmpTexture != null) {
+						giz.nametexture = new string[tmpTexture.texName.Count];
 						int ind = 0;
-						foreach (string n in ttt.texName) {
+						foreach (string n in tmpTexture.texName) {
 							giz.nametexture [ind] = n;
 							ind++;
 						}
@@ -1107,11 +1107,9 @@ public class SceneManager : MonoBehaviour {
 								}
 							}
 							}
-						string path2 = Application.dataPath + "/../";
-						string path3 = Path.GetFullPath (path2);
+						string dossierApplication = Path.GetFullPath (Application.dataPath + "/../");
 
-						string toto = cheminSauvegarde.Replace (path3, "#PATH");
-						Gizselect.path = toto + "/";
+						Gizselect.path = cheminSauvegarde.Replace (dossierApplication, "#PATH") + "/";
 						}
 
 
@@ -1150,16 +1148,16 @@ public class SceneManager : MonoBehaviour {
 					writer.WriteValue(g.name);
 					writer.WriteEndElement();
 					writer.WriteStartElement("position");
-						string camPos = g.transform.position.x +"|"+g.transform.position.y+"|"+g.transform.position.z;
-					writer.WriteValue(camPos);
+						string valeur = g.transform.position.x +"|"+g.transform.position.y+"|"+g.transform.position.z;
+					writer.WriteValue(valeur);
 					writer.WriteEndElement();
 					writer.WriteStartElement("rotation");
-					camPos = g.transform.rotation.eulerAngles.x + "|" +g.transform.rotation.eulerAngles.y+"|"+g.transform.rotation.eulerAngles.z;
-					writer.WriteValue(camPos);
+					valeur = g.transform.rotation.eulerAngles.x + "|" +g.transform.rotation.eulerAngles.y+"|"+g.transform.rotation.eulerAngles.z;
+					writer.WriteValue(valeur);
 					writer.WriteEndElement();
 					writer.WriteStartElement("scale");
-					camPos = g.transform.localScale.x +"|"+g.transform.localScale.y+"|"+g.transform.localScale.z;
-					writer.WriteValue(camPos);
+					valeur = g.transform.localScale.x +"|"+g.transform.localScale.y+"|"+g.transform.localScale.z;
+					writer.WriteValue(valeur);
 					writer.WriteEndElement();
 					writer.WriteStartElement("affecterParLight");
 					writer.WriteValue(Gizselect.AffecterParLight);
@@ -1167,20 +1165,20 @@ public class SceneManager : MonoBehaviour {
 
 					writer.WriteStartElement("colliderPosition");
 					BoxCollider c=g.GetComponent<BoxCollider>();
-					camPos = c.center.x +"|"+c.center.y+"|"+c.center.z;
-					writer.WriteValue(camPos);
+					valeur = c.center.x +"|"+c.center.y+"|"+c.center.z;
+					writer.WriteValue(valeur);
 					writer.WriteEndElement();
 					writer.WriteStartElement("colliderSize");
-					camPos = c.size.x +"|"+c.size.y+"|"+c.size.z;
-					writer.WriteValue(camPos);
+					valeur = c.size.x +"|"+c.size.y+"|"+c.size.z;
+					writer.WriteValue(valeur);
 					writer.WriteEndElement();
 					writer.WriteStartElement("sizeDepart");
-					camPos = Gizselect.dimDepart.x +"|"+Gizselect.dimDepart.y+"|"+Gizselect.dimDepart.z;
-					writer.WriteValue(camPos);
+					valeur = Gizselect.dimDepart.x +"|"+Gizselect.dimDepart.y+"|"+Gizselect.dimDepart.z;
+					writer.WriteValue(valeur);
 					writer.WriteEndElement();
 					writer.WriteStartElement("sizeActuel");
-					camPos = Gizselect.dimActuel.x +"|"+Gizselect.dimActuel.y+"|"+Gizselect.dimActuel.z;
-					writer.WriteValue(camPos);
+					valeur = Gizselect.dimActuel.x +"|"+Gizselect.dimActuel.y+"|"+Gizselect.dimActuel.z;
+					writer.WriteValue(valeur);
 					writer.WriteEndElement();
 
 					writer.WriteStartElement("selectionnable");
@@ -1263,16 +1261,16 @@ public class SceneManager : MonoBehaviour {
 								writer.WriteValue (Gizselect.gameObject.name);
 								writer.WriteEndElement ();
 								writer.WriteStartElement ("position");
-								string camPos = Gizselect.gameObject.transform.position.x + "|" + Gizselect.gameObject.transform.position.y + "|" + Gizselect.gameObject.transform.position.z;
-								writer.WriteValue (camPos);
+								string valeur = Gizselect.gameObject.transform.position.x + "|" + Gizselect.gameObject.transform.position.y + "|" + Gizselect.gameObject.transform.position.z;
+								writer.WriteValue (valeur);
 								writer.WriteEndElement ();
 								writer.WriteStartElement ("rotation");
-								camPos = Gizselect.gameObject.transform.rotation.eulerAngles.x + "|" + Gizselect.gameObject.transform.rotation.eulerAngles.y + "|" + Gizselect.gameObject.transform.rotation.eulerAngles.z;
-								writer.WriteValue (camPos);
+								valeur = Gizselect.gameObject.transform.rotation.eulerAngles.x + "|" + Gizselect.gameObject.transform.rotation.eulerAngles.y + "|" + Gizselect.gameObject.transform.rotation.eulerAngles.z;
+								writer.WriteValue (valeur);
 								writer.WriteEndElement ();
 								writer.WriteStartElement ("scale");
-								camPos = Gizselect.gameObject.transform.localScale.x + "|" + Gizselect.gameObject.transform.localScale.y + "|" + Gizselect.gameObject.transform.localScale.z;
-								writer.WriteValue (camPos);
+								valeur = Gizselect.gameObject.transform.localScale.x + "|" + Gizselect.gameObject.transform.localScale.y + "|" + Gizselect.gameObject.transform.localScale.z;
+								writer.WriteValue (valeur);
 								writer.WriteEndElement ();
 
 								writer.WriteStartElement("affecterParLight");
@@ -1281,20 +1279,20 @@ public class SceneManager : MonoBehaviour {
 
 								writer.WriteStartElement("colliderPosition");
 								BoxCollider c=Gizselect.gameObject.GetComponent<BoxCollider>();
-								camPos = c.center.x +"|"+c.center.y+"|"+c.center.z;
-								writer.WriteValue(camPos);
+								valeur = c.center.x +"|"+c.center.y+"|"+c.center.z;
+								writer.WriteValue(valeur);
 								writer.WriteEndElement();
 								writer.WriteStartElement("colliderSize");
-								camPos = c.size.x +"|"+c.size.y+"|"+c.size.z;
-								writer.WriteValue(camPos);
+								valeur = c.size.x +"|"+c.size.y+"|"+c.size.z;
+								writer.WriteValue(valeur);
 								writer.WriteEndElement();
 								writer.WriteStartElement("sizeDepart");
-								camPos = Gizselect.dimDepart.x +"|"+Gizselect.dimDepart.y+"|"+Gizselect.dimDepart.z;
-								writer.WriteValue(camPos);
+								valeur = Gizselect.dimDepart.x +"|"+Gizselect.dimDepart.y+"|"+Gizselect.dimDepart.z;
+								writer.WriteValue(valeur);
 								writer.WriteEndElement();
 								writer.WriteStartElement("sizeActuel");
-								camPos = Gizselect.dimActuel.x +"|"+Gizselect.dimActuel.y+"|"+Gizselect.dimActuel.z;
-								writer.WriteValue(camPos);
+								valeur = Gizselect.dimActuel.x +"|"+Gizselect.dimActuel.y+"|"+Gizselect.dimActuel.z;
+								writer.WriteValue(valeur);
 								writer.WriteEndElement();
 
 								writer.WriteStartElement("selectionnable");
@@ -1304,8 +1302,8 @@ public class SceneManager : MonoBehaviour {
 								writer.WriteStartElement ("groupe");
 								writer.WriteAttributeString ("nom", g.name);
 								writer.WriteAttributeString ("identif", m.id.ToString ());
-								camPos = g.transform.position.x + "|" + g.transform.position.y + "|" + g.transform.position.z;
-								writer.WriteAttributeString ("Position", camPos);
+								valeur = g.transform.position.x + "|" + g.transform.position.y + "|" + g.transform.position.z;
+								writer.WriteAttributeString ("Position", valeur);
 								writer.WriteEndElement ();
 
 								Renderer[]	tabRend=Gizselect.gameObject.GetComponentsInChildren<Renderer>();
@@ -1448,36 +1446,36 @@ public class SceneManager : MonoBehaviour {
 					writer.WriteEndElement ();
 
 					writer.WriteStartElement ("position");
-					string camPos = g.transform.position.x + "|" + g.transform.position.y + "|" + g.transform.position.z;
-					writer.WriteValue (camPos);
+					string valeur = g.transform.position.x + "|" + g.transform.position.y + "|" + g.transform.position.z;
+					writer.WriteValue (valeur);
 					writer.WriteEndElement ();
 
 
 					writer.WriteStartElement ("rotation");
-					camPos = g.transform.rotation.eulerAngles.x + "|" + g.transform.rotation.eulerAngles.y + "|" + g.transform.rotation.eulerAngles.z;
-					writer.WriteValue (camPos);
+					valeur = g.transform.rotation.eulerAngles.x + "|" + g.transform.rotation.eulerAngles.y + "|" + g.transform.rotation.eulerAngles.z;
+					writer.WriteValue (valeur);
 					writer.WriteEndElement ();
 					writer.WriteStartElement ("scale");
-					camPos = g.transform.localScale.x + "|" + g.transform.localScale.y + "|" + g.transform.localScale.z;
-					writer.WriteValue (camPos);
+					valeur = g.transform.localScale.x + "|" + g.transform.localScale.y + "|" + g.transform.localScale.z;
+					writer.WriteValue (valeur);
 					writer.WriteEndElement ();
 
 				writer.WriteStartElement("colliderPosition");
 				BoxCollider c=g.GetComponent<BoxCollider>();
-				camPos = c.center.x +"|"+c.center.y+"|"+c.center.z;
-				writer.WriteValue(camPos);
+				valeur = c.center.x +"|"+c.center.y+"|"+c.center.z;
+				writer.WriteValue(valeur);
 				writer.WriteEndElement();
 				writer.WriteStartElement("colliderSize");
-				camPos = c.size.x +"|"+c.size.y+"|"+c.size.z;
-				writer.WriteValue(camPos);
+				valeur = c.size.x +"|"+c.size.y+"|"+c.size.z;
+				writer.WriteValue(valeur);
 				writer.WriteEndElement();
 				writer.WriteStartElement("sizeDepart");
-				camPos = gizSel.dimDepart.x +"|"+gizSel.dimDepart.y+"|"+gizSel.dimDepart.z;
-				writer.WriteValue(camPos);
+				valeur = gizSel.dimDepart.x +"|"+gizSel.dimDepart.y+"|"+gizSel.dimDepart.z;
+				writer.WriteValue(valeur);
 				writer.WriteEndElement();
 				writer.WriteStartElement("sizeActuel");
-				camPos = gizSel.dimActuel.x +"|"+gizSel.dimActuel.y+"|"+gizSel.dimActuel.z;
-				writer.WriteValue(camPos);
+				valeur = gizSel.dimActuel.x +"|"+gizSel.dimActuel.y+"|"+gizSel.dimActuel.z;
+				writer.WriteValue(valeur);
 				writer.WriteEndElement();
 
 					// A fixture with idMatrix -1 belongs to no matrix. For any other id, the
@@ -1489,16 +1487,16 @@ public class SceneManager : MonoBehaviour {
 						writer.WriteEndElement ();
 						int index = objetManager.getMatrixInfoIndex (p.idMatrix);
 						writer.WriteStartElement ("sizeMat");
-						string camPos2 = objetManager.MatriceManager[index].nbX+"|"+objetManager.MatriceManager[index].nbY;
-						writer.WriteValue (camPos2);
+						string tailleMat = objetManager.MatriceManager[index].nbX+"|"+objetManager.MatriceManager[index].nbY;
+						writer.WriteValue (tailleMat);
 						writer.WriteEndElement ();
 						writer.WriteStartElement ("indexMatrice");
-						string camPos3 = p.matricePosX + "|" + p.matricePosY;
-						writer.WriteValue (camPos3);
+						string celluleMat = p.matricePosX + "|" + p.matricePosY;
+						writer.WriteValue (celluleMat);
 						writer.WriteEndElement ();
 						writer.WriteStartElement ("ecartXYMatrice");
-						string camPos4 = objetManager.MatriceManager[index].interDistX + "|" + objetManager.MatriceManager[index].interDistY;
-						writer.WriteValue (camPos4);
+						string ecartMat = objetManager.MatriceManager[index].interDistX + "|" + objetManager.MatriceManager[index].interDistY;
+						writer.WriteValue (ecartMat);
 						writer.WriteEndElement ();
 
 
@@ -1510,8 +1508,8 @@ public class SceneManager : MonoBehaviour {
 					foreach (RotationXobjet sousObj in p.listeSousObjet) {
 						writer.WriteStartElement ("sousObjet");
 						writer.WriteAttributeString ("Indice", SousObjindex.ToString());
-						string toto = sousObj.transform.localRotation.eulerAngles.x + "|" + sousObj.transform.localRotation.eulerAngles.y + "|" + sousObj.transform.localRotation.eulerAngles.z;
-						writer.WriteAttributeString ("Angle", toto);
+						string angles = sousObj.transform.localRotation.eulerAngles.x + "|" + sousObj.transform.localRotation.eulerAngles.y + "|" + sousObj.transform.localRotation.eulerAngles.z;
+						writer.WriteAttributeString ("Angle", angles);
 						writer.WriteEndElement ();
 						SousObjindex++;
 					}
@@ -1611,41 +1609,41 @@ public class SceneManager : MonoBehaviour {
 							writer.WriteEndElement ();
 
 							writer.WriteStartElement ("position");
-							string camPos = gizSel.gameObject.transform.position.x + "|" + gizSel.gameObject.transform.position.y + "|" + gizSel.gameObject.transform.position.z;
-							writer.WriteValue (camPos);
+							string valeur = gizSel.gameObject.transform.position.x + "|" + gizSel.gameObject.transform.position.y + "|" + gizSel.gameObject.transform.position.z;
+							writer.WriteValue (valeur);
 							writer.WriteEndElement ();
 							writer.WriteStartElement ("rotation");
-							camPos = gizSel.gameObject.transform.rotation.eulerAngles.x + "|" + gizSel.gameObject.transform.rotation.eulerAngles.y + "|" + gizSel.gameObject.transform.rotation.eulerAngles.z;
-							writer.WriteValue (camPos);
+							valeur = gizSel.gameObject.transform.rotation.eulerAngles.x + "|" + gizSel.gameObject.transform.rotation.eulerAngles.y + "|" + gizSel.gameObject.transform.rotation.eulerAngles.z;
+							writer.WriteValue (valeur);
 							writer.WriteEndElement ();
 							writer.WriteStartElement ("scale");
-							camPos = gizSel.gameObject.transform.localScale.x + "|" + gizSel.gameObject.transform.localScale.y + "|" + gizSel.gameObject.transform.localScale.z;
-							writer.WriteValue (camPos);
+							valeur = gizSel.gameObject.transform.localScale.x + "|" + gizSel.gameObject.transform.localScale.y + "|" + gizSel.gameObject.transform.localScale.z;
+							writer.WriteValue (valeur);
 							writer.WriteEndElement ();
 
 							writer.WriteStartElement("colliderPosition");
 							BoxCollider c=gizSel.gameObject.GetComponent<BoxCollider>();
-							camPos = c.center.x +"|"+c.center.y+"|"+c.center.z;
-							writer.WriteValue(camPos);
+							valeur = c.center.x +"|"+c.center.y+"|"+c.center.z;
+							writer.WriteValue(valeur);
 							writer.WriteEndElement();
 							writer.WriteStartElement("colliderSize");
-							camPos = c.size.x +"|"+c.size.y+"|"+c.size.z;
-							writer.WriteValue(camPos);
+							valeur = c.size.x +"|"+c.size.y+"|"+c.size.z;
+							writer.WriteValue(valeur);
 							writer.WriteEndElement();
 							writer.WriteStartElement("sizeDepart");
-							camPos = gizSel.dimDepart.x +"|"+gizSel.dimDepart.y+"|"+gizSel.dimDepart.z;
-							writer.WriteValue(camPos);
+							valeur = gizSel.dimDepart.x +"|"+gizSel.dimDepart.y+"|"+gizSel.dimDepart.z;
+							writer.WriteValue(valeur);
 							writer.WriteEndElement();
 							writer.WriteStartElement("sizeActuel");
-							camPos = gizSel.dimActuel.x +"|"+gizSel.dimActuel.y+"|"+gizSel.dimActuel.z;
-							writer.WriteValue(camPos);
+							valeur = gizSel.dimActuel.x +"|"+gizSel.dimActuel.y+"|"+gizSel.dimActuel.z;
+							writer.WriteValue(valeur);
 							writer.WriteEndElement();
 
 							writer.WriteStartElement ("groupe");
 							writer.WriteAttributeString ("nom", g.name);
 							writer.WriteAttributeString ("identif", m.id.ToString ());
-							camPos = g.transform.position.x + "|" + g.transform.position.y + "|" + g.transform.position.z;
-							writer.WriteAttributeString ("Position", camPos);
+							valeur = g.transform.position.x + "|" + g.transform.position.y + "|" + g.transform.position.z;
+							writer.WriteAttributeString ("Position", valeur);
 							writer.WriteEndElement ();
 
 							if (p.idMatrix != -1) {
@@ -1654,16 +1652,16 @@ public class SceneManager : MonoBehaviour {
 								writer.WriteEndElement ();
 								int index = objetManager.getMatrixInfoIndex (p.idMatrix);
 								writer.WriteStartElement ("sizeMat");
-								string camPos2 = objetManager.MatriceManager[index].nbX + "|" + objetManager.MatriceManager[index].nbY;
-								writer.WriteValue (camPos2);
+								string tailleMat = objetManager.MatriceManager[index].nbX + "|" + objetManager.MatriceManager[index].nbY;
+								writer.WriteValue (tailleMat);
 								writer.WriteEndElement ();
 								writer.WriteStartElement ("indexMatrice");
-								string camPos3 = p.matricePosX + "|" + p.matricePosY;
-								writer.WriteValue (camPos3);
+								string celluleMat = p.matricePosX + "|" + p.matricePosY;
+								writer.WriteValue (celluleMat);
 								writer.WriteEndElement ();
 								writer.WriteStartElement ("ecartXYMatrice");
-								string camPos4 = objetManager.MatriceManager[index].interDistX + "|" + objetManager.MatriceManager[index].interDistY;
-								writer.WriteValue (camPos4);
+								string ecartMat = objetManager.MatriceManager[index].interDistX + "|" + objetManager.MatriceManager[index].interDistY;
+								writer.WriteValue (ecartMat);
 								writer.WriteEndElement ();
 
 
@@ -1673,8 +1671,8 @@ public class SceneManager : MonoBehaviour {
 							foreach (RotationXobjet sousObj in p.listeSousObjet) {
 								writer.WriteStartElement ("sousObjet");
 								writer.WriteAttributeString ("Indice", SousObjindex.ToString());
-								string toto = sousObj.transform.localRotation.eulerAngles.x + "|" + sousObj.transform.localRotation.eulerAngles.y + "|" + sousObj.transform.localRotation.eulerAngles.z;
-								writer.WriteAttributeString ("Angle", toto);
+								string angles = sousObj.transform.localRotation.eulerAngles.x + "|" + sousObj.transform.localRotation.eulerAngles.y + "|" + sousObj.transform.localRotation.eulerAngles.z;
+								writer.WriteAttributeString ("Angle", angles);
 								writer.WriteEndElement ();
 								SousObjindex++;
 							}
@@ -1794,34 +1792,34 @@ public class SceneManager : MonoBehaviour {
 					writer.WriteEndElement ();
 
 					writer.WriteStartElement ("position");
-					string camPos = g.transform.position.x + "|" + g.transform.position.y + "|" + g.transform.position.z;
-					writer.WriteValue (camPos);
+					string valeur = g.transform.position.x + "|" + g.transform.position.y + "|" + g.transform.position.z;
+					writer.WriteValue (valeur);
 					writer.WriteEndElement ();
 					writer.WriteStartElement ("rotation");
-					camPos = g.transform.rotation.eulerAngles.x + "|" + g.transform.rotation.eulerAngles.y + "|" + g.transform.rotation.eulerAngles.z;
-					writer.WriteValue (camPos);
+					valeur = g.transform.rotation.eulerAngles.x + "|" + g.transform.rotation.eulerAngles.y + "|" + g.transform.rotation.eulerAngles.z;
+					writer.WriteValue (valeur);
 					writer.WriteEndElement ();
 					writer.WriteStartElement ("scale");
-					camPos = g.transform.localScale.x + "|" + g.transform.localScale.y + "|" + g.transform.localScale.z;
-					writer.WriteValue (camPos);
+					valeur = g.transform.localScale.x + "|" + g.transform.localScale.y + "|" + g.transform.localScale.z;
+					writer.WriteValue (valeur);
 					writer.WriteEndElement ();
 
 					writer.WriteStartElement("colliderPosition");
 					BoxCollider c=g.GetComponent<BoxCollider>();
-					camPos = c.center.x +"|"+c.center.y+"|"+c.center.z;
-					writer.WriteValue(camPos);
+					valeur = c.center.x +"|"+c.center.y+"|"+c.center.z;
+					writer.WriteValue(valeur);
 					writer.WriteEndElement();
 					writer.WriteStartElement("colliderSize");
-					camPos = c.size.x +"|"+c.size.y+"|"+c.size.z;
-					writer.WriteValue(camPos);
+					valeur = c.size.x +"|"+c.size.y+"|"+c.size.z;
+					writer.WriteValue(valeur);
 					writer.WriteEndElement();
 					writer.WriteStartElement("sizeDepart");
-					camPos = gizSel.dimDepart.x +"|"+gizSel.dimDepart.y+"|"+gizSel.dimDepart.z;
-					writer.WriteValue(camPos);
+					valeur = gizSel.dimDepart.x +"|"+gizSel.dimDepart.y+"|"+gizSel.dimDepart.z;
+					writer.WriteValue(valeur);
 					writer.WriteEndElement();
 					writer.WriteStartElement("sizeActuel");
-					camPos = gizSel.dimActuel.x +"|"+gizSel.dimActuel.y+"|"+gizSel.dimActuel.z;
-					writer.WriteValue(camPos);
+					valeur = gizSel.dimActuel.x +"|"+gizSel.dimActuel.y+"|"+gizSel.dimActuel.z;
+					writer.WriteValue(valeur);
 					writer.WriteEndElement();
 
 					if (p.idMatrix != -1) {
@@ -1830,16 +1828,16 @@ public class SceneManager : MonoBehaviour {
 						writer.WriteEndElement ();
 						int index = objetManager.getMatrixInfoIndex (p.idMatrix);
 						writer.WriteStartElement ("sizeMat");
-						string camPos2 = objetManager.MatriceManager[index].nbX+"|"+objetManager.MatriceManager[index].nbY;
-						writer.WriteValue (camPos2);
+						string tailleMat = objetManager.MatriceManager[index].nbX+"|"+objetManager.MatriceManager[index].nbY;
+						writer.WriteValue (tailleMat);
 						writer.WriteEndElement ();
 						writer.WriteStartElement ("indexMatrice");
-						string camPos3 = p.matricePosX + "|" + p.matricePosY;
-						writer.WriteValue (camPos3);
+						string celluleMat = p.matricePosX + "|" + p.matricePosY;
+						writer.WriteValue (celluleMat);
 						writer.WriteEndElement ();
 						writer.WriteStartElement ("ecartXYMatrice");
-						string camPos4 = objetManager.MatriceManager[index].interDistX + "|" + objetManager.MatriceManager[index].interDistY;
-						writer.WriteValue (camPos4);
+						string ecartMat = objetManager.MatriceManager[index].interDistX + "|" + objetManager.MatriceManager[index].interDistY;
+						writer.WriteValue (ecartMat);
 						writer.WriteEndElement ();
 
 
@@ -1849,8 +1847,8 @@ public class SceneManager : MonoBehaviour {
 					foreach (RotationXobjet sousObj in p.listeSousObjet) {
 						writer.WriteStartElement ("sousObjet");
 						writer.WriteAttributeString ("Indice", SousObjindex.ToString());
-						string toto = sousObj.transform.localRotation.eulerAngles.x + "|" + sousObj.transform.localRotation.eulerAngles.y + "|" + sousObj.transform.localRotation.eulerAngles.z;
-						writer.WriteAttributeString ("Angle", toto);
+						string angles = sousObj.transform.localRotation.eulerAngles.x + "|" + sousObj.transform.localRotation.eulerAngles.y + "|" + sousObj.transform.localRotation.eulerAngles.z;
+						writer.WriteAttributeString ("Angle", angles);
 						writer.WriteEndElement ();
 						SousObjindex++;
 					}
@@ -1950,40 +1948,40 @@ public class SceneManager : MonoBehaviour {
 								writer.WriteEndElement ();
 
 								writer.WriteStartElement ("position");
-								string camPos = gizSel.gameObject.transform.position.x + "|" + gizSel.gameObject.transform.position.y + "|" + gizSel.gameObject.transform.position.z;
-								writer.WriteValue (camPos);
+								string valeur = gizSel.gameObject.transform.position.x + "|" + gizSel.gameObject.transform.position.y + "|" + gizSel.gameObject.transform.position.z;
+								writer.WriteValue (valeur);
 								writer.WriteEndElement ();
 								writer.WriteStartElement ("rotation");
-								camPos = gizSel.gameObject.transform.rotation.eulerAngles.x + "|" + gizSel.gameObject.transform.rotation.eulerAngles.y + "|" + gizSel.gameObject.transform.rotation.eulerAngles.z;
-								writer.WriteValue (camPos);
+								valeur = gizSel.gameObject.transform.rotation.eulerAngles.x + "|" + gizSel.gameObject.transform.rotation.eulerAngles.y + "|" + gizSel.gameObject.transform.rotation.eulerAngles.z;
+								writer.WriteValue (valeur);
 								writer.WriteEndElement ();
 								writer.WriteStartElement ("scale");
-								camPos = gizSel.gameObject.transform.localScale.x + "|" + gizSel.gameObject.transform.localScale.y + "|" + gizSel.gameObject.transform.localScale.z;
-								writer.WriteValue (camPos);
+								valeur = gizSel.gameObject.transform.localScale.x + "|" + gizSel.gameObject.transform.localScale.y + "|" + gizSel.gameObject.transform.localScale.z;
+								writer.WriteValue (valeur);
 								writer.WriteEndElement ();
 								writer.WriteStartElement("colliderPosition");
 								BoxCollider c=gizSel.gameObject.GetComponent<BoxCollider>();
-								camPos = c.center.x +"|"+c.center.y+"|"+c.center.z;
-								writer.WriteValue(camPos);
+								valeur = c.center.x +"|"+c.center.y+"|"+c.center.z;
+								writer.WriteValue(valeur);
 								writer.WriteEndElement();
 								writer.WriteStartElement("colliderSize");
-								camPos = c.size.x +"|"+c.size.y+"|"+c.size.z;
-								writer.WriteValue(camPos);
+								valeur = c.size.x +"|"+c.size.y+"|"+c.size.z;
+								writer.WriteValue(valeur);
 								writer.WriteEndElement();
 								writer.WriteStartElement("sizeDepart");
-								camPos = gizSel.dimDepart.x +"|"+gizSel.dimDepart.y+"|"+gizSel.dimDepart.z;
-								writer.WriteValue(camPos);
+								valeur = gizSel.dimDepart.x +"|"+gizSel.dimDepart.y+"|"+gizSel.dimDepart.z;
+								writer.WriteValue(valeur);
 								writer.WriteEndElement();
 								writer.WriteStartElement("sizeActuel");
-								camPos = gizSel.dimActuel.x +"|"+gizSel.dimActuel.y+"|"+gizSel.dimActuel.z;
-								writer.WriteValue(camPos);
+								valeur = gizSel.dimActuel.x +"|"+gizSel.dimActuel.y+"|"+gizSel.dimActuel.z;
+								writer.WriteValue(valeur);
 								writer.WriteEndElement();
 
 								writer.WriteStartElement ("groupe");
 								writer.WriteAttributeString ("nom", g.name);
 								writer.WriteAttributeString ("identif", m.id.ToString ());
-								camPos = g.transform.position.x + "|" + g.transform.position.y + "|" + g.transform.position.z;
-								writer.WriteAttributeString ("Position", camPos);
+								valeur = g.transform.position.x + "|" + g.transform.position.y + "|" + g.transform.position.z;
+								writer.WriteAttributeString ("Position", valeur);
 								writer.WriteEndElement ();
 
 								if (p.idMatrix != -1) {
@@ -1992,16 +1990,16 @@ public class SceneManager : MonoBehaviour {
 									writer.WriteEndElement ();
 									int index = objetManager.getMatrixInfoIndex (p.idMatrix);
 									writer.WriteStartElement ("sizeMat");
-									string camPos2 = objetManager.MatriceManager[index].nbX + "|" + objetManager.MatriceManager[index].nbY;
-									writer.WriteValue (camPos2);
+									string tailleMat = objetManager.MatriceManager[index].nbX + "|" + objetManager.MatriceManager[index].nbY;
+									writer.WriteValue (tailleMat);
 									writer.WriteEndElement ();
 									writer.WriteStartElement ("indexMatrice");
-									string camPos3 = p.matricePosX + "|" + p.matricePosY;
-									writer.WriteValue (camPos3);
+									string celluleMat = p.matricePosX + "|" + p.matricePosY;
+									writer.WriteValue (celluleMat);
 									writer.WriteEndElement ();
 									writer.WriteStartElement ("ecartXYMatrice");
-									string camPos4 = objetManager.MatriceManager[index].interDistX + "|" + objetManager.MatriceManager[index].interDistY;
-									writer.WriteValue (camPos4);
+									string ecartMat = objetManager.MatriceManager[index].interDistX + "|" + objetManager.MatriceManager[index].interDistY;
+									writer.WriteValue (ecartMat);
 									writer.WriteEndElement ();
 
 
@@ -2011,8 +2009,8 @@ public class SceneManager : MonoBehaviour {
 								foreach (RotationXobjet sousObj in p.listeSousObjet) {
 									writer.WriteStartElement ("sousObjet");
 									writer.WriteAttributeString ("Indice", SousObjindex.ToString());
-									string toto = sousObj.transform.localRotation.eulerAngles.x + "|" + sousObj.transform.localRotation.eulerAngles.y + "|" + sousObj.transform.localRotation.eulerAngles.z;
-									writer.WriteAttributeString ("Angle", toto);
+									string angles = sousObj.transform.localRotation.eulerAngles.x + "|" + sousObj.transform.localRotation.eulerAngles.y + "|" + sousObj.transform.localRotation.eulerAngles.z;
+									writer.WriteAttributeString ("Angle", angles);
 									writer.WriteEndElement ();
 									SousObjindex++;
 								}
@@ -2313,20 +2311,20 @@ public class SceneManager : MonoBehaviour {
 			GaoForCharger.GetComponent<GizmoSelect>().BeamVisible =bb;
 			break;
 		case "intensite":
-			int toto;
-			int.TryParse(node.InnerText,out toto);
+			int intensite;
+			int.TryParse(node.InnerText,out intensite);
 			Projecteur pr = GaoForCharger.GetComponent<Projecteur> ();
-			pr.prof3D.puissanceLampe = toto;
+			pr.prof3D.puissanceLampe = intensite;
 			pr.prof3D.ParamValide=true;
 			break;
 		case "OpenBeam":
-			int titi;
-			int.TryParse(node.InnerText,out titi);
-			Projecteur prtoto = GaoForCharger.GetComponent<Projecteur> ();
-			prtoto.prof3D.BeamOpening = titi;
+			int ouverture;
+			int.TryParse(node.InnerText,out ouverture);
+			Projecteur projOuverture = GaoForCharger.GetComponent<Projecteur> ();
+			projOuverture.prof3D.BeamOpening = ouverture;
 			// The prof3D index is the position of the newest fixture in the patch list, so it is
 			// only right while fixtures are added one by one during loading.
-			prtoto.prof3D.index = patchManager.listeProjecteur.Count - 1;
+			projOuverture.prof3D.index = patchManager.listeProjecteur.Count - 1;
 			break;
 		case "TimeTilt":
 			int tempsTilt;
@@ -2355,10 +2353,10 @@ public class SceneManager : MonoBehaviour {
 			break;
 		case "idMatrix":
 			
-			int titi2;
-			int.TryParse(node.InnerText,out titi2);
+			int idMatrice;
+			int.TryParse(node.InnerText,out idMatrice);
 			Projecteur proj2 = GaoForCharger.GetComponent<Projecteur> ();
-			proj2.idMatrix=titi2;
+			proj2.idMatrix=idMatrice;
 			break;
 		// The grid size is applied only after idMatrix, because the matrix is looked up by the
 		// fixture's idMatrix. An unknown id creates a new MatrixInfo with this size.
@@ -2708,16 +2706,16 @@ public class SceneManager : MonoBehaviour {
 
 			// #PATH is the token put in place of the application folder when saving, so scenes
 			// stay valid if the install folder moves.
-			string path2 = Application.dataPath +"/../";
-			path = path.Replace ("#PATH", path2);
+			string dossierApplication = Application.dataPath +"/../";
+			path = path.Replace ("#PATH", dossierApplication);
 
 
-			string nomaFile = string.Empty;
+			string dossierModele = string.Empty;
 			// Resources models load by name alone; for any other path the folder is prefixed to
 			// the file name.
 			if (!path.Equals ("Resources")) {
 				
-				nomaFile = path;
+				dossierModele = path;
 			}
 			string attach=string.Empty;
 			string target = string.Empty;
@@ -2737,7 +2735,7 @@ public class SceneManager : MonoBehaviour {
 			}
 				// The importer's object is used as a template: it is cloned, the clone is
 				// registered, and the template is destroyed.
-				panelImporter.chargementGeneric (nomaFile + nameobj, false);
+				panelImporter.chargementGeneric (dossierModele + nameobj, false);
 				GaoForCharger = Instantiate (panelImporter.theGameObject) as GameObject;
 			panelImporter.initTexture (GaoForCharger);
 				objetManager.ImporterNewObjet (GaoForCharger, false, true);
