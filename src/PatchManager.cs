@@ -228,7 +228,7 @@ public class PatchManager : MonoBehaviour {
 
 	public void NouveauPatch(){
 		SceneManager sceneM = gameObject.GetComponent<SceneManager>();
-		sceneM.initActionSuivante(4);
+		sceneM.initActionSuivante(SceneManager.ActionSuivante._NouveauPatch);
 		// When the current patch has fixtures and was not saved, the user is asked first, and
 		// NewPatch is called back by name through the confirmation panel.
 		if (!ConfigManager.dejaSauvegarderPatch && (listeProjecteur.Count > 0)) {

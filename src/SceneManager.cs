@@ -294,8 +294,8 @@ public class SceneManager : MonoBehaviour {
 
 	//-------------------------------------------------------
 	public void ouvrirChargement(){
-		// The value 2 queues Open, to run after the save prompt is answered.
-		initActionSuivante (2);
+		// Open is queued, to run after the save prompt is answered.
+		initActionSuivante (ActionSuivante._Ouvrir);
 		// The save prompt appears only when there is unsaved content; an empty scene or patch
 		// opens directly.
 		if ((!ConfigManager.dejaSauvegarderScene && objetManager.listeObjets.Count > 0) || (!ConfigManager.dejaSauvegarderPatch && patchManager.listeProjecteur.Count > 0) ) {
@@ -321,7 +321,7 @@ public class SceneManager : MonoBehaviour {
 	}
 
 	public void ouvrirChargementPatch(){
-		initActionSuivante (5);
+		initActionSuivante (ActionSuivante._OuvrirPatch);
 		if (!ConfigManager.dejaSauvegarderPatch && patchManager.listeProjecteur.Count > 0) {
 			patchManager.afficherChoixSauvegarde (gameObject, "ActiverChargementPatch");
 		} else {
