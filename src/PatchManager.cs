@@ -197,7 +197,6 @@ public class PatchManager : MonoBehaviour {
 	/// Every fixture reads its own channel slots from the flat buffer.
 	/// </summary>
 	public void AffecterDmx(){
-		int index = 0;
 		foreach (Projecteur p in listeProjecteur) {
 			if (p.profile != null) {
 				// end is exclusive. A fixture starting at 100 with 16 channels reads slots 100 to
@@ -206,11 +205,10 @@ public class PatchManager : MonoBehaviour {
 				for (int i = p.adresseDmxDepart; i < end; i++) {
 					// The buffer holds all universes back to back, 512 slots each. For example,
 					// universe 2 at channel 10 reads index 2*512+10 = 1034.
-					int val = p.univers*512 + i;
-					p.AffecterDmx (val, client.bufferTotal [val]);
+					int canal = p.univers*512 + i;
+					p.AffecterDmx (canal, client.bufferTotal [canal]);
 				}
 			}
-			index++;
 		}
 	}
 
@@ -365,7 +363,7 @@ public class PatchManager : MonoBehaviour {
 					position = t.position;
 					dimens = t.dimActuel;
 					quater = t.rotation;
-					p = t.profil as Profile3D;
+					p = t.profil;
 					if (t.indiceGroupe != -1) {
 						indiceGrp = t.indiceGroupe;
 						nomGrp = t.nomGrp;
@@ -2164,33 +2162,33 @@ public class PatchManager : MonoBehaviour {
 						}
 					}
 				}
-				int j2=0;
-				foreach(Projector proj2 in proj.ListeProj){
-					CreateCone cc =  proj2.gameObject.GetComponentInChildren<CreateCone>();
+				int indice=0;
+				foreach(Projector projector in proj.ListeProj){
+					CreateCone cc =  projector.gameObject.GetComponentInChildren<CreateCone>();
 					if(cc != null){
 	                    if (proj.profile.typeObjet3D.Contains("OTHER"))
 	                    {
 	                        // For OTHER shapes the projector's own field of view is authoritative
 	                        // and is written back into the shared profile. Otherwise the profile's
 	                        // opening drives the projector.
-	                        p.BeamOpening = (int) proj2.fieldOfView;
+	                        p.BeamOpening = (int) projector.fieldOfView;
 	                    }
 	                    else
 	                    {
-	                        proj2.fieldOfView = p.BeamOpening;
+	                        projector.fieldOfView = p.BeamOpening;
 	                    }
-	                    cc.CreationCone (p.BeamOpening,j2);
+	                    cc.CreationCone (p.BeamOpening,indice);
 
 						proj.lastValeur = p.BeamOpening;
 						float distancePourSource = deplacementSource(proj,p.BeamOpening,cc.radiusTop);
-						proj2.nearClipPlane += distancePourSource;
-						proj2.farClipPlane += (distancePourSource+100);
+						projector.nearClipPlane += distancePourSource;
+						projector.farClipPlane += (distancePourSource+100);
 						// The projector moves back and the cone moves forward by the same amount.
 						// The beam apex then sits behind the lens, where a cone of radius
 						// radiusTop would converge.
-						proj2.gameObject.transform.Translate(0, 0, -distancePourSource, Space.Self);
+						projector.gameObject.transform.Translate(0, 0, -distancePourSource, Space.Self);
 						cc.gameObject.transform.Translate(0, 0, distancePourSource, Space.Self);
-						j2++;
+						indice++;
 					}
 				}
 
@@ -2230,8 +2228,7 @@ public class PatchManager : MonoBehaviour {
 				
 				// The object name must contain a dot here, because Substring takes the part before
 				// it.
-				string nameProj = gao.name.Substring(0,gao.name.IndexOf(".")); 
-				proj.nomProj = nameProj;
+				proj.nomProj = gao.name.Substring(0,gao.name.IndexOf(".")); 
 				proj.indicePrefab = (int)p.fixtType;
 				int invPan=1;int invTilt=1;
 				if(iPan){
@@ -2342,27 +2339,27 @@ public class PatchManager : MonoBehaviour {
 			}
 		}
 
-		int j2=0;
-		foreach(Projector proj2 in proj.ListeProj){
-			CreateCone cc =  proj2.gameObject.GetComponentInChildren<CreateCone>();
+		int indice=0;
+		foreach(Projector projector in proj.ListeProj){
+			CreateCone cc =  projector.gameObject.GetComponentInChildren<CreateCone>();
 			if(cc != null){
                 if (proj.profile.typeObjet3D.Contains("OTHER"))
                 {
-                    proj.profile.BeamOpening = (int)proj2.fieldOfView;
+                    proj.profile.BeamOpening = (int)projector.fieldOfView;
                 }
                 else
                 {
-                    proj2.fieldOfView = proj.profile.BeamOpening;
+                    projector.fieldOfView = proj.profile.BeamOpening;
                 }
-                cc.CreationCone (proj.profile.BeamOpening,j2);
+                cc.CreationCone (proj.profile.BeamOpening,indice);
 
 				proj.lastValeur = proj.profile.BeamOpening;
 				float distancePourSource = deplacementSource(proj,proj.profile.BeamOpening,cc.radiusTop);
-				proj2.nearClipPlane += distancePourSource;
-				proj2.farClipPlane += (distancePourSource+100);
-				proj2.gameObject.transform.Translate(0, 0, -distancePourSource, Space.Self);
+				projector.nearClipPlane += distancePourSource;
+				projector.farClipPlane += (distancePourSource+100);
+				projector.gameObject.transform.Translate(0, 0, -distancePourSource, Space.Self);
 				cc.gameObject.transform.Translate(0, 0, distancePourSource, Space.Self);
-				j2++;
+				indice++;
 			}
 		}
 
@@ -2391,8 +2388,7 @@ public class PatchManager : MonoBehaviour {
         proj.worldUi.ModifierUnivers(proj.univers);
         proj.worldUi.adresser (proj.adresseDmxDepart + 1);
 		proj.worldUi.Deplacer(proj.gameObject);
-		string nameProj = proj.gameObject.name;
-		proj.nomProj = nameProj;
+		proj.nomProj = proj.gameObject.name;
 		proj.indicePrefab = (int)proj.profile.fixtType;
 	}
 
@@ -2492,28 +2488,28 @@ public class PatchManager : MonoBehaviour {
 					}
 				}
 				int indice=0;
-                foreach (Projector proj2 in proj.ListeProj)
+                foreach (Projector projector in proj.ListeProj)
                 {
-                    CreateCone cc = proj2.gameObject.GetComponentInChildren<CreateCone>();
+                    CreateCone cc = projector.gameObject.GetComponentInChildren<CreateCone>();
                     if (cc != null)
                     {
 
                         if (proj.profile.typeObjet3D.Contains("OTHER"))
                         {
-							p.BeamOpening = (int)proj2.fieldOfView;
+							p.BeamOpening = (int)projector.fieldOfView;
                         }
                         else
                         {
-							proj2.fieldOfView = p.BeamOpening;
+							projector.fieldOfView = p.BeamOpening;
 							proj.angle = p.BeamOpening;
                         }
 						cc.CreationCone(p.BeamOpening, indice);
 
                         proj.lastValeur = p.BeamOpening;
                         float distancePourSource = deplacementSource(proj, p.BeamOpening, cc.radiusTop);
-                        proj2.nearClipPlane += distancePourSource;
-                        proj2.farClipPlane += (distancePourSource + 100);
-                        proj2.gameObject.transform.Translate(0, 0, -distancePourSource, Space.Self);
+                        projector.nearClipPlane += distancePourSource;
+                        projector.farClipPlane += (distancePourSource + 100);
+                        projector.gameObject.transform.Translate(0, 0, -distancePourSource, Space.Self);
                         cc.gameObject.transform.Translate(0, 0, distancePourSource, Space.Self);
                         indice++;
                     }
@@ -2546,8 +2542,7 @@ public class PatchManager : MonoBehaviour {
 					proj.univers = f.univers;
 				proj.worldUi.ModifierUnivers(proj.univers);
 				
-				string nameProj = f.name;
-				proj.nomProj = nameProj;
+				proj.nomProj = f.name;
 				proj.indicePrefab = (int)p.fixtType;
                 int invPan = 1; int invTilt = 1;
                 if (f.invPan)
@@ -2707,14 +2702,14 @@ public class PatchManager : MonoBehaviour {
 		return -1;
 	}
 
-	public Effets AjouterComponentEffet(string s,Projecteur proj,int indexx,bool unique=true,bool siIndexDifferent=false){
+	public Effets AjouterComponentEffet(string s,Projecteur proj,int indexChannel,bool unique=true,bool siIndexDifferent=false){
 		if (unique) {
-			int index = getIndexEffets (proj, s, indexx);
+			int index = getIndexEffets (proj, s, indexChannel);
 			if (index == -1) {
 				// The effect is added by class name, so the string must match an Effets subclass
 				// exactly.
 				Effets eff = proj.gameObject.AddComponent (s) as Effets;
-				eff.indexChannel = indexx; 
+				eff.indexChannel = indexChannel; 
 				proj.listeEffets.Add (eff);
                                 
 				return eff;
@@ -2726,7 +2721,7 @@ public class PatchManager : MonoBehaviour {
 				// Non-unique effects always get a new component, even when one with the same index
 				// already exists.
 				Effets eff = proj.gameObject.AddComponent (s) as Effets;
-				eff.indexChannel = indexx;
+				eff.indexChannel = indexChannel;
 				proj.listeEffets.Add (eff);
 
 								
@@ -2734,17 +2729,17 @@ public class PatchManager : MonoBehaviour {
 			} else {
 				Effets eff = proj.gameObject.GetComponent (s) as Effets;
 				if(eff != null){
-					if(eff.indexChannel != indexx){
+					if(eff.indexChannel != indexChannel){
 						Effets eff2 = proj.gameObject.AddComponent (s) as Effets;
-						eff2.indexChannel =indexx;
+						eff2.indexChannel =indexChannel;
 						proj.listeEffets.Add(eff2);
 					    return eff;
 					} else {
-						return proj.listeEffets[indexx];
+						return proj.listeEffets[indexChannel];
 					}
 				}else{
 					Effets eff2 = proj.gameObject.AddComponent (s) as Effets;
-					eff2.indexChannel = indexx;
+					eff2.indexChannel = indexChannel;
 					proj.listeEffets.Add(eff2);
 					return eff;
 				}						
@@ -2766,8 +2761,8 @@ public class PatchManager : MonoBehaviour {
 			string nametex = imageGobos.Substring (indexof);
 			// Textures are deduplicated by file name without folder or extension, per wheel.
 			if (!ContainsGobos (roue, nametex)) {
-				Texture2D texx = TextureManager.ajouterTexture2 (imageGobos);
-				if (texx == null) {
+				Texture2D texture = TextureManager.ajouterTexture2 (imageGobos);
+				if (texture == null) {
 					string ajoutChemin = string.Empty;
 					// On macOS the data path sits one folder deeper inside the app bundle, so one
 					// more level is climbed.
@@ -2779,12 +2774,12 @@ public class PatchManager : MonoBehaviour {
 					yield return wwwGobos;
 					// This runs only when TextureManager has no such texture. The loaded file is
 					// cached in TextureManager.listeTexture, so that it can be found again later.
-					texx = wwwGobos.texture;
-					texx.name = nametex;
-					texx.wrapMode = TextureWrapMode.Clamp;
-					TextureManager.listeTexture.Add (texx);
+					texture = wwwGobos.texture;
+					texture.name = nametex;
+					texture.wrapMode = TextureWrapMode.Clamp;
+					TextureManager.listeTexture.Add (texture);
 				}
-				roue.listeGobos.Add (texx);
+				roue.listeGobos.Add (texture);
 				roue.listeGobosFlou.Add (TextureManager.ajouterTextureFlou (imageGobos));
 			}
 		}
@@ -2797,8 +2792,8 @@ public class PatchManager : MonoBehaviour {
 		imageGobos = imageGobos.Replace("\\","/");
 		
 		if (!ContainsGobos (roue, imageGobos)) {
-			Texture2D texx = Resources.Load (imageGobos) as Texture2D;
-			roue.listeGobos.Add (texx);
+			Texture2D texture = Resources.Load (imageGobos) as Texture2D;
+			roue.listeGobos.Add (texture);
 		}
 	}
 	
@@ -2822,8 +2817,8 @@ public class PatchManager : MonoBehaviour {
 		imageGobos = imageGobos.Replace("\\","/");
 		
 		if (!ContainsGobos (roue, imageGobos)) {
-			Texture2D texx = Resources.Load (imageGobos) as Texture2D;
-			roue.listeGobos.Add (texx);
+			Texture2D texture = Resources.Load (imageGobos) as Texture2D;
+			roue.listeGobos.Add (texture);
 		}
 	}
 
