@@ -239,9 +239,8 @@ public class ImportGeneric : MonoBehaviour {
 	/// </summary>
 	private bool IsInterne(string name){
 		string [] tabName=name.Split('.');
-		string test=tabName[0];
 		foreach (GameObject g in listeObjetInterne) {
-			if (g.name.Equals(test) ) {
+			if (g.name.Equals(tabName[0]) ) {
 				return true;
 			}
 		}

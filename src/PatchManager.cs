@@ -542,8 +542,8 @@ public class PatchManager : MonoBehaviour {
 			// A saved spacing is reused only for the same slot and the same X×Y size. A resized
 			// matrix falls back to the spacing from the XML.
 			if (listeEcart.Count > i && listeEcart[i].nbX == objManager.MatriceManager [i].nbX && objManager.MatriceManager [i].nbY == listeEcart[i].nbY) {
-				pasX = listeEcart [i].xx;
-				pasY = listeEcart [i].yy;
+				pasX = listeEcart [i].ecartX;
+				pasY = listeEcart [i].ecartY;
 			}
 
 			// Spacing is always used as a distance, so negative values are made positive.

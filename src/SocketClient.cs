@@ -25,7 +25,7 @@ public class SocketClient : MonoBehaviour
     public bool ModeLocal = true;
     private IPEndPoint groupEP;
     private UdpClient client;
-    private UdpClient client2;
+    private UdpClient clientReception;
     public bool IPLogiciel;
     public string AdresseIPLogiciel;
     private int nbEssaiConnexion;
@@ -240,7 +240,7 @@ public class SocketClient : MonoBehaviour
                 dmxThread.Abort();
             }
             client.Close();
-            client2.Close();
+            clientReception.Close();
         }
     }
     [ContextMenu("close")]
@@ -268,9 +268,9 @@ public class SocketClient : MonoBehaviour
         {
             client.Close();
         }
-        if (client2 != null)
+        if (clientReception != null)
         {
-            client2.Close();
+            clientReception.Close();
         }
     }
 
@@ -278,7 +278,7 @@ public class SocketClient : MonoBehaviour
     {
 
         client = new UdpClient();
-        client2 = new UdpClient(8022);
+        clientReception = new UdpClient(8022);
         client.EnableBroadcast = true;
         if (ModeLocal)
         {
@@ -302,7 +302,7 @@ public class SocketClient : MonoBehaviour
     public void broadcast()
     {
         client = new UdpClient();
-        client2 = new UdpClient(8022);
+        clientReception = new UdpClient(8022);
         client.EnableBroadcast = false;
         if (ModeLocal)
         {
@@ -451,7 +451,7 @@ public class SocketClient : MonoBehaviour
 
                 if (!IPLogiciel)
                 {
-                    buffer = client2.Receive(ref groupEP);
+                    buffer = clientReception.Receive(ref groupEP);
 
                     byte[] by = decrypter(buffer);
                     string chaine = Encoding.Default.GetString(by);
@@ -515,7 +515,7 @@ public class SocketClient : MonoBehaviour
                 if (!IPLogiciel)
                 {
                     
-                    buffer = client2.Receive(ref groupEP);
+                    buffer = clientReception.Receive(ref groupEP);
                     if (buffer[0] == MSG_TYPE_SEND_IP)
                     {
                         byte[] trun = new byte[buffer.Length - 1];
@@ -597,7 +597,7 @@ public class SocketClient : MonoBehaviour
             {
                 if (serveurOk)
                 {
-                    buffer = client2.Receive(ref groupEP);
+                    buffer = clientReception.Receive(ref groupEP);
 
                     byte[] decrypte = decrypter(buffer);
                     string chaine = Encoding.Default.GetString(decrypte);
@@ -647,7 +647,7 @@ public class SocketClient : MonoBehaviour
             {
                 if (serveurOk)
                 {
-                    buffer = client2.Receive(ref groupEP);
+                    buffer = clientReception.Receive(ref groupEP);
 
                     if (buffer.Length == 0)
                     {

@@ -169,15 +169,15 @@ public class MatrixInfo
 
 public class tmpEcartMat //structure servant à regrouper les projecteurs mis en matrice
 {
-    public float xx;
-    public float yy;
+    public float ecartX;
+    public float ecartY;
     public int nbX;
     public int nbY;
 
     public tmpEcartMat (float x, float y, int nx, int ny)
     {
-        xx = x;
-        yy = y;
+        ecartX = x;
+        ecartY = y;
         nbX = nx;
         nbY = ny;
     }
