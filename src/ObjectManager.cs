@@ -430,9 +430,9 @@ public class ObjectManager : MonoBehaviour
                     GroupeManager gm = g.GetComponent<GroupeManager>();
                     if (gm != null && estDedans(gm.listeFils))
                     {
-                            foreach (GizmoSelect gizelect in gm.listeFils)
+                            foreach (GizmoSelect gizSelect in gm.listeFils)
                             {
-                            gizelect.Select2();
+                            gizSelect.Select2();
 
                         }
                     }
@@ -858,7 +858,6 @@ public class ObjectManager : MonoBehaviour
         }
         gColorPicker.GetComponent<HSVPicker>().onValueChanged.RemoveAllListeners();
         listeForMat.Clear();
-        int cpt = 0;
         float decalage = 0;
         Renderer[] ren = listeObjetSelected[0].GetComponentsInChildren<Renderer>();
         if (ren.Length > 10)
@@ -896,7 +895,6 @@ public class ObjectManager : MonoBehaviour
                     mInfo.indiceMaterial = nb;
                     mInfo.targetMat = r.name;
                     mInfo.texDrop.mat = mat;
-                    cpt++;
                     nb++;
                 }
             }
@@ -1103,7 +1101,7 @@ public class ObjectManager : MonoBehaviour
     /// mean. Example: x values 0, 1 and 10 give 5 here and about 3.67 there. Assumes a list that is
     /// not empty.
     /// </summary>
-    Vector3 getCentre2(List<GameObject> liste)
+    Vector3 getCentreBoite(List<GameObject> liste)
     {
         Vector3 min = liste[0].transform.position;
         Vector3 max = liste[0].transform.position;
@@ -1255,7 +1253,7 @@ public class ObjectManager : MonoBehaviour
         {
             if (VerifierSiNombre())
             {
-                Vector3 centre = getCentre2(listeObjetSelected);
+                Vector3 centre = getCentreBoite(listeObjetSelected);
                 int nbElement = getElementSelect();
                 int moitier = nbElement / 2;
                 float moitieValMoins = 0;
@@ -1310,7 +1308,7 @@ public class ObjectManager : MonoBehaviour
         {
             if (VerifierSiNombre())
             {
-                Vector3 centre = getCentre2(listeObjetSelected);
+                Vector3 centre = getCentreBoite(listeObjetSelected);
                 int nbElement = getElementSelect();
                 int moitier = nbElement / 2;
                 float moitieValMoins = 0;
@@ -1361,7 +1359,7 @@ public class ObjectManager : MonoBehaviour
         {
             if (VerifierSiNombre())
             {
-                Vector3 centre = getCentre2(listeObjetSelected);
+                Vector3 centre = getCentreBoite(listeObjetSelected);
                 int nbElement = getElementSelect();
                 int moitier = nbElement / 2;
                 float moitieValMoins = 0;
@@ -1436,7 +1434,7 @@ public class ObjectManager : MonoBehaviour
     /// <summary>
     /// Mean of the selected roots only; a group counts once, through its own pivot.
     /// </summary>
-    public Vector3 getCentre2()
+    public Vector3 getCentreSelection()
     {
         Vector3 v = Vector3.zero;
         foreach (GameObject g in listeObjetSelected)
@@ -1473,7 +1471,7 @@ public class ObjectManager : MonoBehaviour
                 // calls, so the circle does not drift as the items move.
                 if (modifCentre)
                 {
-                    CentrePlacement = getCentre2();
+                    CentrePlacement = getCentreSelection();
                 }
                 float angleAct = 0;
                 List<Vector3> listeV3 = new List<Vector3>();
@@ -1525,7 +1523,7 @@ public class ObjectManager : MonoBehaviour
             if (VerifierSiNombre())
             {
                 float pasAngle = ang / listeObjetSelected.Count;
-                Vector3 centre = getCentre2(listeObjetSelected);
+                Vector3 centre = getCentreBoite(listeObjetSelected);
                 Vector3 debut = centre - new Vector3(-(val), 0, 0);
                 float angle = 0;
                 List<Vector3> listeV3 = new List<Vector3>();
@@ -1556,7 +1554,7 @@ public class ObjectManager : MonoBehaviour
         float yInt = 0;
         // Fallback origin when the first cell is empty: the grid is centred on x and starts one
         // row height per row above zero. Example: nbx=4, nby=3, val1=2, val2=1 gives (-4, 3, 0).
-        Vector3 mini = new Vector3(-1 * val1 * (float)nbx / 2, val2 * ((float)nby), 0);
+        Vector3 mini = new Vector3(-1 * val1 * nbx / 2, val2 * nby, 0);
         // When cell [0,0] holds an item, the grid is anchored on it. A group's pivot sits at its
         // centre, so the origin is moved half the grid's width left and half its height up.
         if (liste[0, 0] != null)
@@ -1676,8 +1674,8 @@ public class ObjectManager : MonoBehaviour
         // If the selection forms one registered matrix, it is laid out with its stored grid and
         // the nbx and nby arguments are ignored. Note that getMatrixInfoIndex turns the id into a
         // list index before the call.
-        int isChemin = verifierMatrixLight();
-        int index = getMatrixInfoIndex(isChemin);
+        int idMatrix = verifierMatrixLight();
+        int index = getMatrixInfoIndex(idMatrix);
         if (index >= 0)
         {
             positionnerMatrixSpecific(val1, val2, index);
@@ -1728,7 +1726,7 @@ public class ObjectManager : MonoBehaviour
                     }
                     else
                     {
-                        foreach (GizmoSelect gizelect in gm.listeFils)
+                        foreach (GizmoSelect gizSelect in gm.listeFils)
                         {
                             if (cpt - (nbx * line) == 0)
                             {
@@ -1736,7 +1734,7 @@ public class ObjectManager : MonoBehaviour
                                 xAct = 0;
                                 yAct -= val2;
                             }
-                            gizelect.gameObject.transform.position = mini + new Vector3(xAct, yAct, 0);
+                            gizSelect.gameObject.transform.position = mini + new Vector3(xAct, yAct, 0);
                             xAct += val1;
                             cpt++;
                         }
@@ -1883,8 +1881,8 @@ public class ObjectManager : MonoBehaviour
 					// The clone is moved +X by 1.2 times the scaled collider width, so it sits
 					// beside the source with a gap. Example: size 2 at scale 1 gives an offset of
 					// 2.4.
-					Vector3 echelle = new Vector3 (g.GetComponent<BoxCollider> ().size.x *1.2f * (g.transform.localScale.x ), 0, 0);
-					gao.transform.position = g.transform.position + echelle;
+					Vector3 decalage = new Vector3 (g.GetComponent<BoxCollider> ().size.x *1.2f * (g.transform.localScale.x ), 0, 0);
+					gao.transform.position = g.transform.position + decalage;
 					gao.transform.rotation = g.transform.rotation;
 				} else {
 					GroupeManager gm = gao.GetComponent<GroupeManager> ();
@@ -1892,39 +1890,39 @@ public class ObjectManager : MonoBehaviour
 					// throws here.
 					gm.id = Identifiant.getIdentifiant ();
 					if (gm != null) {
-                        GizmoSelect[] gizselate = gao.GetComponentsInChildren<GizmoSelect>();
-                        Vector3 sca = new Vector3(0, 0, 0);
-                        for (int i = 0; i < gizselate.Length; i++)
+                        GizmoSelect[] gizCopie = gao.GetComponentsInChildren<GizmoSelect>();
+                        Vector3 largeurs = new Vector3(0, 0, 0);
+                        for (int i = 0; i < gizCopie.Length; i++)
                         {
-                            if (gizselate[i].gameObject.tag != "LIGHT")
+                            if (gizCopie[i].gameObject.tag != "LIGHT")
                             {
-                                gizselate[i].initmaterial();
+                                gizCopie[i].initmaterial();
                                 // Children of the clone and the source come in the same hierarchy
                                 // order, so giz[i] is the source's matching child.
-                                gizselate[i].nomObjet = giz[i].nomObjet;
+                                gizCopie[i].nomObjet = giz[i].nomObjet;
 
-                                Vector3 echelles = new Vector3(gizselate[i].gameObject.GetComponent<BoxCollider>().size.x * gizselate[i].gameObject.transform.localScale.x, 0, 0);
-                                sca += echelles;
-                                gm.listeFils.Add(gizselate[i]);
-                                    gizselate[i].parent = gm;
+                                Vector3 largeur = new Vector3(gizCopie[i].gameObject.GetComponent<BoxCollider>().size.x * gizCopie[i].gameObject.transform.localScale.x, 0, 0);
+                                largeurs += largeur;
+                                gm.listeFils.Add(gizCopie[i]);
+                                    gizCopie[i].parent = gm;
                                 
                             }
-                            if (gizselate[i].gameObject.tag == "LIGHT")
+                            if (gizCopie[i].gameObject.tag == "LIGHT")
                             {
-                                Projecteur projActu = gizselate[i].gameObject.GetComponent<Projecteur>();
+                                Projecteur projActu = gizCopie[i].gameObject.GetComponent<Projecteur>();
                                 sceneManager.patchManager.initInfosDMX(projActu);
-                                gizselate[i].nomObjet = giz[i].nomObjet;
-                                Vector3 echelles = new Vector3(gizselate[i].gameObject.GetComponent<BoxCollider>().size.x * gizselate[i].gameObject.transform.localScale.x, 0, 0);
-                                sca += echelles;
-                                gm.listeFils.Add(gizselate[i]);
-                                gizselate[i].parent = gm;
+                                gizCopie[i].nomObjet = giz[i].nomObjet;
+                                Vector3 largeur = new Vector3(gizCopie[i].gameObject.GetComponent<BoxCollider>().size.x * gizCopie[i].gameObject.transform.localScale.x, 0, 0);
+                                largeurs += largeur;
+                                gm.listeFils.Add(gizCopie[i]);
+                                gizCopie[i].parent = gm;
                             }
                         }
                         if (gao != null)
                         { 
                             // A group clone moves by the sum of its children's widths times 1.2,
                             // since the group has no collider of its own.
-                            gao.transform.position = g.transform.position + sca *1.2f;
+                            gao.transform.position = g.transform.position + largeurs *1.2f;
 							gao.transform.rotation = g.transform.rotation;
 						}
 					}
@@ -2405,13 +2403,13 @@ public class ObjectManager : MonoBehaviour
                 oldScale.Add(g.transform.localScale);
             }
             res = ConvertisseurManager.Convert(res);
-            GizmoSelect gg = listeObjetSelected[0].GetComponent<GizmoSelect>();
+            GizmoSelect gizPremier = listeObjetSelected[0].GetComponent<GizmoSelect>();
             float scal = 1;
-            if (gg != null)
+            if (gizPremier != null)
             {
                 // The ratio comes from the first item's current size and is applied to every
                 // item's scale. Example: typing 3 when dimActuel.x is 2 gives a factor of 1.5.
-                scal = res / gg.dimActuel.x;
+                scal = res / gizPremier.dimActuel.x;
             }
             else
             {
