@@ -132,10 +132,10 @@ public class PanelWindowTextureScript : MonoBehaviour
     {
 
         //on se met sur le dossier principal à savoir Texture
-        string dossierCourant = DossierCourant + ajoutChemin + "/../System/Textures/";
+        string dossierTextures = DossierCourant + ajoutChemin + "/../System/Textures/";
         ChargementTexture();
 
-        DirectoryInfo d = new DirectoryInfo(dossierCourant);
+        DirectoryInfo d = new DirectoryInfo(dossierTextures);
         foreach (var dir in d.GetDirectories())
         {
             // init reuses the shared directoryInfo field because ChargementTexture reads it, so it
@@ -244,10 +244,10 @@ public class PanelWindowTextureScript : MonoBehaviour
 
     public void ChargementDossier()
     {
-        string dossierCourant = DossierCourant + ajoutChemin + "/../System/Textures/";
+        string dossierTextures = DossierCourant + ajoutChemin + "/../System/Textures/";
        
 
-        DirectoryInfo d = new DirectoryInfo(dossierCourant);
+        DirectoryInfo d = new DirectoryInfo(dossierTextures);
 
         // Folder buttons start at -80 and are spaced 60 units apart going down, for example the
         // third folder is placed at -200.
@@ -365,22 +365,22 @@ public class PanelWindowTextureScript : MonoBehaviour
     /// </summary>
     public IEnumerator loadTexture(string chemin)
     {
-        string ttt = "file://" + chemin;
-        string tt = Path.GetFileName(chemin);
+        string url = "file://" + chemin;
+        string nomFichier = Path.GetFileName(chemin);
 
-        WWW www = new WWW(ttt);
+        WWW www = new WWW(url);
         yield return www;
 
         if (www.error != null)
         {
-            Debug.LogWarning(" erreur chargement : " + www.error + " Chemin  :" + ttt);
+            Debug.LogWarning(" erreur chargement : " + www.error + " Chemin  :" + url);
         }
 
       
 
         // The texture is still added when the load fails, so the file keeps a list entry and is
         // not loaded again.
-        ajouterListe(www.texture, tt);
+        ajouterListe(www.texture, nomFichier);
         yield return null;
 
     }
@@ -399,9 +399,9 @@ public class PanelWindowTextureScript : MonoBehaviour
 
     public IEnumerator loadMovie(string chemin)
     {
-        string ttt = "file://" + chemin;
-        string tt = Path.GetFileName(chemin);
-        WWW www = new WWW(ttt);
+        string url = "file://" + chemin;
+        string nomFichier = Path.GetFileName(chemin);
+        WWW www = new WWW(url);
 
         // The error is checked before the request is awaited, so it can only report failures that
         // happen immediately.
@@ -414,7 +414,7 @@ public class PanelWindowTextureScript : MonoBehaviour
 
         yield return www;
 
-        ajouterListe(www.movie, tt);
+        ajouterListe(www.movie, nomFichier);
 
 
         yield return null;
@@ -462,9 +462,9 @@ public class PanelWindowTextureScript : MonoBehaviour
         // subfolder of that root.
         if (g.name.Equals("Home"))
         {
-            string dossierCourant = DossierCourant + ajoutChemin + "/../System/Textures/";
+            string dossierTextures = DossierCourant + ajoutChemin + "/../System/Textures/";
 
-            directoryInfo = new DirectoryInfo(dossierCourant);
+            directoryInfo = new DirectoryInfo(dossierTextures);
 
 
             imageSelect = g.GetComponent<Image>();
@@ -522,16 +522,16 @@ public class PanelWindowTextureScript : MonoBehaviour
         // 1 - on ajoute la texture
         if (tex == null)
         {
-            string ttt = "file://" + nameT;
-            string tt = Path.GetFileName(nameT);
-            WWW www = new WWW(ttt);
+            string url = "file://" + nameT;
+            string nomFichier = Path.GetFileName(nameT);
+            WWW www = new WWW(url);
 
             if (www.error != null)
             {
                 Debug.Log(" erreur chargement " + www.error);
             }
 
-            ajouterListe(www.movie, tt);
+            ajouterListe(www.movie, nomFichier);
 
 
             tex = listeMovie[listeMovie.Count - 1];
@@ -547,12 +547,12 @@ public class PanelWindowTextureScript : MonoBehaviour
 
         vt.movie = tex;
         vt.init();
-        float hauteur = 5;
+        float posX = 5;
         // Even indexes go in the left column (x 80) and odd ones in the right column (x 5); only
         // the second of each pair adds a 75 unit row.
         if (indice % 2 == 0)
         {
-            hauteur = 80;
+            posX = 80;
 
         }
         else // si pair
@@ -563,11 +563,11 @@ public class PanelWindowTextureScript : MonoBehaviour
         }
 
         // Each row moves 75 units down, for example indice 4 gives -10 - 2*75 = -160.
-        float largeur = -10 - (indice / 2) * 75;
+        float posY = -10 - (indice / 2) * 75;
         indice++;
 
 
-        g.GetComponent<RectTransform>().anchoredPosition = new Vector2(hauteur, largeur);
+        g.GetComponent<RectTransform>().anchoredPosition = new Vector2(posX, posY);
 
 
     }
@@ -598,22 +598,22 @@ public class PanelWindowTextureScript : MonoBehaviour
             }
 
             Debug.Log(" nameT : " + nameT);
-            string ttt = "file://" + nameT;
-            string tt = Path.GetFileName(nameT);
+            string url = "file://" + nameT;
+            string nomFichier = Path.GetFileName(nameT);
 
 
-            Debug.Log(" path : " + ttt);
+            Debug.Log(" path : " + url);
             // When the WWW request is not awaited, texture reads the data in place, so this
             // synchronous path depends on loading from local files.
-            WWW www = new WWW(ttt);
+            WWW www = new WWW(url);
             
             if (www.error != null)
             {
-                Debug.LogWarning(" erreur chargement : " + www.error + " Chemin  :" + ttt);
+                Debug.LogWarning(" erreur chargement : " + www.error + " Chemin  :" + url);
             }
          
 
-            ajouterListe(www.texture, tt);
+            ajouterListe(www.texture, nomFichier);
 
 
             // The texture is read back from the end of the list because ajouterListe has just
@@ -626,10 +626,10 @@ public class PanelWindowTextureScript : MonoBehaviour
         g.transform.SetParent(gaoParent.transform, false);
         g.GetComponent<RawImage>().texture = tex;
 
-        float hauteur = 5;
+        float posX = 5;
         if ((indice + decal) % 2 == 0)
         {
-            hauteur = 80;
+            posX = 80;
 
         }
         else // si pair
@@ -639,11 +639,11 @@ public class PanelWindowTextureScript : MonoBehaviour
             gaoParent.GetComponent<RectTransform>().sizeDelta = new Vector2(200, sizeY + 20);
         }
 
-        float largeur = -10 - (indice / 2) * 75;
+        float posY = -10 - (indice / 2) * 75;
         indice++;
 
 
-        g.GetComponent<RectTransform>().anchoredPosition = new Vector2(hauteur, largeur);
+        g.GetComponent<RectTransform>().anchoredPosition = new Vector2(posX, posY);
 
 
     }
@@ -722,19 +722,19 @@ public class PanelWindowTextureScript : MonoBehaviour
     {
         // FullName ends with a separator because every directoryInfo here is built from a path
         // ending in "/", so the name can be appended directly.
-        string pathtest = directoryInfo.FullName + nom;
+        string destination = directoryInfo.FullName + nom;
 
         // An existing file with the same name is left alone and nothing is imported.
-        if (!File.Exists(pathtest))
+        if (!File.Exists(destination))
         {
 
 
 
-            File.Copy(path, pathtest);
+            File.Copy(path, destination);
 
 
-            Debug.Log(" chemin :" + pathtest);
-            StartCoroutine("chargeur", pathtest);
+            Debug.Log(" chemin :" + destination);
+            StartCoroutine("chargeur", destination);
 
 
 
@@ -980,20 +980,19 @@ public class PlacementAuto : MonoBehaviour
         int nbO = managerObjet.getNbObjetsSelected();
 
         // valeur par défaut
-        float sqrNbO = Mathf.Sqrt(nbO);
         // The defaults give a near square grid: for 10 objects this is 3 columns (the floor of
         // √10) and the 4 rows that hold them all.
-        int nbObjets = (int)Mathf.Sqrt(nbO);
-        int nbLignes = Mathf.CeilToInt(nbO / (float)nbObjets);
+        int nbColonnes = (int)Mathf.Sqrt(nbO);
+        int nbLignes = Mathf.CeilToInt(nbO / (float)nbColonnes);
         // si la selection est une matrice deja utilisée on reprend les mêmes dimmensions
-        int objetMatrixLight = managerObjet.verifierMatrixLight();
+        int idMatrix = managerObjet.verifierMatrixLight();
         // A negative value means the selection is not a grid that was already built; otherwise its
         // stored size and spacing are reused.
-        if (objetMatrixLight >= 0)
+        if (idMatrix >= 0)
         {
-            int indexMatrix = managerObjet.getMatrixInfoIndex(objetMatrixLight);
+            int indexMatrix = managerObjet.getMatrixInfoIndex(idMatrix);
 
-            nbObjets = managerObjet.MatriceManager[indexMatrix].nbX;
+            nbColonnes = managerObjet.MatriceManager[indexMatrix].nbX;
             nbLignes = managerObjet.MatriceManager[indexMatrix].nbY;
 
             // The stored spacings are multiplied by 10 to get slider units.
@@ -1006,14 +1005,14 @@ public class PlacementAuto : MonoBehaviour
 
 
         placement = typePlacement._Matrix;
-        colonne.text = nbObjets.ToString();
+        colonne.text = nbColonnes.ToString();
         ligne.text = nbLignes.ToString();
-        nbColonne = nbObjets;
+        nbColonne = nbColonnes;
         nbLigne = nbLignes;
 
 
 
-        managerObjet.positionnerMatrix(val1, val2, nbObjets, nbLignes);
+        managerObjet.positionnerMatrix(val1, val2, nbColonnes, nbLignes);
 
     }
 
@@ -1084,12 +1083,12 @@ public class PlacementAuto : MonoBehaviour
     public void ajouterSlider1()
     {
 
-        float val1 = slider1.value;
+        float valeur = slider1.value;
 
-        if (val1 < slider1.maxValue)
+        if (valeur < slider1.maxValue)
         {
-            val1 += increment1;
-            slider1.value = val1;
+            valeur += increment1;
+            slider1.value = valeur;
         }
 
     }
@@ -1097,12 +1096,12 @@ public class PlacementAuto : MonoBehaviour
 
     public void retirerSlider1()
     {
-        float val1 = slider1.value;
+        float valeur = slider1.value;
 
-        if (val1 > slider1.minValue)
+        if (valeur > slider1.minValue)
         {
-            val1 -= increment1;
-            slider1.value = val1;
+            valeur -= increment1;
+            slider1.value = valeur;
         }
     }
 
@@ -1111,12 +1110,12 @@ public class PlacementAuto : MonoBehaviour
     public void ajouterSlider1Plus()
     {
 
-        float val1 = slider1.value;
+        float valeur = slider1.value;
 
-        if (val1 < slider1.maxValue)
+        if (valeur < slider1.maxValue)
         {
-            val1 += increment1 * 10;
-            slider1.value = val1;
+            valeur += increment1 * 10;
+            slider1.value = valeur;
         }
 
     }
@@ -1124,12 +1123,12 @@ public class PlacementAuto : MonoBehaviour
 
     public void retirerSlider1Plus()
     {
-        float val1 = slider1.value;
+        float valeur = slider1.value;
 
-        if (val1 > slider1.minValue)
+        if (valeur > slider1.minValue)
         {
-            val1 -= increment1 * 10;
-            slider1.value = val1;
+            valeur -= increment1 * 10;
+            slider1.value = valeur;
         }
     }
 
@@ -1140,12 +1139,12 @@ public class PlacementAuto : MonoBehaviour
 
     public void ajouterSlider2()
     {
-        float val2 = slider2.value;
+        float valeur = slider2.value;
 
-        if (val2 < slider2.maxValue)
+        if (valeur < slider2.maxValue)
         {
-            val2 += increment2;
-            slider2.value = val2;
+            valeur += increment2;
+            slider2.value = valeur;
         }
 
     }
@@ -1153,12 +1152,12 @@ public class PlacementAuto : MonoBehaviour
 
     public void retirerSlider2()
     {
-        float val2 = slider2.value;
+        float valeur = slider2.value;
 
-        if (val2 > slider2.minValue)
+        if (valeur > slider2.minValue)
         {
-            val2 -= increment2;
-            slider2.value = val2;
+            valeur -= increment2;
+            slider2.value = valeur;
         }
     }
 
@@ -1167,12 +1166,12 @@ public class PlacementAuto : MonoBehaviour
     public void ajouterSlider2Plus()
     {
 
-        float val2 = slider2.value;
+        float valeur = slider2.value;
 
-        if (val2 < slider2.maxValue)
+        if (valeur < slider2.maxValue)
         {
-            val2 += increment2 * 10;
-            slider2.value = val2;
+            valeur += increment2 * 10;
+            slider2.value = valeur;
         }
 
     }
@@ -1180,12 +1179,12 @@ public class PlacementAuto : MonoBehaviour
 
     public void retirerSlider2Plus()
     {
-        float val2 = slider2.value;
+        float valeur = slider2.value;
 
-        if (val2 > slider2.minValue)
+        if (valeur > slider2.minValue)
         {
-            val2 -= increment2 * 10;
-            slider2.value = val2;
+            valeur -= increment2 * 10;
+            slider2.value = valeur;
         }
     }
 
@@ -1219,8 +1218,7 @@ public class PlacementAuto : MonoBehaviour
             {
                 // The angle shown is cut down to whole degrees and is not passed through the unit
                 // conversion.
-                int val = (int)val2;
-                val = Mathf.FloorToInt(val2);
+                int val = Mathf.FloorToInt(val2);
                 input2.text = val.ToString();
             }
             else
@@ -1246,7 +1244,7 @@ public class PlacementAuto : MonoBehaviour
             nbColonne = col;
             // The row count is recomputed as the smallest number that still fits everything, for
             // example 10 objects in 4 columns need 3 rows.
-            nbLigne = Mathf.CeilToInt(((float)nb) / ((float)nbColonne));
+            nbLigne = Mathf.CeilToInt((float)nb / nbColonne);
             ligne.text = nbLigne.ToString();
 
             managerObjet.positionnerMatrix(val1, val2, nbColonne, nbLigne);
@@ -1267,7 +1265,7 @@ public class PlacementAuto : MonoBehaviour
         if (lig > 0 && lig <= nb)
         {
             nbLigne = lig;
-            nbColonne = Mathf.CeilToInt(((float)nb) / ((float)nbLigne));
+            nbColonne = Mathf.CeilToInt((float)nb / nbLigne);
             colonne.text = nbColonne.ToString();
 
             managerObjet.positionnerMatrix(val1, val2, nbColonne, nbLigne);
@@ -1290,7 +1288,7 @@ public class PlacementAuto : MonoBehaviour
             nbColonne++;
             colonne.text = nbColonne.ToString();
 
-            nbLigne = Mathf.CeilToInt(((float)nb) / ((float)nbColonne));
+            nbLigne = Mathf.CeilToInt((float)nb / nbColonne);
             ligne.text = nbLigne.ToString();
             managerObjet.positionnerMatrix(val1, val2, nbColonne, nbLigne);
         }
@@ -1305,7 +1303,7 @@ public class PlacementAuto : MonoBehaviour
             nbLigne++;
             ligne.text = nbLigne.ToString();
 
-            nbColonne = Mathf.CeilToInt(((float)nb) / ((float)nbLigne));
+            nbColonne = Mathf.CeilToInt((float)nb / nbLigne);
             colonne.text = nbColonne.ToString();
             managerObjet.positionnerMatrix(val1, val2, nbColonne, nbLigne);
         }
@@ -1320,7 +1318,7 @@ public class PlacementAuto : MonoBehaviour
             colonne.text = nbColonne.ToString();
 
             int nb = managerObjet.getNbObjetsSelected();
-            nbLigne = Mathf.CeilToInt(((float)nb) / ((float)nbColonne));
+            nbLigne = Mathf.CeilToInt((float)nb / nbColonne);
             ligne.text = nbLigne.ToString();
             managerObjet.positionnerMatrix(val1, val2, nbColonne, nbLigne);
         }
@@ -1334,7 +1332,7 @@ public class PlacementAuto : MonoBehaviour
             ligne.text = nbLigne.ToString();
 
             int nb = managerObjet.getNbObjetsSelected();
-            nbColonne = Mathf.CeilToInt(((float)nb) / ((float)nbLigne));
+            nbColonne = Mathf.CeilToInt((float)nb / nbLigne);
             colonne.text = nbColonne.ToString();
             managerObjet.positionnerMatrix(val1, val2, nbColonne, nbLigne);
         }
