@@ -229,7 +229,7 @@ public class WindowScene : MonoBehaviour
 
             if (managerOem.idOem == IdOEM.OEM_PELBETEC_LIGHTING)
             {
-                Image im = gao.transform.GetChild(1).GetComponent<Image>() as Image;
+                Image im = gao.transform.GetChild(1).GetComponent<Image>();
                 if (im != null)
                 {
                     im.sprite = imObjetPelbetec;
@@ -276,7 +276,7 @@ public class WindowScene : MonoBehaviour
 
     private void mettreImageProjecteur(GameObject gaoPrefab, GameObject gaoProj)
     {
-        Image im = gaoPrefab.transform.GetChild(1).GetComponent<Image>() as Image;
+        Image im = gaoPrefab.transform.GetChild(1).GetComponent<Image>();
 
         if (im != null)
         {
@@ -591,10 +591,10 @@ public class WindowScene : MonoBehaviour
         if (selectedListe != null)
         {
             GameObject cible = selectedListe;
-            GizmoSelect[] listeCentre = cible.GetComponentsInChildren<GizmoSelect>();
-            foreach (GizmoSelect truss in listeCentre)
+            GizmoSelect[] listeGizmos = cible.GetComponentsInChildren<GizmoSelect>();
+            foreach (GizmoSelect gs in listeGizmos)
             {
-                truss.changeLayer(checkForLight.isOn);
+                gs.changeLayer(checkForLight.isOn);
             }
         }
     }
@@ -680,8 +680,8 @@ public class WindowScene : MonoBehaviour
 
     public void afficherInfosObj(GameObject g, bool selection = true)
     {
-        GizmoSelect gm = g.GetComponent<GizmoSelect>();
-        gm.Select();
+        GizmoSelect gs = g.GetComponent<GizmoSelect>();
+        gs.Select();
 
         renommer.text = g.name;
         selectedListe = g;
@@ -693,15 +693,15 @@ public class WindowScene : MonoBehaviour
         }
         panelForObjet.SetActive(true);
         panelForLight.SetActive(false);
-        checkForLight.isOn = gm.AffecterParLight;
-        checkForSelect.isOn = gm.Selectionnable;
+        checkForLight.isOn = gs.AffecterParLight;
+        checkForSelect.isOn = gs.Selectionnable;
 
     }
 
     public void afficherInfosLight(GameObject g, bool selection = true)
     {
-        GizmoSelect gm = g.GetComponent<GizmoSelect>();
-        gm.Select();
+        GizmoSelect gs = g.GetComponent<GizmoSelect>();
+        gs.Select();
 
         renommer.text = g.name;
         selectedListe = g;
@@ -715,8 +715,8 @@ public class WindowScene : MonoBehaviour
 
         panelForObjet.SetActive(false);
         panelForLight.SetActive(true);
-        checkForBeam.isOn = gm.BeamVisible;
-        checkForSelectLight.isOn = gm.Selectionnable;
+        checkForBeam.isOn = gs.BeamVisible;
+        checkForSelectLight.isOn = gs.Selectionnable;
         Projecteur p = g.GetComponent<Projecteur>();
         if (p != null)
         {
@@ -1080,13 +1080,11 @@ public class WindowScene : MonoBehaviour
             {
                 if (affichageObjets)
                 {
-                    bool val = selectedListe.GetComponent<GizmoSelect>().Selectionnable;
-                    checkForSelect.isOn = val;
+                    checkForSelect.isOn = selectedListe.GetComponent<GizmoSelect>().Selectionnable;
                 }
                 else
                 {
-                    bool val = selectedListe.GetComponent<GizmoSelect>().Selectionnable;
-                    checkForSelectLight.isOn = val;
+                    checkForSelectLight.isOn = selectedListe.GetComponent<GizmoSelect>().Selectionnable;
                 }
             }
 
