@@ -62,7 +62,7 @@ public class Actions
                 {
                     // For scale actions the old localScale is kept in listeTransformPos, not in a
                     // separate list.
-                    listeObjet[i].transform.localScale = listeTransformPos[i]; ;
+                    listeObjet[i].transform.localScale = listeTransformPos[i];
 
                     GizmoSelect gz = listeObjet[i].GetComponent<GizmoSelect>();
                     if (gz != null)

@@ -117,11 +117,11 @@ public class GizmoSelect : MonoBehaviour
 		if(this.couleurParDefaut.Count>0){ return;}
 		this.arrayRenderer =  this.GetComponentsInChildren<MeshRenderer>();
 		textDefault = new List<Texture2D>();
-		foreach (MeshRenderer mat in arrayRenderer) {
-			foreach (Material m in mat.materials) {
-				if (mat.gameObject.layer != LayerMask.NameToLayer ("projector")) {
+		foreach (MeshRenderer rend in arrayRenderer) {
+			foreach (Material m in rend.materials) {
+				if (rend.gameObject.layer != LayerMask.NameToLayer ("projector")) {
 					float v = m.color.a;
-					if (mat.gameObject.layer == LayerMask.NameToLayer ("glow")) {
+					if (rend.gameObject.layer == LayerMask.NameToLayer ("glow")) {
 				
 						v = m.color.a;
 					}
@@ -136,7 +136,7 @@ public class GizmoSelect : MonoBehaviour
 					}
 					// Glow materials add neither colour nor texture, as ReInitTexture counts
 					// only the other materials.
-					if (mat.gameObject.layer != LayerMask.NameToLayer ("glow")) {
+					if (rend.gameObject.layer != LayerMask.NameToLayer ("glow")) {
 						this.couleurParDefaut.Add (m.color);
 						this.matParDefaut.Add (m.name);
 						textDefault.Add(m.mainTexture as Texture2D);

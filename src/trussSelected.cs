@@ -55,16 +55,16 @@ public class trussSelected : MonoBehaviour
 
 
         //on desactive toutes les fleches orthogonal pour réduire les calcul par la suite.
-        TrussAuto sauto = parent.gameObject.GetComponent<TrussAuto>();
-        if (sauto != null)
+        TrussAuto trussAuto = parent.gameObject.GetComponent<TrussAuto>();
+        if (trussAuto != null)
         {
-            foreach (TrussAttach tat in sauto.ListeAttach)
+            foreach (TrussAttach attache in trussAuto.ListeAttach)
             {
-                foreach (trussSelected trusO in tat.ListeOrientation)
+                foreach (trussSelected marqueur in attache.ListeOrientation)
                 {
                     //si c'est une truss orthogonal alors on sprime !!!
-                    if(Vector3.Distance(trusO.transform.position,this.gameObject.transform.position) < 0.01f){
-                        trusO.gameObject.SetActive(false);
+                    if(Vector3.Distance(marqueur.transform.position,this.gameObject.transform.position) < 0.01f){
+                        marqueur.gameObject.SetActive(false);
                     }
                     
                 }
