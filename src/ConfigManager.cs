@@ -4,13 +4,12 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using System.Runtime.CompilerServices;
 
 public class ConfigManager : MonoBehaviour {
 
 	public static Dictionary<string,string> infoGlobal;
 	
-	int withCurrent;
+	int widthCurrent;
 	
 	int heightCurrent;
 
@@ -85,9 +84,9 @@ public class ConfigManager : MonoBehaviour {
 	{
 		infosBarre = gaoinfosBarre.GetComponent<Text>();
 		SystemCompatible();
-		withCurrent = Screen.width;
+		widthCurrent = Screen.width;
 		heightCurrent = Screen.height;
-		Screen.SetResolution(withCurrent, heightCurrent, false);
+		Screen.SetResolution(widthCurrent, heightCurrent, false);
 		ChargerINI();
 		if(ini3D==true)
 			updateParam();
@@ -153,7 +152,7 @@ public class ConfigManager : MonoBehaviour {
 		{
 			// The windowed size is stored before going fullscreen so that switching back restores
 			// it.
-			withCurrent = Screen.width;
+			widthCurrent = Screen.width;
 			heightCurrent= Screen.height;
 			Screen.SetResolution(Screen.currentResolution.width, Screen.currentResolution.height, true);
 			typefenetre = TypeFenetre._Fullscreen;
@@ -161,7 +160,7 @@ public class ConfigManager : MonoBehaviour {
 		}
 		else
 		{
-			Screen.SetResolution(withCurrent, heightCurrent, false);
+			Screen.SetResolution(widthCurrent, heightCurrent, false);
 			typefenetre = TypeFenetre._Windowed;
 			activerFenetre(true);
 		}
@@ -179,7 +178,7 @@ public class ConfigManager : MonoBehaviour {
 			adddata="/..";
 		// On macOS, dataPath lies inside the .app bundle, so the extra "/.." puts 3D.ini next to
 		// the bundle.
-		string path = string.Empty+Application.dataPath+adddata+"/../3D.ini";
+		string path = Application.dataPath+adddata+"/../3D.ini";
 		infoGlobal = new Dictionary<string,string>();
 		if(File.Exists(path))
 		{
@@ -254,7 +253,7 @@ public class ConfigManager : MonoBehaviour {
 	void loadFileIni(string path)
 	{
 		// LECTURE INI -----------------
-		StreamReader sr = new StreamReader(string.Empty+path);
+		StreamReader sr = new StreamReader(path);
 		string line = string.Empty;
 		while((line = sr.ReadLine()) != null)
 		{
@@ -283,7 +282,7 @@ public class ConfigManager : MonoBehaviour {
 		string adddata = string.Empty;
 		if(Application.platform == RuntimePlatform.OSXPlayer)
 			adddata="/..";
-		string path = string.Empty+Application.dataPath+adddata+"/../3D.ini";
+		string path = Application.dataPath+adddata+"/../3D.ini";
 		if(transparence.isOn)
 			infoGlobal["transparence"] = "True";
 		else
@@ -393,11 +392,11 @@ public class ConfigManager : MonoBehaviour {
 		ModifierQualite();
 		// SauverINI writes the enum value (1-7); other values are read as controller codes.
 		int langue = int.Parse(infoGlobal["langue"]);
-		langManager.ChangeLangue(langue >= 1 && langue <= 7 ? (LangueManager.TypeLangue)langue : langManager.getType(langue));
-		withCurrent = int.Parse(infoGlobal["resolutionX"]);
+		langManager.ChangeLangue(langue >= (int)LangueManager.TypeLangue._Francais && langue <= (int)LangueManager.TypeLangue._Neerlandais ? (LangueManager.TypeLangue)langue : langManager.getType(langue));
+		widthCurrent = int.Parse(infoGlobal["resolutionX"]);
 		heightCurrent = int.Parse(infoGlobal["resolutionY"]);
 		
-		Screen.SetResolution(withCurrent, heightCurrent, false);
+		Screen.SetResolution(widthCurrent, heightCurrent, false);
 		if(infoGlobal["transparence"] == "True")
 		{
 			transparence.isOn = true;
@@ -546,9 +545,9 @@ public class ConfigManager : MonoBehaviour {
 			int posY = 0;
 			if(infoGlobal.ContainsKey("posY"))
 				posY = int.Parse(infoGlobal["posY"]);
-			int sizeXX = int.Parse(infoGlobal["resolutionX"]);
-			int sizeYY = int.Parse(infoGlobal["resolutionY"]);
-			window.SetPosition(posX,posY,sizeXX,sizeYY);
+			int sizeX = int.Parse(infoGlobal["resolutionX"]);
+			int sizeY = int.Parse(infoGlobal["resolutionY"]);
+			window.SetPosition(posX,posY,sizeX,sizeY);
 		}
 		yield return null;
 	}
