@@ -490,8 +490,8 @@ public class MenuBarController : MonoBehaviour {
 	public void afficherManual(int indice){
 		string chemin = string.Empty;
 		string add = string.Empty;
-		string manuel =  string.Empty;
-		string manu = string.Empty;
+		string dossierManuel =  string.Empty;
+		string remonterLangue = string.Empty;
 		
 		// On macOS, dataPath points inside the app bundle, so one more level is climbed to reach
 		// the folder beside the app.
@@ -501,10 +501,10 @@ public class MenuBarController : MonoBehaviour {
 		// For this OEM the en/../ segment cancels out, so the file resolves directly under
 		// Manuals.
 		if(managerOEM.idOem == IdOEM.OEM_PELBETEC_LIGHTING){
-			manuel = string.Empty;
-			manu = "../";
+			dossierManuel = string.Empty;
+			remonterLangue = "../";
 		} else {
-			manuel = "studio/";
+			dossierManuel = "studio/";
 		}
 		
 		//Switch pour charger le bonne manuel par rapport au click fait dans le panel Aide dans le mode anglais.
@@ -515,35 +515,35 @@ public class MenuBarController : MonoBehaviour {
 			} else {
 				// For example, on Windows without that OEM, index 0 gives dataPath +
 				// "/../Manuals/studio/en/How to create a stage.pdf".
-				chemin = Application.dataPath + add + "/../Manuals/" + manuel + "en/" + manu + "How to create a stage.pdf";
+				chemin = Application.dataPath + add + "/../Manuals/" + dossierManuel + "en/" + remonterLangue + "How to create a stage.pdf";
 			}
 			break;
 			
 		case 1:
-			string man = "How to manage 3D lighting fixtures.pdf";
+			string fichierProjecteurs = "How to manage 3D lighting fixtures.pdf";
 			if (managerOEM.idOem == IdOEM.OEM_PELBETEC_LIGHTING) {
-				man = "How to manage fixtures.pdf";
-				chemin = Application.dataPath + add + "/../Manuals/" + man;
+				fichierProjecteurs = "How to manage fixtures.pdf";
+				chemin = Application.dataPath + add + "/../Manuals/" + fichierProjecteurs;
 			} else {
-				chemin = Application.dataPath + add + "/../Manuals/" + manuel + "en/" + manu + man;
+				chemin = Application.dataPath + add + "/../Manuals/" + dossierManuel + "en/" + remonterLangue + fichierProjecteurs;
 			}
 			break;
 		case 2:
-			string ma = "How to assembly trusses.pdf";
+			string fichierStructures = "How to assembly trusses.pdf";
 			if (managerOEM.idOem == IdOEM.OEM_PELBETEC_LIGHTING) {
-				ma = "How to assemble trusses.pdf";
-				chemin = Application.dataPath + add + "/../Manuals/" + ma;
+				fichierStructures = "How to assemble trusses.pdf";
+				chemin = Application.dataPath + add + "/../Manuals/" + fichierStructures;
 			} else {
-				chemin = Application.dataPath + add + "/../Manuals/" + manuel + "en/" + manu + ma;
+				chemin = Application.dataPath + add + "/../Manuals/" + dossierManuel + "en/" + remonterLangue + fichierStructures;
 			}
 			break;
 		case 3: 
-			string m = "How to create a camera animation.pdf";
+			string fichierAnimation = "How to create a camera animation.pdf";
 			if (managerOEM.idOem == IdOEM.OEM_PELBETEC_LIGHTING) {
-				m = "How to animate a stage.pdf";
-				chemin = Application.dataPath + add + "/../Manuals/" + m;
+				fichierAnimation = "How to animate a stage.pdf";
+				chemin = Application.dataPath + add + "/../Manuals/" + fichierAnimation;
 			} else {
-				chemin = Application.dataPath + add + "/../Manuals/" + manuel + "en/" + manu + m;
+				chemin = Application.dataPath + add + "/../Manuals/" + dossierManuel + "en/" + remonterLangue + fichierAnimation;
 			}
 			break;
 		// Indices outside 0 to 3 leave chemin empty, and it is still passed to Process.Start.
@@ -569,29 +569,29 @@ public class MenuBarController : MonoBehaviour {
 		// structures.pdf".
 		string chemin = string.Empty;
 		string add = string.Empty;
-		string manuel = string.Empty;
+		string dossierManuel = string.Empty;
 		if(Application.platform == RuntimePlatform.OSXPlayer){
 			add = "/..";
 		}
 		if (managerOEM.idOem == IdOEM.OEM_PELBETEC_LIGHTING) {
-			manuel = "SceniQ 3D/";
+			dossierManuel = "SceniQ 3D/";
 		} else {
-			manuel = "studio/";
+			dossierManuel = "studio/";
 		}
 		//Switch pour charger le bonne manuel par rapport au click fait dans le panel Aide dans le mode français.
 		switch (indice) {
 		case 0:
-			chemin = Application.dataPath + add + "/../Manuals/" + manuel + "fr/Comment creer une scene.pdf";
+			chemin = Application.dataPath + add + "/../Manuals/" + dossierManuel + "fr/Comment creer une scene.pdf";
 			break;
 			
 		case 1:
-			chemin = Application.dataPath + add + "/../Manuals/" + manuel + "fr/Comment gerer les projecteurs.pdf";
+			chemin = Application.dataPath + add + "/../Manuals/" + dossierManuel + "fr/Comment gerer les projecteurs.pdf";
 			break;
 		case 2:
-			chemin = Application.dataPath + add + "/../Manuals/" + manuel + "fr/Comment assembler des structures.pdf";
+			chemin = Application.dataPath + add + "/../Manuals/" + dossierManuel + "fr/Comment assembler des structures.pdf";
 			break;
 		case 3: 
-			chemin = Application.dataPath + add + "/../Manuals/" + manuel + "fr/Comment animer la scene 3D.pdf";
+			chemin = Application.dataPath + add + "/../Manuals/" + dossierManuel + "fr/Comment animer la scene 3D.pdf";
 			break;
 		default:
 			break;
