@@ -198,26 +198,26 @@ public class CameraAnimator : MonoBehaviour
 	/// </summary>
 	public void chargerKey()
 	{
-		GameObject gg = (GameObject)Instantiate(prefabInfosCam);
-		TransfoCam tr=gg.AddComponent<TransfoCam>();
+		GameObject uiKey = (GameObject)Instantiate(prefabInfosCam);
+		TransfoCam tr=uiKey.AddComponent<TransfoCam>();
 		tr.indice = listeKey.Count;
 		tr.textureOk=false;
 		listeKey.Add (tr);
 		
-		gg.transform.SetParent( parentForInfos.transform,false); 
+		uiKey.transform.SetParent( parentForInfos.transform,false); 
 		// Thumbnails sit 105 units apart; decalx is the x of the next free slot and also the
 		// content width.
-		gg.GetComponent<RectTransform>().anchoredPosition=new Vector2(decalx,-5);
+		uiKey.GetComponent<RectTransform>().anchoredPosition=new Vector2(decalx,-5);
 		decalx += 105f;
-		gg.GetComponent<InfosCamera>().tr = tr;
-		listeUIkey.Add(gg);
+		uiKey.GetComponent<InfosCamera>().tr = tr;
+		listeUIkey.Add(uiKey);
 		parentForInfos.GetComponent<RectTransform>().sizeDelta = new Vector2 (decalx,140);
 		// Read through InfosCamera: a key loaded with the camera panel closed sits in an inactive
 		// hierarchy, where GetComponentInChildren finds nothing.
-		RawImage im2 = gg.GetComponent<InfosCamera>().image;
-		if(im2 != null)
+		RawImage im = uiKey.GetComponent<InfosCamera>().image;
+		if(im != null)
 		{
-			im2.texture = texDefault;
+			im.texture = texDefault;
 		}
 		scroll.refresh();
 	}
@@ -235,10 +235,10 @@ public class CameraAnimator : MonoBehaviour
 		yield return new WaitForSeconds(0.3f);
 		listeKey[index].visu = capture.screenShot2;
 		listeKey[index].textureOk = true;
-		InfosCamera caa= listeUIkey[index].GetComponent<InfosCamera>();
-		if(caa)
+		InfosCamera infos= listeUIkey[index].GetComponent<InfosCamera>();
+		if(infos)
 		{
-			caa.image.texture = listeKey[index].visu;
+			infos.image.texture = listeKey[index].visu;
 		}
 		yield return null;
 	}
@@ -246,8 +246,8 @@ public class CameraAnimator : MonoBehaviour
 	IEnumerator updateImage()
 	{
 
-		GameObject gg = (GameObject)Instantiate(prefabInfosCam);
-		TransfoCam tr=gg.AddComponent<TransfoCam>();
+		GameObject uiKey = (GameObject)Instantiate(prefabInfosCam);
+		TransfoCam tr=uiKey.AddComponent<TransfoCam>();
 		tr.init (Camera.main.transform.position,Camera.main.transform.rotation);
 		tr.indice = listeKey.Count;
 		
@@ -267,13 +267,13 @@ public class CameraAnimator : MonoBehaviour
 		
 		listeKey.Add (tr);
 		
-		gg.transform.SetParent( parentForInfos.transform,false); 
-		gg.GetComponent<RectTransform>().anchoredPosition=new Vector2(decalx,-5);
+		uiKey.transform.SetParent( parentForInfos.transform,false); 
+		uiKey.GetComponent<RectTransform>().anchoredPosition=new Vector2(decalx,-5);
 		decalx += 105f;
-		gg.GetComponent<InfosCamera>().tr = tr;
-		listeUIkey.Add(gg);
+		uiKey.GetComponent<InfosCamera>().tr = tr;
+		listeUIkey.Add(uiKey);
 		parentForInfos.GetComponent<RectTransform>().sizeDelta = new Vector2 (decalx,140);
-		RawImage im = gg.GetComponentInChildren<RawImage> ();
+		RawImage im = uiKey.GetComponentInChildren<RawImage> ();
 		im.texture = tr.visu;
 		tr.textureOk=true;
 		scroll.refresh();
@@ -340,7 +340,7 @@ public class CameraAnimator : MonoBehaviour
 		recalculerIndice();
 	}
 	/// <summary>
-	/// Recalculers the indice.apres avoir change la liste  +index dans les infos de position pour correspondre
+	/// Apres avoir change la liste, remet l'index dans les infos de position pour correspondre.
 	/// </summary>
 	private void recalculerIndice()
 	{
@@ -376,14 +376,14 @@ public class CameraAnimator : MonoBehaviour
 	public void AjouterElementUI(TransfoCam tr)
 	{
 
-		GameObject gg = (GameObject)Instantiate(prefabInfosCam);
-		gg.transform.parent = parentForInfos.transform; 
-		gg.GetComponent<RectTransform>().anchoredPosition=new Vector2(decalx,-5);
+		GameObject uiKey = (GameObject)Instantiate(prefabInfosCam);
+		uiKey.transform.parent = parentForInfos.transform; 
+		uiKey.GetComponent<RectTransform>().anchoredPosition=new Vector2(decalx,-5);
 		decalx += 105f;
-		gg.GetComponent<InfosCamera>().tr = tr;
-		listeUIkey.Add(gg);
+		uiKey.GetComponent<InfosCamera>().tr = tr;
+		listeUIkey.Add(uiKey);
 		parentForInfos.GetComponent<RectTransform>().sizeDelta = new Vector2 (decalx,140);
-		RawImage im = gg.GetComponentInChildren<RawImage> ();
+		RawImage im = uiKey.GetComponentInChildren<RawImage> ();
 		im.texture = tr.visu;
 	}
 
@@ -509,8 +509,7 @@ public class CameraAnimator : MonoBehaviour
 			float duree =1.0f;
 			// Unlike updateImage, a value that does not parse leaves the stored duration
 			// unchanged.
-			bool b = float.TryParse(inputDuree.text,out duree);
-			if(b)
+			if(float.TryParse(inputDuree.text,out duree))
 			listeKey[indiceSelected].TempsTransition = duree;
 		}
 	}
@@ -518,10 +517,9 @@ public class CameraAnimator : MonoBehaviour
 	{
 		if(indiceSelected!=-1 && indiceSelected < listeKey.Count)
 		{
-			float duree =1.0f;
-			bool b = float.TryParse(inputAttente.text,out duree);
-			if(b)
-			listeKey[indiceSelected].TempsAttente = duree;
+			float attente =1.0f;
+			if(float.TryParse(inputAttente.text,out attente))
+			listeKey[indiceSelected].TempsAttente = attente;
 		}
 	}
 
@@ -547,6 +545,6 @@ public class CameraAnimator : MonoBehaviour
 		camSelected.SetActive(true);
 	
 	camSelected.transform.SetAsLastSibling();
-	camSelected.transform.position = listeUIkey[(int)indice].transform.position;
+	camSelected.transform.position = listeUIkey[indice].transform.position;
 	}
 }
