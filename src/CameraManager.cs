@@ -256,15 +256,15 @@ public class CameraManager : MonoBehaviour
 		{
 			byte[] bytes = screenShotForCapture.EncodeToPNG();
 			
-			string gg = string.Empty;
+			string ajoutChemin = string.Empty;
 			// On a macOS player the data path sits one level deeper inside the app bundle, so one
 			// more parent step is added.
 			if( Application.platform == RuntimePlatform.OSXPlayer){
-				gg = "/..";
+				ajoutChemin = "/..";
 			}
 			
 			
-			string filename = Application.dataPath + (gg)+ "/../Media/Screenshots3D/screen.png";
+			string filename = Application.dataPath + ajoutChemin+ "/../Media/Screenshots3D/screen.png";
 			System.IO.File.WriteAllBytes(filename, bytes);
 			Debug.Log(string.Format("Took screenshot to: {0}", filename));
 			

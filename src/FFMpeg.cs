@@ -34,17 +34,17 @@ public class FFMpeg : MonoBehaviour
 
     public void Encode()
     {
-        string addMac = string.Empty;
+        string extension = string.Empty;
 
         if (Application.platform == RuntimePlatform.WindowsPlayer)
         {
-            addMac = ".dll";
+            extension = ".dll";
         }
 
         // Frames are read as img_0001.png, img_0002.png and so on, at 25 fps, scaled to the screen
         // size, at 1500 kbit/s.
         Process encode = Shell(
-            Path.Combine(Application.dataPath + ajoutChemin+ "../", "ffmpeg"+addMac), string.Format
+            Path.Combine(Application.dataPath + ajoutChemin+ "../", "ffmpeg"+extension), string.Format
           ("-r {0} -i \"{1}%04d.png\" -filter:v \"scale=" + ResolX.ToString() + ":" + ResolY.ToString() + "\" -b {2}k \"{3}\"", 25 /*fps framerate*/, TempPath, 1500 /* bitrate */, VideoPath + "/Movie_" + System.DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss") + ".avi")
         );
 

@@ -146,11 +146,11 @@ public class captureEcran : MonoBehaviour {
       {
           ajoutChemin = "/..";
       }
-      string tmppath = Application.dataPath + ajoutChemin + "/../Media/Screenshots3D";
+      string dossier = Application.dataPath + ajoutChemin + "/../Media/Screenshots3D";
 
-      if (!Directory.Exists(tmppath))
+      if (!Directory.Exists(dossier))
       {
-          Directory.CreateDirectory(tmppath);
+          Directory.CreateDirectory(dossier);
       }
 
 
