@@ -90,11 +90,11 @@ public class MouseOrbit : MonoBehaviour {
             transform.RotateAround(target.position, transform.up, x);
             transform.RotateAround(target.position, transform.right, y);
 
-            Vector3 _position = transform.localEulerAngles;
+            Vector3 angles = transform.localEulerAngles;
             // Clearing roll keeps the horizon level after rotating about the local axes.
-            _position.z = 0;
+            angles.z = 0;
 
-            transform.localEulerAngles = _position;
+            transform.localEulerAngles = angles;
 
             // Gizmo shows the inverse camera rotation so it stays aligned with world axes on
             // screen.
@@ -115,8 +115,8 @@ public class MouseOrbit : MonoBehaviour {
             // 0.25.
             if (Camera.main.isOrthoGraphic)
             {
-                float distance = -Input.GetAxis("Mouse ScrollWheel") * scrollSpeed * 0.25f;
-                Camera.main.orthographicSize = Camera.main.orthographicSize + distance;
+                float sizeChange = -Input.GetAxis("Mouse ScrollWheel") * scrollSpeed * 0.25f;
+                Camera.main.orthographicSize = Camera.main.orthographicSize + sizeChange;
             }
             else
             {

@@ -30,11 +30,11 @@ public class TransfoCam : MonoBehaviour
 		TempsAttente = 1;
 	}
 	
-	public void init(Vector3 pos,Quaternion q,float t1,float t2)
+	public void init(Vector3 pos,Quaternion q,float transition,float attente)
 	{
 		position = pos;
 		rotation = q;
-		TempsTransition=t1;
-		TempsAttente=t2;
+		TempsTransition=transition;
+		TempsAttente=attente;
 	}
 }
