@@ -401,7 +401,7 @@ public class MenuBarController : MonoBehaviour {
 		// The save prompt appears only when the scene is unsaved and has objects; an empty scene
 		// goes straight through.
 		if (!ConfigManager.dejaSauvegarderScene && managerObj.listeObjets.Count > 0) {
-			sceneManager.initActionSuivante (1);
+			sceneManager.initActionSuivante (SceneManager.ActionSuivante._Nouveau);
 			//proposer de sauvegarder l'ancienne scene avant de créer la nouvelle
 			sceneManager.afficherChoixSauvegarde (gameObject, "ActiverNouvelleScene");
 		} else {
