@@ -219,8 +219,8 @@ public class Dimmer : Effets
         // gives 3, so temps goes from 0 to 1 in about 0.33 s.
         float paramMin = mPreset.ParamMin * 0.1f;
         float paramMax = mPreset.ParamMax * 0.1f;
-        float duree = (((float)(valeurCourante - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (paramMax - paramMin) + paramMin);
-        temps += Time.deltaTime * sens * duree;
+        float vitesse = (((float)(valeurCourante - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (paramMax - paramMin) + paramMin);
+        temps += Time.deltaTime * sens * vitesse;
         // nType 0 bounces back down, 1 jumps back to 0, and 2 bounces down at double speed.
         if (temps > 1)
         {

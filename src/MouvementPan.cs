@@ -71,11 +71,11 @@ public class MouvementPan : Effets {
         // interpolation in progress.
         if (lastValeurDmx > valeurDmx)
         {
-            Mouvement2();
+            Mouvement();
         }
         if (lastValeurDmx < valeurDmx)
         {
-            Mouvement2();
+            Mouvement();
         }
 
 #endregion
@@ -83,7 +83,7 @@ public class MouvementPan : Effets {
         lastValeurDmx = valeurDmx;
     }
 
-    public void Mouvement2() 
+    public void Mouvement() 
     {
         if (mPreset != null)
         {

@@ -64,11 +64,11 @@ public class MouvementTilt : Effets {
         // lastValeurDmx starts at -1, so a first value of 0 moves the head too.
         if (lastValeurDmx > valeurDmx)
         {
-            Mouvement2();
+            Mouvement();
         }
         if (lastValeurDmx < valeurDmx)
         {
-            Mouvement2();
+            Mouvement();
         }
 
         #endregion
@@ -76,7 +76,7 @@ public class MouvementTilt : Effets {
         lastValeurDmx = valeurDmx;
     }
 
-    public void Mouvement2()
+    public void Mouvement()
     {
         if (mPreset != null)
         {

@@ -22,11 +22,11 @@ public class MultiBeam : MonoBehaviour {
 			// at 0.1, 0.2 and so on.
 			g.transform.localPosition = new Vector3(0,0.023f,decal);
 			g.transform.localRotation = Quaternion.identity;
-			Projector Proj = g.GetComponentInChildren<Projector> ();
+			Projector projector = g.GetComponentInChildren<Projector> ();
 			decal+=decalage;
 			// Registers the clone's projector and pointer on the Projecteur so its later intensity
 			// and visibility updates reach it.
-			proj.ListeProj.Add (Proj);
+			proj.ListeProj.Add (projector);
 			proj.autrePointeur.Add (g.GetComponentInChildren<LineRenderer> ().gameObject);
 		}
 		// decal has moved one step past the last clone, so decalage is subtracted to put the right

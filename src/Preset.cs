@@ -59,13 +59,13 @@ public class Preset {
         target = -1;
     }
 
-    public Preset(int mini, int maxi, lpPresetType typePreset, int param1, int param2)
+    public Preset(int mini, int maxi, lpPresetType typePreset, int paramMin, int paramMax)
     {
         valeurMin = mini;
         valeurMax = maxi;
         type = typePreset;
-        ParamMin = param1;
-        ParamMax = param2;
+        ParamMin = paramMin;
+        ParamMax = paramMax;
         target = -1;
     }
     public Preset(int mini, int maxi, lpPresetType typePreset)
@@ -84,23 +84,23 @@ public class Preset {
         icone = gobos;
         target = -1;
     }
-    public Preset(int mini, int maxi, lpPresetType typePreset, int param1, int param2, string gobos)
+    public Preset(int mini, int maxi, lpPresetType typePreset, int paramMin, int paramMax, string gobos)
     {
         valeurMin = mini;
         valeurMax = maxi;
         type = typePreset;
-        ParamMin = param1;
-        ParamMax = param2;
+        ParamMin = paramMin;
+        ParamMax = paramMax;
         icone = gobos;
         target = -1;
     }
-    public Preset(int mini, int maxi, lpPresetType typePreset, int param1, int param2, int stype)
+    public Preset(int mini, int maxi, lpPresetType typePreset, int paramMin, int paramMax, int stype)
     {
         valeurMin = mini;
         valeurMax = maxi;
         type = typePreset;
-        ParamMin = param1;
-        ParamMax = param2;
+        ParamMin = paramMin;
+        ParamMax = paramMax;
         nType = stype;
         target = -1;
     }
@@ -136,24 +136,24 @@ public class Preset {
         target = -1;
     }
 
-    public Preset(int mini, int maxi, lpPresetType typePreset, int param1, int param2,int LMin, int LMax)
+    public Preset(int mini, int maxi, lpPresetType typePreset, int paramMin, int paramMax,int LMin, int LMax)
     {
         valeurMin = mini;
         valeurMax = maxi;
         type = typePreset;
-        ParamMin = param1;
-        ParamMax = param2;
+        ParamMin = paramMin;
+        ParamMax = paramMax;
         LevelMin = LMin;
         LevelMax = LMax;
         target = -1;
     }
-    public Preset(int mini, int maxi, lpPresetType typePreset, int param1, int param2, int LMin, int LMax,int stype)
+    public Preset(int mini, int maxi, lpPresetType typePreset, int paramMin, int paramMax, int LMin, int LMax,int stype)
     {
         valeurMin = mini;
         valeurMax = maxi;
         type = typePreset;
-        ParamMin = param1;
-        ParamMax = param2;
+        ParamMin = paramMin;
+        ParamMax = paramMax;
         LevelMin = LMin;
         LevelMax = LMax;
         nType = stype;

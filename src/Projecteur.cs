@@ -130,11 +130,11 @@ public class Projecteur : MonoBehaviour {
 					} 
 					mat.SetVector ("_Position", ListeProj [i].gameObject.transform.position);
 					listeMatVolumetric.Add (mat);
-					Material mat2 = new Material (shaderImpact);
+					Material matImpact = new Material (shaderImpact);
 
-					mat2.SetTexture ("_ShadowTex", TextureManager.washTex);
-					mat2.SetTexture ("_FalloffTex", TextureManager.fogTex);
-					ListeProj [i].material = mat2;
+					matImpact.SetTexture ("_ShadowTex", TextureManager.washTex);
+					matImpact.SetTexture ("_FalloffTex", TextureManager.fogTex);
+					ListeProj [i].material = matImpact;
 					coulHSV.Add (Vector3.zero);
 					coulRGBW.Add (Vector4.zero);
 				}
@@ -167,29 +167,29 @@ public class Projecteur : MonoBehaviour {
 					else
 						listeMatVolumetric.Add (laserRenderer.renderer.materials [0]);
 					/****** Shader impact ******/
-					Material mat2 = new Material (shaderImpact);
+					Material matImpact = new Material (shaderImpact);
 					if (typeproj == TypeProjecteur._Wash) {
-						mat2.SetTexture ("_ShadowTex", TextureManager.washTex);
-						mat2.SetVector ("_Position", ListeProj [0].gameObject.transform.position);
+						matImpact.SetTexture ("_ShadowTex", TextureManager.washTex);
+						matImpact.SetVector ("_Position", ListeProj [0].gameObject.transform.position);
 					} 
 					else if(typeproj == TypeProjecteur._Beam){
 						if (specific == 1) {
-							mat2.SetTexture ("_ShadowTex", TextureManager.Tex6 );
+							matImpact.SetTexture ("_ShadowTex", TextureManager.Tex6 );
 							mat.SetTexture ("_ShadowTex", TextureManager.Tex6);
 						}
 						else if (specific == 2) {
-							mat2.SetTexture ("_ShadowTex", TextureManager.Tex5);
+							matImpact.SetTexture ("_ShadowTex", TextureManager.Tex5);
 							mat.SetTexture ("_ShadowTex", TextureManager.Tex5);
 						}
 						else
-							mat2.SetTexture ("_ShadowTex", TextureManager.washTex);
-						mat2.SetTexture ("_FalloffTex", TextureManager.fogTex);
-						mat2.SetVector ("_Position", ListeProj [0].gameObject.transform.position);
+							matImpact.SetTexture ("_ShadowTex", TextureManager.washTex);
+						matImpact.SetTexture ("_FalloffTex", TextureManager.fogTex);
+						matImpact.SetVector ("_Position", ListeProj [0].gameObject.transform.position);
 					}
-					// All projectors share mat2, so an intensity change applies to every one of
+					// All projectors share matImpact, so an intensity change applies to every one of
 					// them at once.
 					for (int t = 0; t < ListeProj.Count; t++) {
-						ListeProj [t].material = mat2;
+						ListeProj [t].material = matImpact;
 						// This intensity is overwritten right away by modifierIntensite further
 						// down.
 						ListeProj [t].material.SetFloat ("_Intensite",  profile.puissanceLampe / 12.0f);

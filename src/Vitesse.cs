@@ -50,20 +50,20 @@ public class Vitesse : Effets
             target2 = null;
             if (target.nameEffets == "MouvementPan")
             {
-                int indexChannel = getAutreChannel("Tilt");
-                if (indexChannel != -1 && projecteur.listeChannel[indexChannel].listePreset.Count > 0)
+                int indexAutre = getAutreChannel("Tilt");
+                if (indexAutre != -1 && projecteur.listeChannel[indexAutre].listePreset.Count > 0)
                 {
-                    target2 = projecteur.listeChannel[indexChannel].listePreset[0].effets;
+                    target2 = projecteur.listeChannel[indexAutre].listePreset[0].effets;
                 }
             }
 
 
             if (target.nameEffets == "MouvementTilt")
             {
-                int indexChannel = getAutreChannel("Pan");
-                if (indexChannel != -1 && projecteur.listeChannel[indexChannel].listePreset.Count > 0)
+                int indexAutre = getAutreChannel("Pan");
+                if (indexAutre != -1 && projecteur.listeChannel[indexAutre].listePreset.Count > 0)
                 {
-                    target2 = projecteur.listeChannel[indexChannel].listePreset[0].effets;
+                    target2 = projecteur.listeChannel[indexAutre].listePreset[0].effets;
                 }
             }
         }
@@ -96,14 +96,14 @@ public class Vitesse : Effets
     /// </summary>
     int getAutreChannel(string nameChannel)
     {
-        int indexChannel = 0;
+        int index = 0;
         foreach (ChannelData ch in projecteur.listeChannel)
         {
             if (ch.nameChannel.Equals(nameChannel))
             {
-                return indexChannel;
+                return index;
             }
-            indexChannel++;
+            index++;
         }
         return -1;
     }
