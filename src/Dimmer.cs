@@ -201,7 +201,7 @@ public class Dimmer : Effets
                 return (val /100.0f);
         }
         else
-            return ((float)valeurDmx / limiteMax);
+            return (valeurDmx / limiteMax);
     }
     #endregion
     void Update()
@@ -297,8 +297,7 @@ public class Dimmer : Effets
     {
         if (projecteur.matForGlow != null)
         {
-            float val = getValeur(valeurCourante);
-            projecteur.matForGlow.SetFloat("_Dimmer", val);
+            projecteur.matForGlow.SetFloat("_Dimmer", getValeur(valeurCourante));
         }
             
        

@@ -90,13 +90,12 @@ public class Iris : Effets
     {
         if (mPreset != null)
         {
-            float alpha = ((float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (mPreset.ParamMax - mPreset.ParamMin) + mPreset.ParamMin;
-            return alpha;
+            return ((float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (mPreset.ParamMax - mPreset.ParamMin) + mPreset.ParamMin;
         }
         else
         {
             Debug.Log("!!! pas de preset pour iris bizarre !!!");
-            return ((float)(valeurDmx) / 255.0f);
+            return (valeurDmx / 255.0f);
         }
     }
 

@@ -151,7 +151,7 @@ public class MouvementPan : Effets {
             {
                 // A positive speed from the speed channel overrides the pan time; otherwise the
                 // value from Modifier or Start stays in force.
-                degParMs = (float)projecteur.prof3D.AmpliPan / (float)vitesseEffets;
+                degParMs = projecteur.prof3D.AmpliPan / vitesseEffets;
             }
 
             float degParCycle = (1000f * Time.deltaTime) * degParMs;

@@ -140,7 +140,7 @@ public class MouvementTilt : Effets {
             {
                 // A positive speed-channel value replaces the tilt time as the divisor of
                 // AmpliTilt.
-                degParMs = (float)projecteur.prof3D.AmpliTilt / (float)vitesseEffets;
+                degParMs = projecteur.prof3D.AmpliTilt / vitesseEffets;
             }
 
             float degParCycle = (1000f * Time.deltaTime) * degParMs;

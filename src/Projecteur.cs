@@ -322,7 +322,7 @@ public class Projecteur : MonoBehaviour {
 				p.fieldOfView = alpha;
 			}
 			angle = ListeProj [0].fieldOfView;
-			float facteur = (float)alpha / lastValeur;
+			float facteur = alpha / lastValeur;
 			if (CCone != null) {
 				CCone.nouveauAngle (facteur);
 			}

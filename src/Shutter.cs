@@ -73,7 +73,7 @@ public class Shutter : Effets
         {
             CloseShutter();
              temps = 0;
-            nbFlash = getValeur(); ;
+            nbFlash = getValeur();
 
             flash = false;
             strob = true;
@@ -82,7 +82,7 @@ public class Shutter : Effets
         // Flash keeps the current timer, so a running cycle carries on at the new rate.
         if (mPreset.type == lpPresetType.LP_PR_SHUTTER_FLASH)
         {
-            nbFlash = getValeur(); ;
+            nbFlash = getValeur();
             strob = false;
             flash = true ;
         }
@@ -115,8 +115,7 @@ public class Shutter : Effets
     {
         float ParamMin = mPreset.ParamMin * 0.1f;
         float ParamMax = mPreset.ParamMax * 0.1f;
-        float valprev = (float)(valeurDmx -mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin) * (ParamMax - ParamMin) + ParamMin;
-        return valprev;
+        return (float)(valeurDmx -mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin) * (ParamMax - ParamMin) + ParamMin;
     }
 
     /// <summary>
