@@ -201,7 +201,7 @@ public class Dimmer : Effets
                 return (val /100.0f);
         }
         else
-            return ((float)valeurDmx / limiteMax);
+            return (valeurDmx / limiteMax);
     }
     #endregion
     void Update()
@@ -219,8 +219,8 @@ public class Dimmer : Effets
         // gives 3, so temps goes from 0 to 1 in about 0.33 s.
         float paramMin = mPreset.ParamMin * 0.1f;
         float paramMax = mPreset.ParamMax * 0.1f;
-        float duree = (((float)(valeurCourante - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (paramMax - paramMin) + paramMin);
-        temps += Time.deltaTime * sens * duree;
+        float vitesse = (((float)(valeurCourante - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (paramMax - paramMin) + paramMin);
+        temps += Time.deltaTime * sens * vitesse;
         // nType 0 bounces back down, 1 jumps back to 0, and 2 bounces down at double speed.
         if (temps > 1)
         {
@@ -297,8 +297,7 @@ public class Dimmer : Effets
     {
         if (projecteur.matForGlow != null)
         {
-            float val = getValeur(valeurCourante);
-            projecteur.matForGlow.SetFloat("_Dimmer", val);
+            projecteur.matForGlow.SetFloat("_Dimmer", getValeur(valeurCourante));
         }
             
        
