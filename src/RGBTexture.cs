@@ -60,7 +60,7 @@ public class RGBTexture : Effets {
            for(int i=0;i<nbFaisceaux;i++)
            {
                 RGB = texColor.GetPixel(i,0);
-                RGB.r = (float) valeurCourante / 255f;
+                RGB.r = valeurCourante / 255f;
                 texColor.SetPixel(i,0,RGB);
            }
         }
@@ -69,7 +69,7 @@ public class RGBTexture : Effets {
            for(int i=0;i<nbFaisceaux;i++)
            {
                 RGB = texColor.GetPixel(i,0);
-                RGB.g = (float) valeurCourante / 255f;
+                RGB.g = valeurCourante / 255f;
                 texColor.SetPixel(i,0,RGB);
            }
         }
@@ -78,7 +78,7 @@ public class RGBTexture : Effets {
            for(int i=0;i<nbFaisceaux;i++)
            {
                 RGB = texColor.GetPixel(i,0);
-                RGB.b = (float) valeurCourante / 255f;
+                RGB.b = valeurCourante / 255f;
                 texColor.SetPixel(i,0,RGB);
            }
         }
@@ -97,17 +97,17 @@ public class RGBTexture : Effets {
             RGB = texColor.GetPixel(ind,0);
             if(mPreset.type == lpPresetType.LP_PR_RED)
             {
-               RGB.r = (float) valeurCourante / 255f;
+               RGB.r = valeurCourante / 255f;
                texColor.SetPixel(ind,0,RGB);
             }
             if(mPreset.type == lpPresetType.LP_PR_GREEN)
             {
-               RGB.g = (float) valeurCourante / 255f;
+               RGB.g = valeurCourante / 255f;
                texColor.SetPixel(ind,0,RGB);
             }
             if(mPreset.type == lpPresetType.LP_PR_BLUE)
             {
-               RGB.b = (float) valeurCourante / 255f;
+               RGB.b = valeurCourante / 255f;
                texColor.SetPixel(ind,0,RGB);
             }
         }

@@ -27,8 +27,8 @@ public class RotationCouleur : Effets {
         // effect's own channel.
         if(mPreset.Target != -1 && mPreset.Target < projecteur.listeChannel.Count)
         {
-            ChannelData tmpcd = projecteur.listeChannel[mPreset.Target];
-            foreach(PresetData pd in tmpcd.listePreset)
+            ChannelData channel = projecteur.listeChannel[mPreset.Target];
+            foreach(PresetData pd in channel.listePreset)
             {
                 if(pd.type == lpPresetType.LP_PR_COLOR)
                 {
@@ -109,26 +109,26 @@ public class RotationCouleur : Effets {
 
     private void DefilementPositif()
     {
-        float val1 = mPreset.ParamMin * 0.1f;
-        float val2 = mPreset.ParamMax * 0.1f;
-        float val3 = 0.0f;
+        float vitesseMin = mPreset.ParamMin * 0.1f;
+        float vitesseMax = mPreset.ParamMax * 0.1f;
+        float vitesse = 0.0f;
         if (vitesseEffets >= 0.0f /* vitesse constante*/)
         {
-            val3 = vitesseEffets / 10000.0f;
+            vitesse = vitesseEffets / 10000.0f;
         }
         else
         {
-            val3 = ((float)valeurDmx - (float)mPreset.valeurMin) / ((float)mPreset.valeurMax - (float)mPreset.valeurMin)
-                 * (val2 - val1) + val1;
+            vitesse = ((float)valeurDmx - (float)mPreset.valeurMin) / ((float)mPreset.valeurMax - (float)mPreset.valeurMin)
+                 * (vitesseMax - vitesseMin) + vitesseMin;
         }
 
 
 
         if(roueColor)
         {
-            // Multiplying by the colour count makes val3 a full-turn rate, e.g. 0.5 with 8 colours
+            // Multiplying by the colour count makes vitesse a full-turn rate, e.g. 0.5 with 8 colours
             // gives 4 colour steps per second.
-            roueColor.progression += Time.deltaTime * val3 * roueColor.listeCouleur.Count ;
+            roueColor.progression += Time.deltaTime * vitesse * roueColor.listeCouleur.Count ;
              if(roueColor.progression>=1)
              {
                 // The blend snaps to 0 rather than carrying the overshoot, so each step starts
@@ -178,17 +178,17 @@ public class RotationCouleur : Effets {
 
     private void DefilementNegatif()
         {
-              float val1 = mPreset.ParamMin * 0.1f;
-            float val2 = mPreset.ParamMax * 0.1f;
-            float val3 = 0.0f;
+              float vitesseMin = mPreset.ParamMin * 0.1f;
+            float vitesseMax = mPreset.ParamMax * 0.1f;
+            float vitesse = 0.0f;
             if (vitesseEffets >= 0.0f /* vitesse constante*/)
             {
-                val3 = vitesseEffets / 10000.0f;
+                vitesse = vitesseEffets / 10000.0f;
             }
             else
             {
-                val3 = ((float)valeurDmx - (float)mPreset.valeurMin) / ((float)mPreset.valeurMax - (float)mPreset.valeurMin)
-                     * (val2 - val1) + val1;
+                vitesse = ((float)valeurDmx - (float)mPreset.valeurMin) / ((float)mPreset.valeurMax - (float)mPreset.valeurMin)
+                     * (vitesseMax - vitesseMin) + vitesseMin;
             }
 
 
@@ -198,7 +198,7 @@ public class RotationCouleur : Effets {
             {
                 // Going backward, the blend runs from 1 down to 0, so at 0 the old colour becomes
                 // _Color2 and the index steps back.
-                roueColor.progression -= Time.deltaTime * val3 * roueColor.listeCouleur.Count;
+                roueColor.progression -= Time.deltaTime * vitesse * roueColor.listeCouleur.Count;
                  if(roueColor.progression<=0)
                  {
                     roueColor.progression = 1;
@@ -252,18 +252,18 @@ public class RotationCouleur : Effets {
 
     private void DefilementAllerRetour()
     {
-          float val1 = mPreset.ParamMin * 0.1f;
-            float val2 = mPreset.ParamMax * 0.1f;
-            float val3 = 0.0f;
+          float vitesseMin = mPreset.ParamMin * 0.1f;
+            float vitesseMax = mPreset.ParamMax * 0.1f;
+            float vitesse = 0.0f;
             if (vitesseEffets >= 0.0f /* vitesse constante*/)
             {
-                val3 = vitesseEffets / 10000.0f;
+                vitesse = vitesseEffets / 10000.0f;
             }
             else
             {
                 
-                val3 = ((float)valeurDmx - (float)mPreset.valeurMin) / ((float)mPreset.valeurMax - (float)mPreset.valeurMin)
-                     * (val2 - val1) + val1;
+                vitesse = ((float)valeurDmx - (float)mPreset.valeurMin) / ((float)mPreset.valeurMax - (float)mPreset.valeurMin)
+                     * (vitesseMax - vitesseMin) + vitesseMin;
             }
 
 
@@ -273,7 +273,7 @@ public class RotationCouleur : Effets {
             {
                 // sens is +1 going forward and -1 coming back, so one formula covers both
                 // directions.
-                roueColor.progression += Time.deltaTime * val3 * roueColor.listeCouleur.Count * sens ;
+                roueColor.progression += Time.deltaTime * vitesse * roueColor.listeCouleur.Count * sens ;
                  
                 if(sens>0)
                 {

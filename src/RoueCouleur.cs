@@ -58,8 +58,7 @@ public class RoueCouleur : Effets
     {
         if (mPreset != null)
         {
-            float hzCurrent = ((float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin) * (mPreset.LevelMax - mPreset.LevelMin) + mPreset.LevelMin);
-            return hzCurrent;
+            return ((float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin) * (mPreset.LevelMax - mPreset.LevelMin) + mPreset.LevelMin);
         }
         else
             return valeurDmx/255f;

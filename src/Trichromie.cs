@@ -76,17 +76,9 @@ public class Trichromie : Effets
         {
 			if( projecteur.ListeProj.Count > 0){ 
 
-				// nbMat always ends up equal to ListeProj.Count.
-				int nbMat = 0;
-				for (int i = 0; i < projecteur.ListeProj.Count; i++)
+				for ( int j = 0; j < projecteur.ListeProj.Count; j++)
 				{
-					nbMat++;
-				}
-
-				int indexColor = 0;
-				for ( int j = 0; j < nbMat; j++)
-				{
-					indexColor = j;
+					int indexColor = j;
 					// Beams past the end of coulRGBW (prism copies) share entry 0's colour slot.
 					if (indexColor >= projecteur.coulRGBW.Count) {
 						indexColor = 0;
@@ -233,10 +225,10 @@ public class Trichromie : Effets
 
             // Turns the cone off when the last computed colour is near black (sum below 0.01), so
             // dark beams draw no volume.
-            float ii = coul.r + coul.g + coul.b;
+            float somme = coul.r + coul.g + coul.b;
             if (projecteur.CCone)
             {
-                if (ii < 0.01f)
+                if (somme < 0.01f)
                 {
                     projecteur.ActiverCone(false);
                 }
@@ -249,11 +241,11 @@ public class Trichromie : Effets
             {
                 // Lens colour is scaled by the first projector's "_Dimmer" so the lens glows with
                 // the beam brightness; it falls back to 1 with no projectors.
-                float ff = 1;
+                float dimmer = 1;
                 if( projecteur.ListeProj.Count > 0)
-                    ff = projecteur.ListeProj[0].material.GetFloat("_Dimmer");
+                    dimmer = projecteur.ListeProj[0].material.GetFloat("_Dimmer");
 
-                projecteur.lentilleMesh.materials[projecteur.indiceMat].color = new Color(ff*coul.r, ff*coul.g, ff*coul.b, 0);
+                projecteur.lentilleMesh.materials[projecteur.indiceMat].color = new Color(dimmer*coul.r, dimmer*coul.g, dimmer*coul.b, 0);
 
                 if (projecteur.autreIndiceMat.Count > 0 )
                 {
@@ -263,7 +255,7 @@ public class Trichromie : Effets
                         // Extra lens material indices are range-checked because they come from
                         // configuration.
                         if (ind >= 0 && ind < projecteur.lentilleMesh.materials.Length)
-                            projecteur.lentilleMesh.materials[ind].color = new Color(ff* coul.r, ff*coul.g, ff*coul.b, 0);
+                            projecteur.lentilleMesh.materials[ind].color = new Color(dimmer* coul.r, dimmer*coul.g, dimmer*coul.b, 0);
                     }
                 }
             }
@@ -595,34 +587,34 @@ public class Trichromie : Effets
         int q = System.Convert.ToInt32(value * (1 - f * saturation));
         int t = System.Convert.ToInt32(value * (1 - (1 - f) * saturation));
 
-        float rf = v / 255f;
-        float gf = p / 255f;
-        float bf = q / 255f;
-        float yf = t / 255f;
+        float vf = v / 255f;
+        float pf = p / 255f;
+        float qf = q / 255f;
+        float tf = t / 255f;
         float af = 1f;
         if (hi == 0)
         {
-            return new Color(rf, yf, gf, af);
+            return new Color(vf, tf, pf, af);
         }
         else if (hi == 1)
         {
-            return new Color(bf, rf, gf, af);
+            return new Color(qf, vf, pf, af);
         }
         else if (hi == 2)
         {
-            return new Color(gf, rf, yf, af);
+            return new Color(pf, vf, tf, af);
         }
         else if (hi == 3)
         {
-            return new Color(gf, bf, rf, af);
+            return new Color(pf, qf, vf, af);
         }
         else if (hi == 4)
         {
-            return new Color(yf, gf, rf, af);
+            return new Color(tf, pf, vf, af);
         }
         else
         {
-            return new Color(rf, gf, bf, af);
+            return new Color(vf, pf, qf, af);
         }
     }
 
@@ -630,12 +622,12 @@ public class Trichromie : Effets
     //range [0,1]
     public Color melangeCouleur(Color src1, Color src2)
     {
-        float rs = 255;
-        float rtest2 = 255;
+        float echelle1 = 255;
+        float echelle2 = 255;
 
-        float r = 0.75f * (Mathf.Max(src1.r * rs, src2.r * rtest2) + (src1.r * rs + src2.r * rtest2) / 2);
-        float g = 0.75f * (Mathf.Max(src1.g * rs, src2.g * rtest2) + (src1.g * rs + src2.g * rtest2) / 2);
-        float b = 0.75f * (Mathf.Max(src1.b * rs, src2.b * rtest2) + (src1.b * rs + src2.b * rtest2) / 2);
+        float r = 0.75f * (Mathf.Max(src1.r * echelle1, src2.r * echelle2) + (src1.r * echelle1 + src2.r * echelle2) / 2);
+        float g = 0.75f * (Mathf.Max(src1.g * echelle1, src2.g * echelle2) + (src1.g * echelle1 + src2.g * echelle2) / 2);
+        float b = 0.75f * (Mathf.Max(src1.b * echelle1, src2.b * echelle2) + (src1.b * echelle1 + src2.b * echelle2) / 2);
 
         float maxRGB = Mathf.Max(r, g);
         maxRGB = Mathf.Max(maxRGB, b);
