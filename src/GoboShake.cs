@@ -132,8 +132,7 @@ public class GoboShake : Effets
         {
             // Divides by zero when valeurMin equals valeurMax, which gives an infinite or NaN
             // speed.
-            float alpha = ((float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (mPreset.ParamMax - mPreset.ParamMin) + mPreset.ParamMin;
-            return alpha;
+            return ((float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (mPreset.ParamMax - mPreset.ParamMin) + mPreset.ParamMin;
         }
         else
             return ((float)(valeurDmx) / 255.0f);
@@ -143,12 +142,9 @@ public class GoboShake : Effets
     public void Shake()
     {
 
-        float vitesse = 0f;
-        vitesse = valeurCurrent;
-
         // The offset moves at valeurCurrent units per second and reverses once past ±0.25, so it
         // can overshoot that bound by one frame's step.
-        decal += (Time.deltaTime * vitesse * sens);
+        decal += (Time.deltaTime * valeurCurrent * sens);
         if (decal > 0.25f)
         {
             sens = -1f;

@@ -44,8 +44,8 @@ public class RotationGobos : Effets {
     {
         if(mPreset.Target >= 0 && mPreset.Target < projecteur.listeChannel.Count)
         {
-            ChannelData tmpcd = projecteur.listeChannel[mPreset.Target];
-            foreach(PresetData pd in tmpcd.listePreset)
+            ChannelData channel = projecteur.listeChannel[mPreset.Target];
+            foreach(PresetData pd in channel.listePreset)
             {
                 if(pd.type == lpPresetType.LP_PR_GOBO )
                 {
@@ -109,14 +109,14 @@ public class RotationGobos : Effets {
     public void tourner()
     {
 
-            float val1 = mPreset.ParamMin * 0.1f;
-            float val2 = mPreset.ParamMax * 0.1f;
+            float vitesseMin = mPreset.ParamMin * 0.1f;
+            float vitesseMax = mPreset.ParamMax * 0.1f;
             // Speed runs linearly from ParamMin/10 to ParamMax/10 over the preset's value range,
             // in turns per second.
-            float val3 = ((float)valeurDmx - (float)mPreset.valeurMin) / ((float)mPreset.valeurMax - (float)mPreset.valeurMin)
-                    * (val2 - val1) + val1;
+            float vitesse = ((float)valeurDmx - (float)mPreset.valeurMin) / ((float)mPreset.valeurMax - (float)mPreset.valeurMin)
+                    * (vitesseMax - vitesseMin) + vitesseMin;
             
-            if(val3<0.001f)
+            if(vitesse<0.001f)
             {
                 // Speeds under 0.001 stop the spin after this last frame.
                 actif = false;
@@ -145,7 +145,7 @@ public class RotationGobos : Effets {
             }
 
 
-            RotationGobo1Speed += 2*Mathf.PI * val3 * Time.deltaTime * sens;
+            RotationGobo1Speed += 2*Mathf.PI * vitesse * Time.deltaTime * sens;
 
             if(projecteur.listeMatVolumetric.Count>0)
             {

@@ -35,12 +35,12 @@ public class RotationRoueGobos : Effets
 	   // own channel instead of throwing.
 	   if(mPreset.Target!=-1 && mPreset.Target < projecteur.listeChannel.Count)
 	   {
-          ChannelData mChannel =  projecteur.listeChannel[mPreset.Target];
-            foreach (PresetData _pDt in mChannel.listePreset)
+          ChannelData channel =  projecteur.listeChannel[mPreset.Target];
+            foreach (PresetData pd in channel.listePreset)
             {
-                if (_pDt.type == lpPresetType.LP_PR_GOBO)
+                if (pd.type == lpPresetType.LP_PR_GOBO)
                 {
-                    roueGobo = _pDt.effets as RoueGobos;
+                    roueGobo = pd.effets as RoueGobos;
                     LastTarget = mPreset.Target;
                     break;
                 }
@@ -48,11 +48,11 @@ public class RotationRoueGobos : Effets
         }
         else
         {
-            foreach (PresetData _pDt in projecteur.listeChannel[indexChannel].listePreset)
+            foreach (PresetData pd in projecteur.listeChannel[indexChannel].listePreset)
             {
-                if (_pDt.type == lpPresetType.LP_PR_GOBO)
+                if (pd.type == lpPresetType.LP_PR_GOBO)
                 {
-                    roueGobo = _pDt.effets as RoueGobos;
+                    roueGobo = pd.effets as RoueGobos;
                     break;
                 }
             }

@@ -153,8 +153,8 @@ public class RoueGobos : Effets
     }
     public void changeGobos()
     {
-        int num = getIndex();
-        if (num >= 0 && num < listeGobos.Count)
+        int indiceGobo = getIndex();
+        if (indiceGobo >= 0 && indiceGobo < listeGobos.Count)
         {
  	        // Changing gobo resets the shake offset field. The shader keeps its old _Shake until
  	        // the next ReInitShake or Shake call.
@@ -163,14 +163,14 @@ public class RoueGobos : Effets
 	        {
 	        foreach(Material _mat in projecteur.listeMatVolumetric)
 	        {
-	            _mat.SetTexture(ProjRoue, listeGobos[num]);
-	            _mat.SetTexture(ProjRoueFlou, listeGobosFlou[num]);
+	            _mat.SetTexture(ProjRoue, listeGobos[indiceGobo]);
+	            _mat.SetTexture(ProjRoueFlou, listeGobosFlou[indiceGobo]);
 	        }
 	        }
             if (projecteur.ListeProj.Count > 0)
             {
-                projecteur.ListeProj[0].material.SetTexture(ProjRoue, listeGobos[num]);
-                projecteur.ListeProj[0].material.SetTexture(ProjRoueFlou, listeGobosFlou[num]);
+                projecteur.ListeProj[0].material.SetTexture(ProjRoue, listeGobos[indiceGobo]);
+                projecteur.ListeProj[0].material.SetTexture(ProjRoueFlou, listeGobosFlou[indiceGobo]);
             }
         }
     }
@@ -312,7 +312,6 @@ public class RoueGobos : Effets
     public void indexation()
     {
         float dmxMax,dmxMin,current;
-        float dmcCalcul;
         float angleDegre ;
 
          dmxMax=projecteur.listeChannel[indexChannel].getValeurMax(mPreset);
@@ -320,8 +319,7 @@ public class RoueGobos : Effets
          // For example, on a 0 to 255 channel with ParamMin 0 and ParamMax 360, a DMX value of 128
          // gives about 180.7°, which becomes about 3.15 rad; the angle starts at ParamMin.
          current =255 * (valeurDmx-dmxMin) / (dmxMax-dmxMin);
-         dmcCalcul = current * (mPreset.ParamMax-mPreset.ParamMin) / 255f + mPreset.ParamMin;
-		 angleDegre=( dmcCalcul );
+         angleDegre = current * (mPreset.ParamMax-mPreset.ParamMin) / 255f + mPreset.ParamMin;
          RotationGobo1Speed = angleDegre * Mathf.PI / 180;
 
         if (projecteur.listeMatVolumetric.Count > 0)

@@ -96,16 +96,16 @@ public class RoueGobos2 : Effets
     }
     public void changeGobos()
     {
-        int num = getIndex();
+        int indiceGobo = getIndex();
         if (projecteur.listeMatVolumetric.Count > 0)
         {
-            projecteur.listeMatVolumetric[0].SetTexture(ProjRoue, listeGobos[num]);
-            projecteur.listeMatVolumetric[0].SetTexture("_NoiseTex2", listeGobosFlou[num]);
+            projecteur.listeMatVolumetric[0].SetTexture(ProjRoue, listeGobos[indiceGobo]);
+            projecteur.listeMatVolumetric[0].SetTexture("_NoiseTex2", listeGobosFlou[indiceGobo]);
         }
         if (projecteur.ListeProj.Count > 0)
         {
-            projecteur.ListeProj[0].material.SetTexture(ProjRoue, listeGobos[num]);
-            projecteur.ListeProj[0].material.SetTexture("_NoiseTex2", listeGobosFlou[num]);
+            projecteur.ListeProj[0].material.SetTexture(ProjRoue, listeGobos[indiceGobo]);
+            projecteur.ListeProj[0].material.SetTexture("_NoiseTex2", listeGobosFlou[indiceGobo]);
         }
     }
     public void Defilement()
@@ -124,9 +124,9 @@ public class RoueGobos2 : Effets
     /// </summary>
     private void DefilementPositif()
     {
-        float valDmxMin = (float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin) * (mPreset.LevelMax - mPreset.LevelMin) + mPreset.LevelMin;
+        float periode = (float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin) * (mPreset.LevelMax - mPreset.LevelMin) + mPreset.LevelMin;
         tps += Time.deltaTime;
-        if (tps > valDmxMin)
+        if (tps > periode)
         {
             tps = 0;
             index = (index + 1) % listeGobos.Count;
@@ -145,9 +145,9 @@ public class RoueGobos2 : Effets
     }
     private void DefilementNegatif()
     {
-        float valDmxMin = (float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin) * (mPreset.LevelMax - mPreset.LevelMin) + mPreset.LevelMin;
+        float periode = (float)(valeurDmx - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin) * (mPreset.LevelMax - mPreset.LevelMin) + mPreset.LevelMin;
         tps += Time.deltaTime;
-        if (tps > valDmxMin)
+        if (tps > periode)
         {
             tps = 0;
             index--;
