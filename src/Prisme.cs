@@ -196,17 +196,17 @@ public class Prisme : Effets {
         if(gaoModele && projecteur.ListeProj.Count < nbfaisceauMax  )
         for(int i =1 ; i< nbfaisceauMax;i++)
         {
-            GameObject tmp = Object.Instantiate(gaoModele) as GameObject;
+            GameObject copie = Object.Instantiate(gaoModele) as GameObject;
                    
             // Clones share the model's parent so rotating gaoPrisme carries every beam with it.
-            tmp.transform.parent = gaoModele.transform.parent.transform;
-            tmp.transform.localScale = new Vector3(1,1,1);
+            copie.transform.parent = gaoModele.transform.parent.transform;
+            copie.transform.localScale = new Vector3(1,1,1);
 
-            projecteur.ListeProj.Add(tmp.GetComponentInChildren<Projector>());
-            projecteur.listeMatVolumetric.Add(tmp.GetComponentInChildren<MeshRenderer>().material);
+            projecteur.ListeProj.Add(copie.GetComponentInChildren<Projector>());
+            projecteur.listeMatVolumetric.Add(copie.GetComponentInChildren<MeshRenderer>().material);
 
            // Clones start hidden; ActiverPrisme turns on only as many as it needs.
-           tmp.SetActive(false);
+           copie.SetActive(false);
         }
     }
 
@@ -271,7 +271,7 @@ public class Prisme : Effets {
         {
             projecteur.ListeProj[i].gameObject.SetActive(true);
             GameObject tmpObj = projecteur.ListeProj[i].gameObject;
-            GameObject candleObj = tmpObj.transform.GetChild(0).gameObject ;
+            GameObject coneObj = tmpObj.transform.GetChild(0).gameObject ;
 
             tmpObj.transform.localPosition = gaoModele.transform.localPosition;
             tmpObj.transform.localRotation = Quaternion.Euler(0,0,0);
@@ -280,7 +280,7 @@ public class Prisme : Effets {
 
             tmpObj.transform.Rotate(offsetCourant,0,0,Space.Self);
 
-            Vector3 newPositionFaisceau = candleObj.transform.position;
+            Vector3 newPositionFaisceau = coneObj.transform.position;
             // on replace le prisme au bon endroit sur le faisceau
             float dx = positionFaisceauOrigine.x - newPositionFaisceau.x;
             float dy = positionFaisceauOrigine.y - newPositionFaisceau.y;
@@ -317,8 +317,8 @@ public class Prisme : Effets {
             // Kept so ShowPrisme can restore this pose without redoing the layout.
             LastRotation = gaoModele.transform.localRotation;
 
-            GameObject candleObj = gaoModele.transform.GetChild(0).gameObject ;
-            Vector3 newPositionFaisceau = candleObj.transform.position;
+            GameObject coneObj = gaoModele.transform.GetChild(0).gameObject ;
+            Vector3 newPositionFaisceau = coneObj.transform.position;
 
             float dx = positionFaisceauOrigine.x - newPositionFaisceau.x;
             float dy = positionFaisceauOrigine.y - newPositionFaisceau.y;
@@ -348,27 +348,27 @@ public class Prisme : Effets {
     public void tourner()
     {
         
-        float val1 = mPreset.ParamMin * 0.1f;
-        float val2 = mPreset.ParamMax * 0.1f;
-        float val3 = 0.0f;
+        float vitesseMin = mPreset.ParamMin * 0.1f;
+        float vitesseMax = mPreset.ParamMax * 0.1f;
+        float vitesse = 0.0f;
         if (vitesseEffets >= 0.0f /* vitesse constante*/)
         {
             // A positive or zero effect speed overrides the control value, e.g. 5000 gives 0.5.
-            val3 = vitesseEffets / 10000.0f;
+            vitesse = vitesseEffets / 10000.0f;
         }
         else
         {
-            float maxv, minv, vi;
-            maxv = (float)projecteur.listeChannel[indexChannel].getValeurMax(mPreset);
-            minv = (float)projecteur.listeChannel[indexChannel].getValeurMin(mPreset);
+            float maxv, minv, niveau;
+            maxv = projecteur.listeChannel[indexChannel].getValeurMax(mPreset);
+            minv = projecteur.listeChannel[indexChannel].getValeurMin(mPreset);
             // Maps the control value onto 0..255 across the channel range, then onto
             // ParamMin..ParamMax scaled by 0.1; maxv equal to minv divides by zero.
-            vi = ((float)255 * (((float)valeurDmx - minv) / (maxv - minv)));
-            val3 = (vi / 255.0f) * (val2 - val1) + val1;
+            niveau = (255f * ((valeurDmx - minv) / (maxv - minv)));
+            vitesse = (niveau / 255.0f) * (vitesseMax - vitesseMin) + vitesseMin;
         }
         
         // Uses the direction from the previous frame, since sens is only updated below.
-        float alphaCourant = 1000 * val3 * Time.deltaTime * sens ;
+        float alphaCourant = 1000 * vitesse * Time.deltaTime * sens ;
 
 
         if(mPreset.effectRot == 0)
@@ -404,13 +404,13 @@ public class Prisme : Effets {
     public void indexation()
     {
         float maxv, minv;
-        float vd;
-        maxv = (float)projecteur.listeChannel[indexChannel].getValeurMax(mPreset);
-        minv = (float)projecteur.listeChannel[indexChannel].getValeurMin(mPreset);
-        vd = ((float)255 * (((float)valeurDmx - minv) / (maxv - minv)));
+        float niveau;
+        maxv = projecteur.listeChannel[indexChannel].getValeurMax(mPreset);
+        minv = projecteur.listeChannel[indexChannel].getValeurMin(mPreset);
+        niveau = (255f * ((valeurDmx - minv) / (maxv - minv)));
 
         // Angle runs from ParamMin up to ParamMax degrees as the control value crosses its range.
-        float angle = (mPreset.ParamMax - mPreset.ParamMin) / 255f * vd + mPreset.ParamMin;
+        float angle = (mPreset.ParamMax - mPreset.ParamMin) / 255f * niveau + mPreset.ParamMin;
 
         if(gaoPrisme)
         {

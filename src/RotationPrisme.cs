@@ -74,25 +74,25 @@ public class RotationPrisme : Effets {
 
     public void tourner()
     {
-         float val1 = mPreset.ParamMin * 0.1f;
-            float val2 = mPreset.ParamMax * 0.1f;
-            float val3 = 0.0f;
+         float vitesseMin = mPreset.ParamMin * 0.1f;
+            float vitesseMax = mPreset.ParamMax * 0.1f;
+            float vitesse = 0.0f;
             if (vitesseEffets >= 0.0f /* vitesse constante*/)
             {
-                val3 = vitesseEffets / 10000.0f;
+                vitesse = vitesseEffets / 10000.0f;
             }
             else
             {
                 // valeurDmx is a float here, so the fraction is not cut to a whole number.
-                val3 =(valeurDmx - mPreset.valeurMin) / (mPreset.valeurMax - mPreset.valeurMin)
-                     * (val2 - val1) + val1;
+                vitesse =(valeurDmx - mPreset.valeurMin) / (mPreset.valeurMax - mPreset.valeurMin)
+                     * (vitesseMax - vitesseMin) + vitesseMin;
             }
-            if(val3<0.001f)
+            if(vitesse<0.001f)
             {
                 actif = false;
             }
             // Uses last frame's direction; sens is updated just below.
-            alpha = 1000 * val3 * Time.deltaTime * sens ;
+            alpha = 1000 * vitesse * Time.deltaTime * sens ;
 
 
             if(mPreset.nType == 0)
