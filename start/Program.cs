@@ -47,7 +47,8 @@ public static class Program
         while (EngineLoop.running)
         {
             string line;
-            while (!commands.Busy && EngineLoop.running && lines.TryDequeue(out line)) commands.Execute(line);
+            // Input is read between frames, as the engine does in Update: the first frame (Start) runs before any.
+            while (frames > 0 && !commands.Busy && EngineLoop.running && lines.TryDequeue(out line)) commands.Execute(line);
             if (!EngineLoop.running) break;
             EngineLoop.Frame();
             commands.FrameDone();
