@@ -78,7 +78,7 @@ public class ColorDimmer : Effets
 
     }
     #region override
-    public override void Modifier(PresetData preset, int adresse, List<int> listeBeam)
+    public override void Modifier(PresetData preset, int valeur, List<int> listeBeam)
     {
         if (projecteur.typeproj != Projecteur.TypeProjecteur._Glow)
             foreach (int i in listeBeam)
@@ -86,19 +86,19 @@ public class ColorDimmer : Effets
                 // indexCurrent is a field read by ModifierPreset, so it must be set before each
                 // call.
                 indexCurrent = i;
-                ModifierPreset(preset, adresse);
+                ModifierPreset(preset, valeur);
             }
         else
             foreach (int i in listeBeam)
             {
                 indexCurrent = i;
-                valeurCourante = adresse;
+                valeurCourante = valeur;
                 mPreset = preset;
                 dimmerForGlow();
             }
        
     }
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         if (projecteur.typeproj != Projecteur.TypeProjecteur._Glow)
         {
@@ -107,16 +107,16 @@ public class ColorDimmer : Effets
                 if(projecteur.ListeProj[i].gameObject.activeSelf)
                 {
                     indexCurrent = i;
-                    ModifierPreset(preset, adresse);
+                    ModifierPreset(preset, valeur);
                 }
         }
         else
         {
-            valeurCourante = adresse;
+            valeurCourante = valeur;
             mPreset = preset;
             indexCurrent = 0;
             // A value of -1 means no data; the glow is left unchanged.
-            if (adresse == -1)
+            if (valeur == -1)
             {
 
                 return;
@@ -131,13 +131,13 @@ public class ColorDimmer : Effets
     }
     #endregion
     #region specifique
-    public void ModifierPreset(PresetData preset, int adresse)
+    public void ModifierPreset(PresetData preset, int valeur)
     {
-        valeurCourante = adresse;
+        valeurCourante = valeur;
         mPreset = preset;
       
         // With no value the lens is only resynced to the beam's current colour.
-        if (adresse == -1)
+        if (valeur == -1)
         {
             Color currCol = projecteur.ListeProj[indexCurrent].material.GetColor("_Color");
             ModifierLentille(currCol);

@@ -81,25 +81,25 @@ public class Dimmer : Effets
 
     }
     #region override
-    public override void Modifier(PresetData preset, int adresse, List<int> listeBeam)
+    public override void Modifier(PresetData preset, int valeur, List<int> listeBeam)
     {
         if (projecteur.typeproj != Projecteur.TypeProjecteur._Glow)
             foreach (int i in listeBeam)
             {
                 indexCurrent = i;
-                ModifierPreset(preset, adresse);
+                ModifierPreset(preset, valeur);
             }
         else
             foreach (int i in listeBeam)
             {
                 indexCurrent = i;
-                valeurCourante = adresse;
+                valeurCourante = valeur;
                 mPreset = preset;
                 dimmerForGlow();
             }
        
     }
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         if (projecteur.typeproj != Projecteur.TypeProjecteur._Glow)
         {
@@ -107,15 +107,15 @@ public class Dimmer : Effets
                 if(projecteur.ListeProj[i].gameObject.activeSelf)
                 {
                     indexCurrent = i;
-                    ModifierPreset(preset, adresse);
+                    ModifierPreset(preset, valeur);
                 }
         }
         else
         {
-            valeurCourante = adresse;
+            valeurCourante = valeur;
             mPreset = preset;
             indexCurrent = 0;
-            if (adresse == -1)
+            if (valeur == -1)
             {
                 // No data resets the glow to full level and stops any pulse.
                 dimmer = 1;
@@ -140,12 +140,12 @@ public class Dimmer : Effets
     /**
      * Traitement du channel lorsque l'on a recu une valeur du dmx
      */
-    public void ModifierPreset(PresetData preset, int adresse)
+    public void ModifierPreset(PresetData preset, int valeur)
     {
-        valeurCourante = adresse;
+        valeurCourante = valeur;
         mPreset = preset;
       
-        if (adresse == -1)
+        if (valeur == -1)
         {
             dimmer = 1;
             temps = 0;

@@ -31,10 +31,10 @@ public class Effets : MonoBehaviour {
             projecteur = GetComponent<Projecteur>();
         }
     }
-    public virtual void Modifier(PresetData preset, int adresse)
+    public virtual void Modifier(PresetData preset, int valeur)
     {
     }
-    public virtual void Modifier(PresetData preset, int adresse, List<int> listeBeam)
+    public virtual void Modifier(PresetData preset, int valeur, List<int> listeBeam)
     {
 
     }

@@ -15,14 +15,14 @@ public class Focus : Effets
 	
 	}
 	
-	public override void Modifier(PresetData preset, int adresse)
+	public override void Modifier(PresetData preset, int valeur)
     {
 
         // The value is mapped linearly from the preset's range onto ParamMin..ParamMax (0..1 for
         // the default preset, 8 or 16 bits); leaving the preset (-1) gives 0.
-        valeurDmx = adresse;
+        valeurDmx = valeur;
         float focus = 0;
-        if (adresse != -1)
+        if (valeur != -1)
             focus = ((float)(valeurDmx - preset.valeurMin) / (float)(preset.valeurMax - preset.valeurMin)) * (preset.ParamMax - preset.ParamMin) + preset.ParamMin;
 
         // Every beam and volumetric material gets focus.

@@ -18,11 +18,11 @@ public class Frost : Effets
     {
 	
 	}
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         mPreset = preset;
-        valeurDmx = adresse;
-        if (adresse == -1)
+        valeurDmx = valeur;
+        if (valeur == -1)
         {
             // No data clears frost and stops a pulse, so the beam angle scale goes back to 1.
             float valeurFocus = 0; //0 a 1

@@ -69,7 +69,7 @@ public class GoboShake : Effets
         }
     }
 
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         mPreset = preset;
 
@@ -81,7 +81,7 @@ public class GoboShake : Effets
 
         // An address of -1 switches the effect off: shaking stops, the offset restarts from zero
         // and every material is reset.
-        if (adresse == -1)
+        if (valeur == -1)
         {
             bShake = false;
             decal = 0f;
@@ -101,7 +101,7 @@ public class GoboShake : Effets
 
         // With a preset, maps the channel value linearly from [valeurMin, valeurMax] to [ParamMin,
         // ParamMax]. For example, 64 in 0..127 with params 0..10 gives about 5.04.
-        valeurCurrent = getValeur(adresse);
+        valeurCurrent = getValeur(valeur);
 
         // A zero or negative speed stops the shake and zeroes the materials, leaving decal where
         // it was.

@@ -31,14 +31,14 @@ public class Iris : Effets
         }
     }
 
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         mPreset = preset;
-        valeurCourante = adresse;
+        valeurCourante = valeur;
 
         // An address of -1 turns pulsing off and opens the iris fully, on the projection and the
         // volumetric materials alike.
-        if (adresse == -1)
+        if (valeur == -1)
         {
             ModePulse = false;
             iris = 1f;
@@ -63,7 +63,7 @@ public class Iris : Effets
                 ModePulse = false;
                 // The mapped parameter is treated as a percentage. For example, with params
                 // 0..100, a channel value at valeurMax gives 1.0, fully open.
-                iris = getValeur(adresse) * 0.01f;
+                iris = getValeur(valeur) * 0.01f;
                 if (projecteur.listeMatVolumetric.Count > 0)
                 {
                     foreach (Material m in projecteur.listeMatVolumetric)

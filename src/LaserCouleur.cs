@@ -17,9 +17,9 @@ public class LaserCouleur : Effets
         listeCouleur = new List<Color>();
     }
 
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
-        if (adresse == -1)
+        if (valeur == -1)
         {
             colorer(projecteur.profile.laserColor, projecteur.profile.laserColor, 1f);
             return;

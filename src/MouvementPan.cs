@@ -59,10 +59,10 @@ public class MouvementPan : Effets {
         }
 
     }
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         mPreset = preset;
-        valeurDmx = adresse;
+        valeurDmx = valeur;
         // Cleared only for a new value, so that an unchanged value lets an ongoing glide go on.
         if (lastValeurDmx != valeurDmx) interpoler = false;
 

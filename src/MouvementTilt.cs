@@ -54,10 +54,10 @@ public class MouvementTilt : Effets {
         // The tracked angle starts at zero, whatever the pivot's actual rotation is.
         lastAngle = 0f;
     }
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         mPreset = preset;
-        valeurDmx = adresse;
+        valeurDmx = valeur;
         if (lastValeurDmx != valeurDmx) interpoler = false;
 
 #region mvt DMX -> deg

@@ -14,9 +14,9 @@ public class PatternLogo : Effets
         nameEffets = "PatternLogo";
     }
 
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
-        if (adresse == -1)
+        if (valeur == -1)
         {
             pattern = null;
         }

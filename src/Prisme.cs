@@ -60,10 +60,10 @@ public class Prisme : Effets {
 
     }
 
-    public override void Modifier(PresetData preset, int adresse) {
+    public override void Modifier(PresetData preset, int valeur) {
         // An address of -1 turns the prism off and stops rotation before mPreset is touched, so a
         // null preset is never read on this path.
-        if(adresse==-1)
+        if(valeur==-1)
         {
             DesactiverPrisme();
             PrismeActif = false;
@@ -71,7 +71,7 @@ public class Prisme : Effets {
             return;
         }
         mPreset = preset;
-        valeurDmx = adresse;
+        valeurDmx = valeur;
         if(mPreset.type==lpPresetType.LP_PR_SHUTTER_OPEN)
         {
             bRotation = false;

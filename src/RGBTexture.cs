@@ -49,10 +49,10 @@ public class RGBTexture : Effets {
     }
 
 
-    public override void Modifier(PresetData preset,int adresse)
+    public override void Modifier(PresetData preset,int valeur)
     {
         mPreset = preset;
-        valeurCourante = adresse;
+        valeurCourante = valeur;
 
         // Each beam's pixel keeps its other two channels; only the one of the preset changes.
         if(mPreset.type == lpPresetType.LP_PR_RED)
@@ -85,10 +85,10 @@ public class RGBTexture : Effets {
         // SetPixel changes only take effect on the texture after Apply.
         texColor.Apply();
     }
-    public override void Modifier(PresetData preset,int adresse,List<int> listeBeam)
+    public override void Modifier(PresetData preset,int valeur,List<int> listeBeam)
     {
         mPreset = preset;
-        valeurCourante = adresse;
+        valeurCourante = valeur;
 
         // Each listed beam starts from its own pixel. An index outside the texture width is not
         // written.

@@ -55,13 +55,13 @@ public class RotationCouleur : Effets {
 
 
 
-    public override void Modifier(PresetData preset,int adresse)
+    public override void Modifier(PresetData preset,int valeur)
     {
         mPreset = preset;
-        valeurDmx = adresse;
+        valeurDmx = valeur;
         // mPreset is already replaced before this check, so a later Update sees the new preset
         // even when scrolling stops.
-        if(adresse==-1)
+        if(valeur==-1)
         {
             LastTarget = -1;
             ModeDefilement = false;

@@ -63,9 +63,9 @@ public class RotationGobos : Effets {
 
 
 
-    public override void Modifier(PresetData preset,int adresse)
+    public override void Modifier(PresetData preset,int valeur)
     {
-        if(adresse==-1)
+        if(valeur==-1)
         {
             actif = false;
             return;
@@ -73,7 +73,7 @@ public class RotationGobos : Effets {
         if(preset!=null)
         {
             mPreset = preset;
-            valeurDmx = adresse;
+            valeurDmx = valeur;
             if(mPreset.type == lpPresetType.LP_PR_GOBO_ROT && mPreset.Target!=-1)
             {
                 ModifierTarget();

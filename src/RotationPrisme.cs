@@ -39,10 +39,10 @@ public class RotationPrisme : Effets {
         }
     }
 
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
 
-        if(adresse == -1)
+        if(valeur == -1)
         {
             actif = false;
             return;
@@ -51,13 +51,13 @@ public class RotationPrisme : Effets {
         if(mPreset.type==lpPresetType.LP_PR_PRISM_ROT)
         {
                         
-            valeurDmx = adresse;
+            valeurDmx = valeur;
             actif = true;
         }
         if(mPreset.type==lpPresetType.LP_PR_PRISM_INDEX)
         {
             actif = false;
-            valeurDmx = adresse;
+            valeurDmx = valeur;
             indexation();
         }
     }

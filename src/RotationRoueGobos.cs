@@ -63,10 +63,10 @@ public class RotationRoueGobos : Effets
     /// An address of -1 switches scrolling off and clears LastTarget. Any other value stores it as
     /// the DMX level and re-resolves the wheel on every call.
     /// </summary>
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         mPreset = preset;
-        valeurDmx = adresse;
+        valeurDmx = valeur;
         if (valeurDmx == -1)
         {
             LastTarget = -1;

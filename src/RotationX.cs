@@ -21,16 +21,16 @@ public class RotationX : Effets
         nameEffets = "RotationX";
     }
 
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
-        if (adresse == -1)
+        if (valeur == -1)
         {
             actif = false;
             tourner(-angle);
             return;
         }
         mPreset = preset;
-        valeurDmx = adresse;
+        valeurDmx = valeur;
         if (preset.type == lpPresetType.LP_PR_X_INDEX || preset.type == lpPresetType.LP_PR_Y_INDEX || preset.type == lpPresetType.LP_PR_Z_INDEX)
         {
             // The value maps linearly onto ParamMin..ParamMax degrees; nType 1 turns the other way.

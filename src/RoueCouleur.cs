@@ -36,10 +36,10 @@ public class RoueCouleur : Effets
     /// <summary>
     /// Only HALFCOLOR and COLOR presets act. Other types just store the preset and value.
     /// </summary>
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         mPreset = preset;
-        valeurDmx = adresse;
+        valeurDmx = valeur;
 
         if (mPreset.type == lpPresetType.LP_PR_HALFCOLOR)
         {

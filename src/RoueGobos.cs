@@ -67,12 +67,12 @@ public class RoueGobos : Effets
     /// shake. Any pending shake offset is cleared first, so the gobo doesn't stay offset when
     /// leaving shake.
     /// </summary>
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         mPreset = preset;
-        valeurDmx = adresse;
+        valeurDmx = valeur;
         // Leaving the slot for another preset type stops its spin or shake.
-        if (adresse == -1)
+        if (valeur == -1)
         {
             modeFunction = 0;
             ReInitShake();

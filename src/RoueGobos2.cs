@@ -34,10 +34,10 @@ public class RoueGobos2 : Effets
     void Start()
     {
     }
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         mPreset = preset;
-        valeurDmx = adresse;
+        valeurDmx = valeur;
         if (mPreset.type == lpPresetType.LP_PR_GOBO)
         {
             modeDefilement = false;

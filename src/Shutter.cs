@@ -40,13 +40,13 @@ public class Shutter : Effets
     }
 
     // valeur entre 0 et 255
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         mPreset = preset;
-        valeurDmx = adresse;
+        valeurDmx = valeur;
 
         // An address of -1 resets the shutter to open and stops any strobe or flash in progress.
-        if (adresse == -1)
+        if (valeur == -1)
         {
             flash = false;
             strob = false;

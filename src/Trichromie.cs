@@ -64,10 +64,10 @@ public class Trichromie : Effets
     }
     
     //valeur entre 0 et 255
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         mPreset = preset;
-        valeurCourante = adresse;
+        valeurCourante = valeur;
 
         // This overload applies the value to every beam. CMY is stored in coulRGBW as the RGB it
         // leaves (cyan 255 is red 0); amber is not stored, so later changes start again from the
@@ -270,10 +270,10 @@ public class Trichromie : Effets
     }
 
     //valeur entre 0 et 255
-    public override void Modifier(PresetData preset, int adresse, System.Collections.Generic.List<int> listeBeam)
+    public override void Modifier(PresetData preset, int valeur, System.Collections.Generic.List<int> listeBeam)
     {
         mPreset = preset;
-        valeurCourante = adresse;
+        valeurCourante = valeur;
 
         foreach (int i in listeBeam)
         {

@@ -14,8 +14,8 @@ public class TypeRendu : Effets
         nameEffets = "TypeRendu";
     }
 
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
-        typeRendu = (adresse == -1) ? 0 : preset.nType;
+        typeRendu = (valeur == -1) ? 0 : preset.nType;
     }
 }

@@ -26,9 +26,9 @@ public class Vitesse : Effets
     }
 
     // valeur entre 0 and 255
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
-        valeurDmx = adresse;
+        valeurDmx = valeur;
         mPreset = preset;
         // Target -1 means no link; the target channel must also have at least one preset, or its
         // effect cannot be reached.

@@ -22,12 +22,12 @@ public class Zoom : Effets
         nameEffets = "Zoom";
     }
 
-    public override void Modifier(PresetData preset, int adresse)
+    public override void Modifier(PresetData preset, int valeur)
     {
         mPreset = preset;
-        valeurCourante = adresse;
+        valeurCourante = valeur;
         // Leaving the preset stops the pulse and puts the zoom back to scale 1.
-        if (adresse == -1)
+        if (valeur == -1)
         {
             ModePulse = false;
             if (angleMin > 0)
@@ -47,7 +47,7 @@ public class Zoom : Effets
             angleMax = Mathf.Max(mPreset.ParamMin, mPreset.ParamMax);
         }
         // Linear over the preset's range, e.g. 0..255 onto 10..25 gives 17.5 at 127.5.
-        appliquer(((float)(adresse - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (mPreset.ParamMax - mPreset.ParamMin) + mPreset.ParamMin);
+        appliquer(((float)(valeur - mPreset.valeurMin) / (float)(mPreset.valeurMax - mPreset.valeurMin)) * (mPreset.ParamMax - mPreset.ParamMin) + mPreset.ParamMin);
     }
 
     protected virtual void appliquer(float a)
