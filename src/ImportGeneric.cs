@@ -728,9 +728,9 @@ public class ImportGeneric : MonoBehaviour {
 		nbElement.text="1";
 		objetManager.DeSelectionner();
 	}
-	public void initTexture(GameObject gg){
-		GizmoSelect gs=gg.GetComponent<GizmoSelect>();
-		if (gg.name.ToLower().Contains(".obj")) {
+	public void initTexture(GameObject objet){
+		GizmoSelect gs=objet.GetComponent<GizmoSelect>();
+		if (objet.name.ToLower().Contains(".obj")) {
 			// Only the loader of the current preview lists its textures; a copy of a model already in the
 			// scene keeps the names copied with it.
 			if (ObjScript != null && ObjScript.gameObject == theGameObject && ObjScript.strTextures != null) {
@@ -742,7 +742,7 @@ public class ImportGeneric : MonoBehaviour {
 				}
 			}
 		}
-		if (gg.name.ToLower().Contains(".dae")) {
+		if (objet.name.ToLower().Contains(".dae")) {
 			if (DaeScript != null && DaeScript.strTextures != null) {
 				gs.nametexture = new string[DaeScript.strTextures.Length];
 				for (int i=0;i<DaeScript.strTextures.Length;i++) {

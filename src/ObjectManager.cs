@@ -224,12 +224,12 @@ public class ObjectManager : MonoBehaviour
                 }
             }
             string[] tab = indices.Split('|');
-            int num = tab.Length;
-            if (num % 2 != 0)
+            int nbValeurs = tab.Length;
+            if (nbValeurs % 2 != 0)
             {
-                num -= 1;
+                nbValeurs -= 1;
             }
-            for (int i =0; i< num; i+=2)
+            for (int i =0; i< nbValeurs; i+=2)
             {
                 int a = int.Parse(tab[i]);
                 int j = int.Parse(tab[i+1]);

@@ -2259,56 +2259,54 @@ public class SceneManager : MonoBehaviour {
 			break;
 		case "position":
 			
-			string[] x = node.InnerText.Split ('|');
-			Vector3 p = new Vector3 (float.Parse (x [0]), float.Parse (x [1]), float.Parse (x [2]));
-			GaoForCharger.transform.position = p;
+			string[] tabPosition = node.InnerText.Split ('|');
+			Vector3 position = new Vector3 (float.Parse (tabPosition [0]), float.Parse (tabPosition [1]), float.Parse (tabPosition [2]));
+			GaoForCharger.transform.position = position;
 			break;
 		case "rotation":
 			
-			string[] x2 = node.InnerText.Split ('|');
-			Vector3 p2 = new Vector3 (float.Parse (x2 [0]), float.Parse (x2 [1]), float.Parse (x2 [2]));
-			Quaternion q=Quaternion.Euler(p2);
+			string[] tabRotation = node.InnerText.Split ('|');
+			Vector3 angles = new Vector3 (float.Parse (tabRotation [0]), float.Parse (tabRotation [1]), float.Parse (tabRotation [2]));
+			Quaternion q=Quaternion.Euler(angles);
 			GaoForCharger.transform.rotation = q;
 			break;
 		case "scale":
 								
-			string[] x1 = node.InnerText.Split ('|');
-			Vector3 p1 = new Vector3 (float.Parse (x1 [0]), float.Parse (x1 [1]), float.Parse (x1 [2]));
-			GaoForCharger.transform.localScale = p1;
+			string[] tabEchelle = node.InnerText.Split ('|');
+			Vector3 echelle = new Vector3 (float.Parse (tabEchelle [0]), float.Parse (tabEchelle [1]), float.Parse (tabEchelle [2]));
+			GaoForCharger.transform.localScale = echelle;
 			break;
 		
 		case "colliderPosition":
 			
-			string[] x3 = node.InnerText.Split ('|');
-			Vector3 c = new Vector3 (float.Parse (x3 [0]), float.Parse (x3 [1]), float.Parse (x3 [2]));
-			GaoForCharger.GetComponent<BoxCollider>().center=c;
+			string[] tabCentre = node.InnerText.Split ('|');
+			Vector3 centre = new Vector3 (float.Parse (tabCentre [0]), float.Parse (tabCentre [1]), float.Parse (tabCentre [2]));
+			GaoForCharger.GetComponent<BoxCollider>().center=centre;
 			break;
 		case "colliderSize":
 			
-			string[] x4 = node.InnerText.Split ('|');
-			Vector3 s = new Vector3 (float.Parse (x4 [0]), float.Parse (x4 [1]), float.Parse (x4 [2]));
-			GaoForCharger.GetComponent<BoxCollider>().size=s;
+			string[] tabTaille = node.InnerText.Split ('|');
+			Vector3 tailleCollider = new Vector3 (float.Parse (tabTaille [0]), float.Parse (tabTaille [1]), float.Parse (tabTaille [2]));
+			GaoForCharger.GetComponent<BoxCollider>().size=tailleCollider;
 			break;
 		case "sizeDepart":
 			
-			string[] x5 = node.InnerText.Split ('|');
-			Vector3 sdepart = new Vector3 (float.Parse (x5 [0]), float.Parse (x5 [1]), float.Parse (x5 [2]));
+			string[] tabDimDepart = node.InnerText.Split ('|');
+			Vector3 sdepart = new Vector3 (float.Parse (tabDimDepart [0]), float.Parse (tabDimDepart [1]), float.Parse (tabDimDepart [2]));
 			GaoForCharger.GetComponent<GizmoSelect>().dimDepart=sdepart;
 			break;
 		case "sizeActuel":
 						
-			string[] x6 = node.InnerText.Split ('|');
-			Vector3 sactu = new Vector3 (float.Parse (x6 [0]), float.Parse (x6 [1]), float.Parse (x6 [2]));
+			string[] tabDimActuel = node.InnerText.Split ('|');
+			Vector3 sactu = new Vector3 (float.Parse (tabDimActuel [0]), float.Parse (tabDimActuel [1]), float.Parse (tabDimActuel [2]));
 			GaoForCharger.GetComponent<GizmoSelect>().dimActuel=sactu;
 			break;
 
 		case "resizable":
-			bool b=bool.Parse(node.InnerText);
-			GaoForCharger.GetComponent<GizmoSelect>().lockSize=b;
+			GaoForCharger.GetComponent<GizmoSelect>().lockSize=bool.Parse(node.InnerText);
 			break;
 		case "beamVisible":
-			bool bb=bool.Parse(node.InnerText);
-			GaoForCharger.GetComponent<GizmoSelect>().BeamVisible =bb;
+			GaoForCharger.GetComponent<GizmoSelect>().BeamVisible =bool.Parse(node.InnerText);
 			break;
 		case "intensite":
 			int intensite;
@@ -2355,25 +2353,25 @@ public class SceneManager : MonoBehaviour {
 			
 			int idMatrice;
 			int.TryParse(node.InnerText,out idMatrice);
-			Projecteur proj2 = GaoForCharger.GetComponent<Projecteur> ();
-			proj2.idMatrix=idMatrice;
+			Projecteur projId = GaoForCharger.GetComponent<Projecteur> ();
+			projId.idMatrix=idMatrice;
 			break;
 		// The grid size is applied only after idMatrix, because the matrix is looked up by the
 		// fixture's idMatrix. An unknown id creates a new MatrixInfo with this size.
 		case "sizeMat":
 						
-				string[] x30 = node.InnerText.Split ('|');
-				Projecteur proj3 = GaoForCharger.GetComponent<Projecteur> ();
-				if (proj3.idMatrix != -1) {
+				string[] tabTailleMat = node.InnerText.Split ('|');
+				Projecteur projTaille = GaoForCharger.GetComponent<Projecteur> ();
+				if (projTaille.idMatrix != -1) {
 					
-					int size1 = int.Parse (x30 [0]);
-					int size2=int.Parse(x30[1]);
-					int index = objetManager.getMatrixInfoIndex (proj3.idMatrix);
+					int size1 = int.Parse (tabTailleMat [0]);
+					int size2=int.Parse(tabTailleMat[1]);
+					int index = objetManager.getMatrixInfoIndex (projTaille.idMatrix);
 					if (index != -1) {
 						objetManager.MatriceManager [index].nbX = size1;
 						objetManager.MatriceManager [index].nbY = size2;
 					} else {
-						objetManager.MatriceManager.Add( new MatrixInfo (proj3.idMatrix, size1, size2));
+						objetManager.MatriceManager.Add( new MatrixInfo (projTaille.idMatrix, size1, size2));
 					}
 
 				}
@@ -2384,27 +2382,27 @@ public class SceneManager : MonoBehaviour {
 
 
 
-			string[] x31 = node.InnerText.Split ('|');
-			Projecteur proj4 = GaoForCharger.GetComponent<Projecteur> ();
-			int xMat=int.Parse(x31[0]);
-			int y=int.Parse(x31[1]);
+			string[] tabCellule = node.InnerText.Split ('|');
+			Projecteur projCellule = GaoForCharger.GetComponent<Projecteur> ();
+			int xMat=int.Parse(tabCellule[0]);
+			int y=int.Parse(tabCellule[1]);
 
-			int index2=objetManager.getMatrixInfoIndex(proj4.idMatrix);
+			int index2=objetManager.getMatrixInfoIndex(projCellule.idMatrix);
 			if (index2 != -1) {
-				objetManager.MatriceManager[index2].positionProj[xMat,y]=proj4;
-				proj4.matricePosX=xMat;
-				proj4.matricePosY=y;
+				objetManager.MatriceManager[index2].positionProj[xMat,y]=projCellule;
+				projCellule.matricePosX=xMat;
+				projCellule.matricePosY=y;
 			}
 			break;
 		case "ecartXYMatrice":
 
 
-			string[] x32 = node.InnerText.Split ('|');
-			Projecteur proj5 = GaoForCharger.GetComponent<Projecteur> ();
-			float x2Mat=float.Parse(x32[0]);
-			float y2=float.Parse(x32[1]);
+			string[] tabEcart = node.InnerText.Split ('|');
+			Projecteur projEcart = GaoForCharger.GetComponent<Projecteur> ();
+			float x2Mat=float.Parse(tabEcart[0]);
+			float y2=float.Parse(tabEcart[1]);
 
-			int index5=objetManager.getMatrixInfoIndex(proj5.idMatrix);
+			int index5=objetManager.getMatrixInfoIndex(projEcart.idMatrix);
 			if (index5 != -1) {
 			
 				objetManager.MatriceManager[index5].interDistX=x2Mat;
@@ -2415,13 +2413,13 @@ public class SceneManager : MonoBehaviour {
 		// count is not checked. The X angle is also kept in angle.
 		case "sousObjet":
 			int indiceSous=int.Parse(node.Attributes ["Indice"].InnerText);
-			string[] x35 = node.Attributes ["Angle"].InnerText.Split ('|');
-			float angle1 = float.Parse (x35 [0]);
-			Vector3 vec35 = new Vector3 (angle1, float.Parse (x35 [1]), float.Parse (x35 [2]));
-			Quaternion quatSousObj=Quaternion.Euler(vec35);
-			Projecteur proj6 = GaoForCharger.GetComponent<Projecteur> ();
-			proj6.listeSousObjet[indiceSous].transform.localRotation=quatSousObj;
-			proj6.listeSousObjet [indiceSous].angle = angle1;
+			string[] tabAngle = node.Attributes ["Angle"].InnerText.Split ('|');
+			float angle1 = float.Parse (tabAngle [0]);
+			Vector3 anglesSousObjet = new Vector3 (angle1, float.Parse (tabAngle [1]), float.Parse (tabAngle [2]));
+			Quaternion quatSousObj=Quaternion.Euler(anglesSousObjet);
+			Projecteur projSousObjet = GaoForCharger.GetComponent<Projecteur> ();
+			projSousObjet.listeSousObjet[indiceSous].transform.localRotation=quatSousObj;
+			projSousObjet.listeSousObjet [indiceSous].angle = angle1;
 			break;
 
 		// A beam count of 1 or less leaves the MultiBeam at its default setup.
@@ -2767,16 +2765,16 @@ public class SceneManager : MonoBehaviour {
 
 		case "position":
 			
-			string[] x = node.InnerText.Split ('|');
-			Vector3 p = new Vector3 (float.Parse (x [0]), float.Parse (x [1]), float.Parse (x [2]));
+			string[] tabPosition = node.InnerText.Split ('|');
+			Vector3 position = new Vector3 (float.Parse (tabPosition [0]), float.Parse (tabPosition [1]), float.Parse (tabPosition [2]));
 		
-			GaoForCharger.transform.position = p;
+			GaoForCharger.transform.position = position;
 			break;
 		case "rotation":
 			
-			string[] x2 = node.InnerText.Split ('|');
-			Vector3 p2 = new Vector3 (float.Parse (x2 [0]), float.Parse (x2 [1]), float.Parse (x2 [2]));
-			Quaternion q2 = Quaternion.Euler (p2);
+			string[] tabRotation = node.InnerText.Split ('|');
+			Vector3 angles = new Vector3 (float.Parse (tabRotation [0]), float.Parse (tabRotation [1]), float.Parse (tabRotation [2]));
+			Quaternion q2 = Quaternion.Euler (angles);
 			GaoForCharger.transform.rotation = q2;
 			break;
 		case "affecterParLight":
@@ -2790,39 +2788,39 @@ public class SceneManager : MonoBehaviour {
 			break;
 		case "scale":
 			
-			string[] x1 = node.InnerText.Split ('|');
-			Vector3 p1 = new Vector3 (float.Parse (x1 [0]), float.Parse (x1 [1]), float.Parse (x1 [2]));
-			GaoForCharger.transform.localScale = p1;
+			string[] tabEchelle = node.InnerText.Split ('|');
+			Vector3 echelle = new Vector3 (float.Parse (tabEchelle [0]), float.Parse (tabEchelle [1]), float.Parse (tabEchelle [2]));
+			GaoForCharger.transform.localScale = echelle;
 			break;
 
 		case "colliderPosition":
 			
-			string[] x3 = node.InnerText.Split ('|');
-			Vector3 c = new Vector3 (float.Parse (x3 [0]), float.Parse (x3 [1]), float.Parse (x3 [2]));
+			string[] tabCentre = node.InnerText.Split ('|');
+			Vector3 centre = new Vector3 (float.Parse (tabCentre [0]), float.Parse (tabCentre [1]), float.Parse (tabCentre [2]));
 			BoxCollider col=GaoForCharger.GetComponent<BoxCollider>();
 			// Imported models may lack a BoxCollider, so one is added here. colliderSize relies on
 			// colliderPosition coming first.
 			if (col == null) {
 				col=GaoForCharger.AddComponent<BoxCollider>();
 			}
-			col.center=c;
+			col.center=centre;
 			break;
 		case "colliderSize":
 			
-			string[] x4 = node.InnerText.Split ('|');
-			Vector3 s = new Vector3 (float.Parse (x4 [0]), float.Parse (x4 [1]), float.Parse (x4 [2]));
-			GaoForCharger.GetComponent<BoxCollider>().size=s;
+			string[] tabTaille = node.InnerText.Split ('|');
+			Vector3 tailleCollider = new Vector3 (float.Parse (tabTaille [0]), float.Parse (tabTaille [1]), float.Parse (tabTaille [2]));
+			GaoForCharger.GetComponent<BoxCollider>().size=tailleCollider;
 			break;
 		case "sizeDepart":
 			
-			string[] x5 = node.InnerText.Split ('|');
-			Vector3 sdepart = new Vector3 (float.Parse (x5 [0]), float.Parse (x5 [1]), float.Parse (x5 [2]));
+			string[] tabDimDepart = node.InnerText.Split ('|');
+			Vector3 sdepart = new Vector3 (float.Parse (tabDimDepart [0]), float.Parse (tabDimDepart [1]), float.Parse (tabDimDepart [2]));
 			GaoForCharger.GetComponent<GizmoSelect>().dimDepart=sdepart;
 			break;
 		case "sizeActuel":
 						
-			string[] x6 = node.InnerText.Split ('|');
-			Vector3 sactu = new Vector3 (float.Parse (x6 [0]), float.Parse (x6 [1]), float.Parse (x6 [2]));
+			string[] tabDimActuel = node.InnerText.Split ('|');
+			Vector3 sactu = new Vector3 (float.Parse (tabDimActuel [0]), float.Parse (tabDimActuel [1]), float.Parse (tabDimActuel [2]));
 			GaoForCharger.GetComponent<GizmoSelect>().dimActuel=sactu;
 			break;
 		case "selectionnable":
@@ -2896,15 +2894,15 @@ public class SceneManager : MonoBehaviour {
 
 		case "position":
 
-			string[] x = node.InnerText.Split ('|');
-			Vector3 p = new Vector3 (float.Parse (x [0]), float.Parse (x [1]), float.Parse (x [2]));
-			camAnimator.listeKey [camAnimator.listeKey.Count - 1].position = p;
+			string[] tabPosition = node.InnerText.Split ('|');
+			Vector3 position = new Vector3 (float.Parse (tabPosition [0]), float.Parse (tabPosition [1]), float.Parse (tabPosition [2]));
+			camAnimator.listeKey [camAnimator.listeKey.Count - 1].position = position;
 			break;
 		case "rotation":
 
-			string[] x2 = node.InnerText.Split ('|');
-			Quaternion p2 = new Quaternion (float.Parse (x2 [0]), float.Parse (x2 [1]), float.Parse (x2 [2]),float.Parse (x2 [3]));
-			camAnimator.listeKey [camAnimator.listeKey.Count - 1].rotation = p2;
+			string[] tabRotation = node.InnerText.Split ('|');
+			Quaternion rotation = new Quaternion (float.Parse (tabRotation [0]), float.Parse (tabRotation [1]), float.Parse (tabRotation [2]),float.Parse (tabRotation [3]));
+			camAnimator.listeKey [camAnimator.listeKey.Count - 1].rotation = rotation;
 			break;
 		case "transition":
 
@@ -2935,36 +2933,36 @@ public class SceneManager : MonoBehaviour {
 
 	/// <summary>
 	/// The texture is named after its path so that saving the scene writes the same name back. A
-	/// missing texture makes tt null, and setting its name would then fail.
+	/// missing texture makes texture null, and setting its name would then fail.
 	/// </summary>
 	private IEnumerator chargerDyn(string path,int indice)
 	{
 
-		Texture2D tt = windowTexture.getTexture (path);
+		Texture2D texture = windowTexture.getTexture (path);
 				switch (indice) {
 				case 0:
 			
-					sceneReg.sol.mainTexture = tt;
+					sceneReg.sol.mainTexture = texture;
 					sceneReg.sol.mainTexture.name=path;
 					break;
 				case 1:
-					sceneReg.plafond.mainTexture = tt;
+					sceneReg.plafond.mainTexture = texture;
 					sceneReg.plafond.mainTexture.name=path;
 					break;
 				case 2:
-					sceneReg.murGauche.mainTexture = tt;
+					sceneReg.murGauche.mainTexture = texture;
 					sceneReg.murGauche.mainTexture.name=path;
 					break;
 				case 3:
-					sceneReg.murDroit.mainTexture = tt;
+					sceneReg.murDroit.mainTexture = texture;
 					sceneReg.murDroit.mainTexture.name=path;
 					break;
 				case 4:
-					sceneReg.fond.mainTexture = tt;
+					sceneReg.fond.mainTexture = texture;
 					sceneReg.fond.mainTexture.name=path;
 					break;
 				case 5:
-					sceneReg.face.mainTexture = tt;
+					sceneReg.face.mainTexture = texture;
 					sceneReg.face.mainTexture.name=path;
 					break;
 				
