@@ -2334,20 +2334,20 @@ public class SceneManager : MonoBehaviour {
 		case "TimePan":
 			int tempsPan;
 			int.TryParse(node.InnerText,out tempsPan);
-			Projecteur p3 = GaoForCharger.GetComponent<Projecteur> ();
-			p3.prof3D.TimePan = tempsPan;
+			Projecteur projTempsPan = GaoForCharger.GetComponent<Projecteur> ();
+			projTempsPan.prof3D.TimePan = tempsPan;
 			break;
 		case "ampliTilt":
-			int ampiTilt;
-			int.TryParse(node.InnerText,out ampiTilt);
-			Projecteur prt3 = GaoForCharger.GetComponent<Projecteur> ();
-			prt3.prof3D.AmpliTilt = ampiTilt;
+			int ampliTilt;
+			int.TryParse(node.InnerText,out ampliTilt);
+			Projecteur projAmpliTilt = GaoForCharger.GetComponent<Projecteur> ();
+			projAmpliTilt.prof3D.AmpliTilt = ampliTilt;
 			break;
 		case "ampliPan":
-			int ampiPan;
-			int.TryParse(node.InnerText,out ampiPan);
-			Projecteur prt4 = GaoForCharger.GetComponent<Projecteur> ();
-			prt4.prof3D.AmpliPan = ampiPan;
+			int ampliPan;
+			int.TryParse(node.InnerText,out ampliPan);
+			Projecteur projAmpliPan = GaoForCharger.GetComponent<Projecteur> ();
+			projAmpliPan.prof3D.AmpliPan = ampliPan;
 			break;
 		case "idMatrix":
 			
