@@ -44,12 +44,13 @@ public class LangueManager : MonoBehaviour {
 
 		for (int i = 0; i < lesLignes.Length-1; i++) 
 		{
-			string key = lesLignes [i].Split ( ';')[0];
+			string[] colonnes = lesLignes [i].Split (';');
+			string key = colonnes [0];
 			// A line with fewer columns than the current language index (a blank line too) is
 			// skipped, so its key shows itself; a repeated key keeps its last line.
-			if (lesLignes[i].Split (';').Length <= (int)currentLangue)
+			if (colonnes.Length <= (int)currentLangue)
 				continue;
-			string val = lesLignes[i].Split (';')[(int)currentLangue] ;
+			string val = colonnes [(int)currentLangue] ;
 			dico [key] = val;
 		}
 	}

@@ -857,8 +857,11 @@ public class WindowScene : MonoBehaviour
     {
         List<GizmoSelect> liste = new List<GizmoSelect>();
         foreach (GameObject g in selectionsObjets)
-            if (g.GetComponent<GizmoSelect>() != null)
-                liste.Add(g.GetComponent<GizmoSelect>());
+        {
+            GizmoSelect gs = g.GetComponent<GizmoSelect>();
+            if (gs != null)
+                liste.Add(gs);
+        }
         return liste;
     }
 
